@@ -1,0 +1,15 @@
+using Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel.Base;
+using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Carousel;
+using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.ViewHolders.Carousel;
+using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Carousel;
+
+namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel
+{
+    /// <summary>
+    /// Online-payments carousel, with base class defaults only.
+    /// </summary>
+    public class OnlinePaymentsCarouselFragment : CarouselFragmentBase<OnlinePaymentsAdapter, OnlinePaymentsItemViewModel, OnlinePaymentsViewHolder>
+    {
+       
+    }
+}

@@ -1,0 +1,15 @@
+namespace Veltalix.Mobile.TalviDor.Models.Enums
+{
+    /// <summary>
+    /// Result of checking location availability.
+    /// </summary>
+    public enum LocationState
+    {
+        None,
+        Unsupported,
+        NotEnabled,
+        PermissionDisabled,
+        NoNetwork,
+        Active,
+    }
+}

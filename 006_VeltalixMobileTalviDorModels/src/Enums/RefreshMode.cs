@@ -1,0 +1,11 @@
+namespace Veltalix.Mobile.TalviDor.Models.Enums
+{
+    /// <summary>
+    /// Why data is being reloaded.
+    /// </summary>
+    public enum RefreshMode
+    {
+        UniverseChange,
+        Reload,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Veltalix.Mobile.TalviDor.Models.Enums
+{
+    /// <summary>
+    /// Which screen a search runs on.
+    /// </summary>
+    public enum SearchType
+    {
+        Faq,
+        Map,
+    }
+}
