@@ -70,7 +70,7 @@ namespace Veltalix.Mobile.TalviDor.Services
                             {
                                 if (userCard.Status == UserCardStatus.Activated
                                 || userCard.Status == UserCardStatus.Activating
-                                || userCard.Status == UserCardStatus.Locked)
+                                || userCard.Status == UserCardStatus.Blocked)
                                 {
                                     tempConstructedAppCenterUserId = userCard.Csn;
                                 }
@@ -116,11 +116,11 @@ namespace Veltalix.Mobile.TalviDor.Services
 
                 if (Products.Any())
                 {
-                    ProductsBalanceState = BalanceState.Loaded;
+                    ProductsBalanceState = BalanceState.Ok;
                 }
                 else
                 {
-                    ProductsBalanceState = BalanceState.Empty;
+                    ProductsBalanceState = BalanceState.NoCredit;
                 }
             }
             else
@@ -142,5 +142,7 @@ namespace Veltalix.Mobile.TalviDor.Services
         {
             CurrentProduct = null;
         }
+
+        public bool IsProductSupported(WalletProductCode productCode) => SupportedProductRefs.Contains(productCode.ToString());
     }
 }

@@ -287,7 +287,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
                 // This test uses IsNullOrEmpty, so a password made only of spaces passes IsValid
                 // here, while CanValidate below rejects it.
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.Password, x => !string.IsNullOrEmpty(x) }
+                    { ValidationRule.PasswordNotEmpty, x => !string.IsNullOrEmpty(x) }
                 };
                 return (value => items
                     .Select(x => (x.Key, x.Value(value)))
@@ -333,11 +333,11 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
                 // are unanchored, so one digit, one A–Z capital and one a–z lowercase anywhere are
                 // enough; accented letters count for none of them.
                 var items = new Dictionary<ValidationRule, Func<string,bool>> {
-                    { ValidationRule.Password, x => !string.IsNullOrWhiteSpace(x) },
+                    { ValidationRule.PasswordNotEmpty, x => !string.IsNullOrWhiteSpace(x) },
                     { ValidationRule.PasswordLength, x => x?.Length >= 8 },
-                    { ValidationRule.PasswordDigit, x => Regex.IsMatch(x??string.Empty, "([0-9]{1,})") },
-                    { ValidationRule.PasswordCapital, x => Regex.IsMatch(x ?? string.Empty, "([A-Z]{1,})") },
-                    { ValidationRule.PasswordLowercase, x => Regex.IsMatch(x ?? string.Empty, "([a-z]{1,})") }
+                    { ValidationRule.PasswordNumber, x => Regex.IsMatch(x??string.Empty, "([0-9]{1,})") },
+                    { ValidationRule.PasswordUpperCase, x => Regex.IsMatch(x ?? string.Empty, "([A-Z]{1,})") },
+                    { ValidationRule.PasswordLowerCase, x => Regex.IsMatch(x ?? string.Empty, "([a-z]{1,})") }
                 };
                 return (value => items
                         .Select(x => (x.Key, x.Value(value)))
@@ -381,7 +381,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
                 // whitespace between them, so extra characters around it are not rejected here.
                 // The length check is a separate result.
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.Phone, x => Regex.IsMatch(x ?? string.Empty, @"(?:(?:\+|)33|0)\s*[6-7](?:[\s]*\d{2}){4}") },
+                    { ValidationRule.PhoneNumber, x => Regex.IsMatch(x ?? string.Empty, @"(?:(?:\+|)33|0)\s*[6-7](?:[\s]*\d{2}){4}") },
                     { ValidationRule.PhoneLength, IsPhoneLengthCorrectCore }
                 };
                 return (value => items
@@ -495,7 +495,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             private static Func<string, List<(ValidationRule Key, bool Value)>> IsValidCore()
             {
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.Niss,IsValidNissCore }
+                    { ValidationRule.NISS,IsValidNissCore }
                 };
                 return (value => items
                     .Select(x => (x.Key, x.Value(value)))
@@ -570,7 +570,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
                 // The two formats differ in length (eleven digits against nine), so one input can
                 // meet at most one of them.
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.NisOrPoliceMatricule,args => IsValidNissCore(args) || IsValidPoliceMatriculeCore(args) }
+                    { ValidationRule.NISSOrPoliceMatricule,args => IsValidNissCore(args) || IsValidPoliceMatriculeCore(args) }
                 };
                 return (value => items
                     .Select(x => (x.Key, x.Value(value)))
@@ -728,7 +728,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             private static Func<string, List<(ValidationRule Key, bool Value)>> IsValidCore()
             {
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.LunchName, x => !string.IsNullOrWhiteSpace(x) }
+                    { ValidationRule.LunchNotEmpty, x => !string.IsNullOrWhiteSpace(x) }
                 };
                 return (value => items
                     .Select(x => (x.Key, x.Value(value)))
@@ -765,7 +765,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             private static Func<string, List<(ValidationRule Key, bool Value)>> IsValidCore()
             {
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.PlaceName, x => !string.IsNullOrWhiteSpace(x) }
+                    { ValidationRule.PlaceNotEmpty, x => !string.IsNullOrWhiteSpace(x) }
                 };
                 return (value => items
                     .Select(x => (x.Key, x.Value(value)))
@@ -799,7 +799,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             private static Func<string, List<(ValidationRule Key, bool Value)>> IsValidCore()
             {
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.FirstName, x => !string.IsNullOrWhiteSpace(x) }
+                    { ValidationRule.FirstNameNotEmpty, x => !string.IsNullOrWhiteSpace(x) }
                 };
                 return (value => items
                     .Select(x => (x.Key, x.Value(value)))
@@ -833,7 +833,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             private static Func<string, List<(ValidationRule Key, bool Value)>> IsValidCore()
             {
                 var items = new Dictionary<ValidationRule, Func<string, bool>> {
-                    { ValidationRule.LastName, x => !string.IsNullOrWhiteSpace(x) }
+                    { ValidationRule.LastNameNotEmpty, x => !string.IsNullOrWhiteSpace(x) }
                 };
                 return (value => items
                     .Select(x => (x.Key, x.Value(value)))

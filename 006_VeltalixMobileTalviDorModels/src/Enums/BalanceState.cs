@@ -10,6 +10,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         /// </summary>
         Ok,
         NoCard,
-        NoCredit
+        NoCredit,
+        Error,
     }
 }

@@ -12,5 +12,6 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         Settings,
         Logout,
         TermsAndConditions,
+        LanguageSelection,
     }
 }

@@ -9,6 +9,8 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         Button,
         Switch,
         Settings,
-        Inappprov
+        Inappprov,
+        StaticText,
+        AppReview,
     }
 }

@@ -11,5 +11,6 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         PermissionDisabled,
         NoNetwork,
         Active,
+        Exception,
     }
 }

@@ -10,5 +10,8 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         Number,
         InvalidCode,
         MailNotSend,
+        Wrong,
+        Incoherent,
+        Disabled,
     }
 }

@@ -12,5 +12,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         AddToWatch,
         AddedToWallet,
         AvailableInWallet,
+        ProlongPeriod,
+        CardReordered,
     }
 }

@@ -7,5 +7,6 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
     {
         UniverseChange,
         Reload,
+        BalanceAndPartners,
     }
 }

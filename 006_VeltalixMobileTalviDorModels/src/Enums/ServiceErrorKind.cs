@@ -10,6 +10,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         NoService,
         Timeout,
         Logout,
-        ChangePin
+        ChangePin,
+        Unknown,
     }
 }

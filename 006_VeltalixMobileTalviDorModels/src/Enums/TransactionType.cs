@@ -12,5 +12,6 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         ReLoad,
         Refusal,
         All,
+        Authorization,
     }
 }

@@ -13,5 +13,15 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         CVE,
         TRL,
         TCL,
+        SENIOR,
+        COUPONS,
+        QRCodeECE,
+        QRCodeSCE,
+        QRCodeTCE,
+        CveWeb,
+        EceWeb,
+        WalletVeltalixLunchVouchers,
+        WalletVeltalixGiftCard,
+        WalletVeltalixWellness,
     }
 }

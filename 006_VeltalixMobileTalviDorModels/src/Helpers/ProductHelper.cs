@@ -2,12 +2,12 @@ using Veltalix.Mobile.TalviDor.Models.Enums;
 
 namespace Veltalix.Mobile.TalviDor.Models.Helpers
 {
-	public class ProductHelper
+	public static class ProductHelper
 	{
 		/// <summary>
 		/// Case-insensitive; both codes of a pair map to one value, e.g. "etr" and "TRE" give TRE.
 		/// </summary>
-		public static WalletProductCode ToEnum(string code)
+		public static WalletProductCode ToEnum(this string code)
 		{
 			// Null, empty and unrecognised codes all give UNKNOWN.
 			if (string.IsNullOrEmpty(code))

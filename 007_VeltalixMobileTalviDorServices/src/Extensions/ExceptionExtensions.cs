@@ -55,7 +55,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Extensions
                 case AuthenticationException _:
                     return ScreenName.LoginError;
 
-                case GeneralPaymentException generalPaymentException when generalPaymentException.ErrorMessage == GeneralPaymentErrorMessage.MaxNrOfDigitalizationsError:
+                case GeneralPaymentException generalPaymentException when generalPaymentException.ErrorMessage == GeneralPaymentErrorMessage.MaxNumberOfDigitalizations:
                     return ScreenName.MaxNrOfDigitalizationsError;
             }
 

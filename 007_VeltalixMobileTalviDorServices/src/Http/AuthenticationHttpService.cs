@@ -266,7 +266,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Http
                 { GrantTypeFormField, AutoconnectGrantType },
                 { CurrentAccessTokenFormField, token },
                 { ClientIdParameterName, Instances.InAppConfig.LoginClientId },
-                { TargetIdParameterName, Instances.InAppConfig.EdnConnectTargetMeldenix },
+                { TargetIdParameterName, Instances.InAppConfig.EdnConnectTargetEkivita },
             };
         }
     }

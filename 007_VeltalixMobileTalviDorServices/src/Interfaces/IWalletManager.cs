@@ -25,6 +25,11 @@ namespace Veltalix.Mobile.TalviDor.Services.Interfaces
         List<string> SupportedProductRefs { get; }
 
         /// <summary>
+        /// Whether the product is one of the wallet's products.
+        /// </summary>
+        bool IsProductSupported(WalletProductCode productCode);
+
+        /// <summary>
         /// Loads products and balances; the other members are read after this completes.
         /// </summary>
         Task Initialize();

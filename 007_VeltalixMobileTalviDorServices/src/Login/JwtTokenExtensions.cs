@@ -32,7 +32,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Login
         /// Reads the payload segment only, without checking the signature; a token without a dot
         /// throws IndexOutOfRangeException.
         /// </summary>
-        public static string DecodeUsernameFromJwtToken(string token)
+        public static string DecodeUsernameFromJwtToken(this string token)
         {
             var part = token.Split('.')[1]; // part with user name is second one
             var decodedPart = Base64UrlDecode(part);
@@ -41,7 +41,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Login
             return JsonConvert.DeserializeObject<JwtToken>(jwtPartsAsJson).Username;
         }
 
-        public static long DecodeExpiresAtFromJwtToken(string token)
+        public static long DecodeExpiresAtFromJwtToken(this string token)
         {
             var part = token.Split('.')[1]; // part with user name is second one
             var decodedPart = Base64UrlDecode(part);

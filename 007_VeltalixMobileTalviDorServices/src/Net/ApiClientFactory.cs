@@ -34,11 +34,11 @@ namespace Veltalix.Mobile.TalviDor.Services.Net
         {
             return type
             .Match()
-                .With(x => x == ApiClientType.DefaultClient, x => GetDefaultClient())
-                .With(x => x == ApiClientType.JALBEBEXUnauthenticatedClient, x => GetJALBEBEXUnauthenticatedClient())
-                .With(x => x == ApiClientType.JALBEBEXAuthenticatedClient, x => GetJALBEBEXAuthenticatedClient())
-                .With(x => x == ApiClientType.EDCClient, x => GetEDCClient())
-                .With(x => x == ApiClientType.JALBEBEXAuthenticatedClientForBEContainer, x => GetJALBEBEXAuthenticatedClientForBEContainer())
+                .With(x => x == ApiClientType.Default, x => GetDefaultClient())
+                .With(x => x == ApiClientType.JALBEBEXUnauthenticated, x => GetJALBEBEXUnauthenticatedClient())
+                .With(x => x == ApiClientType.JALBEBEXAuthenticated, x => GetJALBEBEXAuthenticatedClient())
+                .With(x => x == ApiClientType.EDC, x => GetEDCClient())
+                .With(x => x == ApiClientType.BeContainer, x => GetJALBEBEXAuthenticatedClientForBEContainer())
                 .Else(x => throw new System.NotImplementedException($"Unknown ApiClientType : {nameof(type)}"))
                 .Do();
         }
@@ -49,7 +49,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Net
         private IApiClientBuilder<ApiClientType> GetDefaultClient()
         {
             return new ApiClientBuilder<ApiClientType>(_messageHandlerFactory)
-                .SetApiClientType(ApiClientType.DefaultClient);
+                .SetApiClientType(ApiClientType.Default);
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Net
         private IApiClientBuilder<ApiClientType> GetJALBEBEXAuthenticatedClientForBEContainer()
         {
             return new ApiClientBuilder<ApiClientType>(_messageHandlerFactory)
-                .SetApiClientType(ApiClientType.JALBEBEXContainerClient)
+                .SetApiClientType(ApiClientType.BeContainer)
                 .SetCacheRepository(_cacheRepository)
                 .SetBaseAddress(Instances.InAppConfig.ContainerBaseAddress)
                 .AddHeader("X-Client-Id", Instances.InAppConfig.ContainerClientId)
@@ -74,7 +74,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Net
         private IApiClientBuilder<ApiClientType> GetJALBEBEXAuthenticatedClient()
         {
             return new ApiClientBuilder<ApiClientType>(_messageHandlerFactory)
-                .SetApiClientType(ApiClientType.JALBEBEXAuthenticatedClient)
+                .SetApiClientType(ApiClientType.JALBEBEXAuthenticated)
                 .SetCacheRepository(_cacheRepository)
                 .SetBaseAddress(Instances.InAppConfig.BaseAddress)
                 .AddHeader("X-Client-Id", Instances.InAppConfig.JalbebexClientId)
@@ -85,7 +85,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Net
         private IApiClientBuilder<ApiClientType> GetJALBEBEXUnauthenticatedClient()
         {
             return new ApiClientBuilder<ApiClientType>(_messageHandlerFactory)
-                .SetApiClientType(ApiClientType.JALBEBEXUnauthenticatedClient)
+                .SetApiClientType(ApiClientType.JALBEBEXUnauthenticated)
                 .SetCacheRepository(_cacheRepository)
                 .SetBaseAddress(Instances.InAppConfig.BaseAddress)
                 .AddHeader("X-Client-Id", Instances.InAppConfig.JalbebexClientId)
@@ -98,7 +98,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Net
             // The login client uses the login base address and login credentials. Unlike the other
             // configured builders, it sets no cache repository and no Accept-Language header.
             return new ApiClientBuilder<ApiClientType>(_messageHandlerFactory)
-                .SetApiClientType(ApiClientType.JALBEBEXUnauthenticatedClient)
+                .SetApiClientType(ApiClientType.JALBEBEXUnauthenticated)
                 .SetBaseAddress(Instances.InAppConfig.LoginUriBase)
                 .AddHeader("X-Client-Id", Instances.InAppConfig.LoginClientId)
                 .AddHeader("X-Client-Secret", Instances.InAppConfig.LoginAppSecret);

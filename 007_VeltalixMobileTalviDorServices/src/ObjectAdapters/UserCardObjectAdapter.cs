@@ -90,7 +90,7 @@ namespace Veltalix.Mobile.TalviDor.Services.ObjectAdapters
         {
             if (!Enum.TryParse(source, true, out ContactLessPayment value))
             {
-                return ContactLessPayment.Unknown;
+                return ContactLessPayment.None;
             }
             return value;
         }

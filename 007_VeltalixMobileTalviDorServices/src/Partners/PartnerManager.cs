@@ -6,10 +6,9 @@ using Veltalix.Mobile.TalviDor.Services.Data.Repositories.Partners;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Partners;
 
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-
-using Veltalix.Mobile.Tracking.Interfaces;
 using System.Threading;
 using Xamarin.Essentials;
 using Veltalix.Mobile.Framework.Core;
@@ -56,13 +55,13 @@ namespace Veltalix.Mobile.TalviDor.Services.Partners
         {
             // The outlet level goes out as the lower-case enum name, so OutletLevel.Partner is
             // sent as "partner". Only the Data part of the repository result is returned.
-            return (await partnersService.GetPartners(new List<string>() { productRef }, location, 0, MaxMapPageSize, withFilters ? Categories : null, OutletLevel.Partner.ToString("G").ToLowerInvariant(), search, merchantName, radius).ConfigureAwait(false)).Data;
+            return (await partnersService.GetPartners(new List<string>() { productRef }, location, 0, MaxMapPageSize, withFilters ? Categories : null, OutletLevel.Partner.ToString("G").ToLowerInvariant(), search, merchantName, radius).ConfigureAwait(false)).Data.ToList();
         }
 
         private async Task<IReadOnlyCollection<OutletBE>> GetPartnersForList(Location location, int pageIndex, string search, string merchantName, string productRef, double radius, bool withFilters, CancellationToken ct, CacheStrategy cache)
         {
             // pageIndex is passed through unchanged, with MaxListPageSize as the page size.
-            return (await partnersService.GetPartners(new List<string>() { productRef }, location, pageIndex, MaxListPageSize, withFilters ? Categories : null, OutletLevel.Partner.ToString("G").ToLowerInvariant(), search, merchantName, radius).ConfigureAwait(false)).Data;
+            return (await partnersService.GetPartners(new List<string>() { productRef }, location, pageIndex, MaxListPageSize, withFilters ? Categories : null, OutletLevel.Partner.ToString("G").ToLowerInvariant(), search, merchantName, radius).ConfigureAwait(false)).Data.ToList();
         }
 
         public Task<IReadOnlyCollection<OutletBE>> GetCurrentCardPartnersAsync(PartnersRequest request, string productRef)

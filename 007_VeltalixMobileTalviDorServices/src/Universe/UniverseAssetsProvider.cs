@@ -54,18 +54,18 @@ namespace Veltalix.Mobile.TalviDor.Services.Universe
         {
             switch (productCode)
             {
-                case WalletProductCode.ChequeRestaurant:
+                case WalletProductCode.TRE:
                     return UniverseAssets.Ctr;
-                case WalletProductCode.EcoCheck:
+                case WalletProductCode.ECE:
                     return UniverseAssets.Ece;
-                case WalletProductCode.Tce:
+                case WalletProductCode.TCE:
                     return UniverseAssets.Tce;
-                case WalletProductCode.ChequeDejeuner:
+                case WalletProductCode.SCE:
                     return UniverseAssets.Sce;
                 // All three vacation codes map to the same Cve assets.
-                case WalletProductCode.ChequeVacance:
-                case WalletProductCode.ChequeVacanceFuture1:
-                case WalletProductCode.ChequeVacanceFuture2:
+                case WalletProductCode.CVE:
+                case WalletProductCode.TRL:
+                case WalletProductCode.TCL:
                     return UniverseAssets.Cve;
                 default:
                     return UniverseAssets.Ctr;

@@ -2,10 +2,8 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Veltalix.Mobile.TalviDor.Models.DTO.AppConfiguration;
-using Veltalix.Mobile.TalviDor.Models.DTO.Request;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Models.DTO.User;
-using Veltalix.Mobile.TalviDor.Models.Enums.User;
 using Veltalix.Mobile.TalviDor.Models.GlobalParameters;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Veltalix.Mobile.TalviDor.Services.Extentions;
@@ -142,7 +140,7 @@ namespace Veltalix.Mobile.TalviDor.Services.User
 
             try
             {
-                var httpResponse = await _httpService.GetTokenAsync(code, verifier, ct).ConfigureAwait(false);
+                var httpResponse = await _httpService.GetTokenAsync(code, verifier, ct, false).ConfigureAwait(false);
                 if (!httpResponse.HasError && httpResponse.Data != null)
                 {
                     await SaveTokenClaims(httpResponse.Data);

@@ -81,7 +81,7 @@ namespace Veltalix.Mobile.TalviDor.Services.User
             var formData = BuildGetTokenFormData(code, codeVerifier, localFormData).GetFormUrlEncodedString();
             // The inner await gets the Login API client, the outer posts the form; only Result is
             // returned and the HTTP status is dropped.
-            return (await (await ApiClientFactory.GetAsync(ApiClientType.Login, ct).ConfigureAwait(false))
+            return (await (await ApiClientFactory.GetAsync(ApiClientType.EDC, ct).ConfigureAwait(false))
                            .SetBody(HttpMediaType.FormUrlEncoded, formData)
                            .Create()
                            .PostAsyncWithHttpStatus<TokenDto>(TokenUrl, ct).ConfigureAwait(false)).Result;
@@ -97,7 +97,7 @@ namespace Veltalix.Mobile.TalviDor.Services.User
         private async Task<TokenDto> RefreshTokenAsyncCore(string refreshToken, Dictionary<string, string> localFormData, CancellationToken ct)
         {
             var formData = BuildRefreshTokenFormData(refreshToken, localFormData).GetFormUrlEncodedString();
-            return (await (await ApiClientFactory.GetAsync(ApiClientType.Login, ct).ConfigureAwait(false))
+            return (await (await ApiClientFactory.GetAsync(ApiClientType.EDC, ct).ConfigureAwait(false))
                                        .SetBody(HttpMediaType.FormUrlEncoded, formData)
                                        .Create()
                                        .PostAsyncWithHttpStatus<TokenDto>(TokenUrl, ct).ConfigureAwait(false)).Result;

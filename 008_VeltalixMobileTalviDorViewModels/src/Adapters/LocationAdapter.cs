@@ -25,8 +25,8 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Adapters
             this.locationService = locationService;
         }
 
-        public bool IsActive => locationService.LastSuccesfullyObtainedState != LocationState.LocationDeactivated;
-        public bool IsAuthorized => locationService.LastSuccesfullyObtainedState != LocationState.LocationUnauthorized;
+        public bool IsActive => locationService.LastSuccesfullyObtainedState != LocationState.NotEnabled;
+        public bool IsAuthorized => locationService.LastSuccesfullyObtainedState != LocationState.PermissionDisabled;
 
         private DateTime lastCachedlocation;
         public async Task RequestUserLocationAsync(bool useCache = false)
@@ -37,7 +37,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Adapters
             if (useCache && IsActive && IsAuthorized && currentLocation != null && DateTime.Now < lastCachedlocation.AddMinutes(CacheDuration))
                 return;
 
-            LocationState state = LocationState.Unknow;
+            LocationState state = LocationState.None;
 
             try
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 using Veltalix.Mobile.Framework.Core;
@@ -121,7 +122,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Helpers
                 (isInAppProvisioningAvailable, inAppCsnToAddToWallet) = await ExamineAppProvisioningState();
 
                 var deviceLocationEnabled = locationService.IsLocationEnabledOnTheDevice();
-                var isLocationAuthorized = await locationService.GetLocationPermissionState() == LocationState.Allowed;
+                var isLocationAuthorized = await locationService.GetLocationPermissionState() == LocationState.Active;
 
                 var onBoardingScreens = await onBoardingManager.GetOnBoardingScreens(deviceLocationEnabled, isLocationAuthorized, isInAppProvisioningAvailable, hasToShowGeneral, hasToShowInApp);
                 if (onBoardingScreens.Count == 0)
@@ -170,15 +171,15 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Helpers
                 // Null cards and CSNs not supported for payment are skipped.
                 if (card != null && CardHelper.IsCsnSupportedForPayment(card.Csn))
                 {
-                    var paymentCardVisual = await paymentFacade.GetPaymentCardVisualAsync(card);
+                    var paymentCardVisual = await paymentFacade.GetPaymentCardVisualAsync(card, CancellationToken.None);
                     if (paymentCardVisual != null && paymentCardVisual.PaymentButton != PaymentButtonType.None)
                     {
                         // A Digitize button counts only if the card is not digitized yet; cards in
                         // any other digital status are skipped.
-                        if (paymentCardVisual.PaymentButton == PaymentButtonType.Digitize)
+                        if (paymentCardVisual.PaymentButton == PaymentButtonType.AddToWallet)
                         {
-                            var status = await paymentFacade.GetDigitalCardStatusAsync(card);
-                            if (status != DigitalCardStatus.NotDigitized)
+                            var status = await paymentFacade.GetDigitalCardStatusAsync(card, CancellationToken.None);
+                            if (status != DigitalCardStatus.NotDigitalized)
                             {
                                 continue;
                             }

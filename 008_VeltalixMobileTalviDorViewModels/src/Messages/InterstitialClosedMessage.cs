@@ -14,7 +14,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Messages
         /// <summary>
         /// The close method defaults to CloseButton when the sender doesn't give one.
         /// </summary>
-        public InterstitialClosedMessage(ScreenName screen, CloseMethod method = CloseMethod.CloseButton)
+        public InterstitialClosedMessage(ScreenName screen, CloseMethod method = CloseMethod.Close)
         {
             Screen = screen;
             CloseMethod = method;

@@ -99,7 +99,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             }
         }
 
-        public ContactLessPayment ServiceType => ContactLessPayment.GPay;
+        public ContactLessPayment ServiceType => ContactLessPayment.GooglePay;
         /// <summary>
         /// The result is cached after the first call, so later feature or SDK checks are skipped.
         /// </summary>
@@ -124,7 +124,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             try
             {
                 analyticsService.TrackEvent(AnalyticsStrings.ClickWalletButton(
-                    card.Csn, Enum.GetName(typeof(PaymentButtonType), PaymentButtonType.Available)));
+                    card.Csn, Enum.GetName(typeof(PaymentButtonType), PaymentButtonType.AddToWallet)));
                 await NavigateToPaymentInternalAsync(card, cancellationToken)
                     .ConfigureAwait(true);
             }
@@ -315,8 +315,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
 
             // The wallet button is offered only for Issued, StockPending and ReplacePending cards.
             visual.PaymentButton = card.Status == UserCardStatus.Issued || card.Status == UserCardStatus.StockPending || card.Status == UserCardStatus.ReplacePending
-                ? PaymentButtonType.Available
-                : PaymentButtonType.NotAvailable;
+                ? PaymentButtonType.AddToWallet
+                : PaymentButtonType.None;
 
             // The splash screen is shown only for Issued cards that have no cached token or a
             // cached token with status 0.
@@ -544,7 +544,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             // fetched again.
             if (card.DigitalizationDetails?.Count >= WalletAppConstants.MaxNumberOfDigitalizationTokens)
             {
-                throw new GeneralPaymentException(ContactLessPayment.GPay, "MaxNumberOfDigitalizations", false)
+                throw new GeneralPaymentException(ContactLessPayment.GooglePay, "MaxNumberOfDigitalizations", false)
                 {
                     ErrorMessage = GeneralPaymentErrorMessage.YouCannotDigitalizeMoreThanOneCard,
                 };

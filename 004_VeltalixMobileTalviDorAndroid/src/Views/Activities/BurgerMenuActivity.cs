@@ -175,12 +175,12 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
                 case BurgerMenuType.Home:
                     ViewModel.GoToHomeCommand.Execute(null);
                     break;
-                case BurgerMenuType.CardManagement:
+                case BurgerMenuType.CardsManager:
                     ViewModel.OpenCardManagementCommand.Execute(null);
                     break;
                 case BurgerMenuType.LanguageSelection:
                     break;
-                case BurgerMenuType.Faq:
+                case BurgerMenuType.Help:
                     OnShowHelp();
                     break;
                 case BurgerMenuType.Settings:
@@ -188,7 +188,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
                 case BurgerMenuType.Logout:
                     LogoutAsync().FireAndForgetSafeAsync(ViewModel.ErrorHandler);
                     break;
-                case BurgerMenuType.TermsOfUse:
+                case BurgerMenuType.TermsAndConditions:
                     OnShowTermsAndConditions();
                     break;
             }

@@ -248,19 +248,19 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
         /// </summary>
         private void OnButtonBoardingClicked(GenericMessage<OnBoardingElementModel> message)
         {
-            if (message.Content.Element.Item3 == OnBoardingElementType.CompleteOnBoarding)
+            if (message.Content.Element.Item3 == OnBoardingElementType.Exit)
             {
                 ExitOnBoarding();
                 return;
             }
 
-            if (message.Content.Element.Item3 == OnBoardingElementType.AllowNotifications)
+            if (message.Content.Element.Item3 == OnBoardingElementType.Notification)
             {
                 RequestNotificationAuthorization();
                 return;
             }
 
-            if (message.Content.Element.Item3 == OnBoardingElementType.AllowLocalization)
+            if (message.Content.Element.Item3 == OnBoardingElementType.Geolocation)
             {
                 RequestLocalizationAuthorization();
                 return;

@@ -370,7 +370,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
                 },
             };
 
-            if(ViewModel.ProductCode == WalletProductCode.WalletVeltalixRewardsWorldFaNeo)
+            if(ViewModel.ProductCode == WalletProductCode.ECE)
             {
                 ViewModel.ShowCategoryDetailCommand.Execute(parameter);
             }
@@ -723,23 +723,23 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             // card and wellness codes, gets only the blog and the styling below.
             switch (ViewModel.ProductCode)
             {
-                case WalletProductCode.WalletVeltalixRewardsWorld:
+                case WalletProductCode.TCE:
                     AddEshopFragment                ();
                     AddUniverseCategoryFilterFragment();
                     AddAroundMeFragment             ();
                     AddOnlinePaymentsFragment       ();
                     break;
-                case WalletProductCode.WalletVeltalixRewardsWorldFaNeo:
+                case WalletProductCode.ECE:
                     AddEcoShopFragment              ();
                     AddUniverseCategoryFilterFragment();
                     AddAroundMeFragment             ();
                     AddOnlinePaymentsFragment       ();
                     break;
-                case WalletProductCode.WalletVeltalixMealExpenses:
+                case WalletProductCode.TRE:
                     AddAroundMeFragment             ();
                     AddOnlinePaymentsFragment       ();
                     break;
-                case WalletProductCode.WalletVeltalixMealExpensesFaNeo:
+                case WalletProductCode.SCE:
                     AddEshopFragment                ();
                     AddSceFilterFragment            ();
                     AddAroundMeFragment             ();

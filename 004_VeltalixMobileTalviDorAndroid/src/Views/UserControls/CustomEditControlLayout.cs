@@ -161,7 +161,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
             State = state;
             var disabledColor = state switch
             {
-                InputState.Disbled => Context?.GetColorFromResources(Resource.Color.veltalix_gray) ?? Color.Gray,
+                InputState.Disable => Context?.GetColorFromResources(Resource.Color.veltalix_gray) ?? Color.Gray,
                 InputState.Error => Context?.GetColorFromResources(Resource.Color.veltalix_orange) ?? Color.Gray,
                 InputState.Termiate => Context?.GetColorFromResources(Resource.Color.audaz_ruby) ?? Color.Gray,
                 _ => Context?.GetColorFromResources(Resource.Color.veltalix_dark_gray) ?? Color.Gray,
@@ -169,9 +169,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
 
             // Only Disbled recolours the title and text. Other states keep Color there, while the
             // underline always takes the state colour.
-            _title?.SetTextColor(state == InputState.Disbled ? disabledColor : Color);
-            _customEditText.SetTextColor(state == InputState.Disbled ? disabledColor : Color);
-            _customEditText.Enabled = state != InputState.Disbled;
+            _title?.SetTextColor(state == InputState.Disable ? disabledColor : Color);
+            _customEditText.SetTextColor(state == InputState.Disable ? disabledColor : Color);
+            _customEditText.Enabled = state != InputState.Disable;
             _line?.SetBackgroundColor(disabledColor);
 
             // Date fields are made non-focusable on every state change, whatever the state.

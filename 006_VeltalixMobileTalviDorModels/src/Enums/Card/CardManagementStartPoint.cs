@@ -10,5 +10,11 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums.Card
         OnBoarding,
         AddCardToWalletSuccess,
         AddCardToWalletFailure,
+        RequestCardStatusChangeCompleted,
+        RequestCardStatusChangeFailed,
+        RequestCardStatusChangeLock,
+        Detail,
+        OtpCancelled,
+        FromOverdraftLocation,
     }
 }

@@ -8,5 +8,6 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums.Card
         None,
         GooglePay,
         ApplePay,
+        Error,
     }
 }

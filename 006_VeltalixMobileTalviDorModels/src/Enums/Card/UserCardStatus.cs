@@ -22,5 +22,14 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums.Card
         Expired = 13,
         Blocked = 14,
         Issued = 15,
+        ToActivateByWeb = 16,
+        ToActivateByPhone = 17,
+        NotActive = 18,
+        Closed = 19,
+        Dispatched = 20,
+        Expiring = 21,
+        Replaced = 22,
+        ReplacePending = 23,
+        StockPending = 24,
     }
 }

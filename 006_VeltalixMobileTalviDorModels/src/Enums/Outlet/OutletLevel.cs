@@ -7,5 +7,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums.Outlet
     {
         Geolocation,
         Full,
+        Location,
+        Partner,
     }
 }

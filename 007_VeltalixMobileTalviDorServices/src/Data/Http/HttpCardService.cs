@@ -3,13 +3,11 @@ using Veltalix.Mobile.TalviDor.Models.DTO;
 using Veltalix.Mobile.TalviDor.Models.DTO.Card;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Models.Enums.Card;
-using Veltalix.Mobile.TalviDor.Services.Custom.Navigation;
 using Veltalix.Mobile.TalviDor.Services.Data.Http.Base;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
 using Veltalix.Mobile.TalviDor.Models.BusinessObjects;
 using Veltalix.Mobile.TalviDor.Models.DTO.Product;
-using Veltalix.Mobile.TalviDor.Services.Common;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -114,7 +112,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http
             // off the calling thread.
             ResponseContainer<TypedJalbebexData<DigitalizationDataDto>> resultResponse = await Post<TypedJalbebexData<DigitalizationDataDto>>(httpClient, urlServicePath, cardDigitalization == null ? null : new CardDigitalizationDto()
             {
-                Wallet = cardDigitalization.Wallet == ContactLessPayment.Google ? "google_pay" : cardDigitalization.Wallet == ContactLessPayment.Apple ? "apple_pay" : null,
+                Wallet = cardDigitalization.Wallet == ContactLessPayment.GooglePay ? "google_pay" : cardDigitalization.Wallet == ContactLessPayment.ApplePay ? "apple_pay" : null,
                 Nonce = cardDigitalization.Nonce,
                 NonceSignature = cardDigitalization.NonceSignature,
                 WspCertificates = cardDigitalization.WspCertificates

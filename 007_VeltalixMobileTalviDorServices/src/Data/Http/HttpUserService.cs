@@ -6,7 +6,6 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Models.DTO.User;
-using Veltalix.Mobile.TalviDor.Models.DTO.Vouchers;
 using Veltalix.Mobile.TalviDor.Services.Data.Http.Base;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;

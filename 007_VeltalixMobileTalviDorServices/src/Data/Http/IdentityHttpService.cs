@@ -167,7 +167,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http
         {
             return verificationMethod switch
             {
-                VerificationMethod.SMS => @"text-message",
+                VerificationMethod.Sms => @"text-message",
                 VerificationMethod.Email => @"email",
                 _ => throw new ArgumentOutOfRangeException(nameof(verificationMethod), verificationMethod,
                     "This type is not supported")

@@ -1,6 +1,5 @@
 using Veltalix.Mobile.TalviDor.Models.DTO;
 using Veltalix.Mobile.TalviDor.Services.Data.Http.Base;
-using Veltalix.Mobile.TalviDor.Services.Data.Http.Models.Users;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Veltalix.Mobile.TalviDor.Resources;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 

@@ -120,7 +120,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
         }
 
         public async Task<ResponseContainer<IReadOnlyList<CardTransactionDto>>> GetTransactions(
-            WalletProductCode productCode = WalletProductCode.None,
+            WalletProductCode productCode = WalletProductCode.UNKNOWN,
             bool shouldNotUseCache = false)
         {
             var container = new ResponseContainer<IReadOnlyList<CardTransactionDto>>();
@@ -150,7 +150,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             // only after the read, so one cache entry serves all product codes.
             var dictionariesOfTransactions = SortCardTransaction(container.Data);
 
-            if (productCode != WalletProductCode.None &&
+            if (productCode != WalletProductCode.UNKNOWN &&
                 dictionariesOfTransactions.ContainsKey(productCode))
             {
                 container.Data = dictionariesOfTransactions[productCode];
@@ -265,12 +265,12 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
                     dbDocumentIdBuilder.Append(":payment:none");
                 }
 
-                if (cardDigitalization.Wallet == ContactLessPayment.AppleWallet)
+                if (cardDigitalization.Wallet == ContactLessPayment.ApplePay)
                 {
                     dbDocumentIdBuilder.Append(":payment:apple");
                 }
 
-                if (cardDigitalization.Wallet == ContactLessPayment.GoogleWallet)
+                if (cardDigitalization.Wallet == ContactLessPayment.GooglePay)
                 {
                     dbDocumentIdBuilder.Append(":payment:google");
                 }

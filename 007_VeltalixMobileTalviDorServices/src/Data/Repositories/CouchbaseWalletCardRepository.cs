@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Veltalix.Mobile.TalviDor.Models.CacheEntities;
@@ -147,9 +148,59 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             return cacheRepository.Delete(docId);
         }
 
+
+        /// <see cref="ICouchbaseWalletCardRepository.IsCardDigitalizeAsync"/>
+        public async Task<bool> IsCardDigitalizeAsync(ContactLessPayment contactLessPayment, string cardReference, CancellationToken cancellationToken)
+            => await GetEncryptedWalletCardByReferenceAsync(contactLessPayment, cardReference, cancellationToken).ConfigureAwait(false) != null;
+
+        /// <see cref="ICouchbaseWalletCardRepository.UpdateWalletCardTokenizedCardIdAsync"/>
+        public Task UpdateWalletCardTokenizedCardIdAsync(ContactLessPayment contactLessPayment, string cardReference, string tokenizedCardId, CancellationToken cancellationToken)
+            => UpdateAsync(contactLessPayment, cardReference, card => card.TokenizedCardId = tokenizedCardId, cancellationToken);
+
+        /// <see cref="ICouchbaseWalletCardRepository.SetDefaultWalletCardAsync"/>
+        public Task<bool> SetDefaultWalletCardAsync(ContactLessPayment contactLessPayment, string cardReference, CancellationToken cancellationToken)
+            => UpdateAsync(contactLessPayment, cardReference, card => card.IsPaymentDefaultCard = true, cancellationToken);
+
+        /// <see cref="ICouchbaseWalletCardRepository.UnsetDefaultWalletCardAsync"/>
+        public Task UnsetDefaultWalletCardAsync(ContactLessPayment contactLessPayment, string cardReference, CancellationToken cancellationToken)
+            => UpdateAsync(contactLessPayment, cardReference, card => card.IsPaymentDefaultCard = false, cancellationToken);
+
+        // The records are kept under their card reference only, so the members that look cards up by another
+        // id, or go through all of them, have nothing to read from.
+        public Task<IReadOnlyList<WalletCardEntity>> GetWalletCardsAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<WalletCardEntity> GetWalletCardByDigitalCardIdAsync(ContactLessPayment contactLessPayment, string digitalCardId, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<WalletCardEntity> GetWalletCardByTokenizedCardIdAsync(ContactLessPayment contactLessPayment, string tokenizedCardId, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task UpdateWalletCardDigitalizationStatusAsync(ContactLessPayment contactLessPayment, string digitalCardId, int cardDigitalizationStatus, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task UpdateWalletCardStatusAsync(ContactLessPayment contactLessPayment, string tokenizedCardId, short cardStatus, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<string> DeleteWalletCardAsync(ContactLessPayment contactLessPayment, string tokenizedCardId, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<WalletCardEntity> GetDefaultWalletCardAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<WalletCardEntity> GetCurrentDigitalizationAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<int> GetWalletCardCountAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task WipeAllDataAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task DeleteWalletCardsExceptAsync(ContactLessPayment contactLessPayment, List<string> safeDigitalCardIds, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<bool> BackupAllAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<bool> DeleteBackupAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+        public Task<IReadOnlyList<WalletCardEntity>> GetWalletCardsFromBackupAsync(ContactLessPayment contactLessPayment, CancellationToken cancellationToken) => throw NotKeptByReference();
+
         #endregion
 
         #region private methods
+        private static NotSupportedException NotKeptByReference([System.Runtime.CompilerServices.CallerMemberName] string member = "")
+            => new NotSupportedException($"{member}: wallet cards are kept by card reference only.");
+
+        /// <summary>
+        /// Changes the stored record of a card and saves it again; false when the card has no record.
+        /// </summary>
+        private async Task<bool> UpdateAsync(ContactLessPayment contactLessPayment, string cardReference, Action<WalletCardEntity> change, CancellationToken cancellationToken)
+        {
+            WalletCardEntity card = await GetWalletCardByReferenceAsync(contactLessPayment, cardReference, cancellationToken).ConfigureAwait(false);
+            if (card == null)
+                return false;
+
+            change(card);
+            await InsertWalletCardStatusAsync(contactLessPayment, cardReference, card.DigitalCardId, card.TokenizedCardId, card.CardStatus, card.DigitalizationCardStatus, card.IsPaymentDefaultCard, cancellationToken).ConfigureAwait(false);
+            return true;
+        }
         private async Task<WalletCardEntity> GetEncryptedWalletCardByReferenceAsync(ContactLessPayment contactLessPayment, string cardReference, CancellationToken cancellationToken)
         {
             var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);

@@ -161,7 +161,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
                         rssUri = Instances.InAppConfig.TceRss;
                         break;
 
-                    case WalletProductCode.TRC:
+                    case WalletProductCode.TRE:
                         rssUri = Instances.InAppConfig.TreRss;
                         break;
 

@@ -220,12 +220,12 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items
             return (operation.Movement, operation.Status).Match()
                 .With(
                     x => x.Movement == "credit" && x.Status != "failed",
-                    x => TransactionType.Credit)
+                    x => TransactionType.ReLoad)
                 .With(
                     x => x.Movement == "debit" && x.Status != "failed",
-                    x => TransactionType.Debit)
+                    x => TransactionType.Done)
                 .Else(
-                    x => TransactionType.Failed)
+                    x => TransactionType.Refusal)
                 .Do();
         }
 

@@ -100,10 +100,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             return new List<BurgerMenuItemViewModel>
             {
                 new BurgerMenuItemViewModel { IconName = "home_icon", Title = Strings.BM_Home, Type = BurgerMenuType.Home },
-                new BurgerMenuItemViewModel { IconName = "card_icon", Title = Strings.BM_Cards_management, Type = BurgerMenuType.CardsManagement },
+                new BurgerMenuItemViewModel { IconName = "card_icon", Title = Strings.BM_Cards_management, Type = BurgerMenuType.CardsManager },
                 new BurgerMenuItemViewModel { IconName = "help_icon", Title = Strings.BM_Help, Type = BurgerMenuType.Help },
-                new BurgerMenuItemViewModel { IconName = "conditions_icon", Title = Strings.BM_Terms, Type = BurgerMenuType.Terms },
-                new BurgerMenuItemViewModel { IconName = "logout_icon", Title = Strings.BM_Logout, Type = BurgerMenuType.Disconnect }
+                new BurgerMenuItemViewModel { IconName = "conditions_icon", Title = Strings.BM_Terms, Type = BurgerMenuType.TermsAndConditions },
+                new BurgerMenuItemViewModel { IconName = "logout_icon", Title = Strings.BM_Logout, Type = BurgerMenuType.Logout }
             };
         }
 

@@ -6,7 +6,7 @@ using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.Framework.Extensions;
 using Veltalix.Mobile.TalviDor.Localization;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;

@@ -1,4 +1,5 @@
 using System;
+using Veltalix.Mobile.TalviDor.Localization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -15,7 +16,7 @@ using Veltalix.Mobile.TalviDor.Models.Enums.Card;
 using Veltalix.Mobile.TalviDor.Models.Helpers;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories.Partners;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
@@ -170,7 +171,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             {
                 return new List<AroundMeItemViewModel>();
             }
-            if (LocationState != Models.Enums.LocationState.AllowedAndWorkingCoordinates ||
+            if (LocationState != Models.Enums.LocationState.Active ||
                 CurrentUserLocation == null)
             {
                 return new List<AroundMeItemViewModel>();
@@ -287,7 +288,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
                 await LoadUserProducts();
 
                 // Read after the products load, so the flag matches the same wallet snapshot.
-                HasUniverseTCE = walletManager.Products.ContainsKey(WalletProductCode.UNIVERSE_TCE);
+                HasUniverseTCE = walletManager.Products.ContainsKey(WalletProductCode.TCE);
 
                 LoadCardStatusAsync();
                 LoadWebshopAsync();
@@ -310,12 +311,12 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         private async Task LoadUserProducts()
         {
             // Sort products in following order
-            var products = new[] { WalletProductCode.ECHEQUEDEJEUNER,
-                                   WalletProductCode.MEAL,
-                                   WalletProductCode.GIFT,
-                                   WalletProductCode.ECO,
+            var products = new[] { WalletProductCode.SCE,
+                                   WalletProductCode.TRE,
+                                   WalletProductCode.TCE,
+                                   WalletProductCode.ECE,
                                    WalletProductCode.SENIOR,
-                                   WalletProductCode.UNIVERSE_TCE,
+                                   WalletProductCode.TCE,
                                    WalletProductCode.COUPONS};
 
             if (walletManager.Products != null && walletManager.Products.Count > 0)

@@ -8,8 +8,8 @@ using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Models.Helpers;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories.Partners;
-using Veltalix.Mobile.TalviDor.Services.ExpiringInstances;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.ExpiringInstances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
@@ -173,11 +173,11 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         {
             switch (product.Code)
             {
-                case WalletProductCode.EceCard: return InAppConfig.EceRss;
-                case WalletProductCode.SceCard: return InAppConfig.SceRss;
-                case WalletProductCode.TceCard: return InAppConfig.TceRss;
-                case WalletProductCode.TrCard: return InAppConfig.TreRss;
-                case WalletProductCode.Cve: return InAppConfig.CveRss;
+                case WalletProductCode.ECE: return InAppConfig.EceRss;
+                case WalletProductCode.SCE: return InAppConfig.SceRss;
+                case WalletProductCode.TCE: return InAppConfig.TceRss;
+                case WalletProductCode.TRE: return InAppConfig.TreRss;
+                case WalletProductCode.CVE: return InAppConfig.CveRss;
                 case WalletProductCode.CveWeb: return InAppConfig.CveRss;
                 case WalletProductCode.EceWeb: return InAppConfig.CveRss;
                 default: return InAppConfig.FirstPageRss;
@@ -194,7 +194,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             if (CurrentUserLocation == null)
                 return new List<AroundMeItemViewModel>();
 
-            if (LocationState != LocationState.Located || CurrentUserLocation == null)
+            if (LocationState != LocationState.Active || CurrentUserLocation == null)
                 return new List<AroundMeItemViewModel>();
             var distances = await partnersRepository.GetUniversePartners(ProductCode, CurrentUserLocation);
 
@@ -241,17 +241,17 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
 
             // The flags are set only for their own card type and never reset. A flag set true for
             // an earlier card keeps its value if the page later loads a different product.
-            if (product.Code == WalletProductCode.SceCard)
+            if (product.Code == WalletProductCode.SCE)
             {
                 IsVeltalixFitVisible = RemoteConfigInstance.IsVeltalixFitVisible;
                 IsVeltalixEshopVisible = RemoteConfigInstance.IsVeltalixEshopVisibleOnSCE;
             }
 
-            if (product.Code == WalletProductCode.TceCard)
+            if (product.Code == WalletProductCode.TCE)
             {
                 IsVeltalixEshopVisible = RemoteConfigInstance.IsVeltalixEshopVisible;
             }
-            if (product.Code == WalletProductCode.EceCard)
+            if (product.Code == WalletProductCode.ECE)
             {
                 IsVeltalixEcoShopVisible = RemoteConfigInstance.IsVeltalixEcoShopVisible;
             }
@@ -353,7 +353,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
 
         private void OpenMap(FilterOutletsParameter e)
         {
-            if (walletManager.CurrentProduct.Code == WalletProductCode.TceCard)
+            if (walletManager.CurrentProduct.Code == WalletProductCode.TCE)
             {
                 // Reads CategoryRefs[0], so this throws for a TceCard if the parameter has no
                 // category refs.
@@ -364,7 +364,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
 
         private void ShowFilterFragmentOnCategoryClick(FilterOutletsParameter e)
         {
-            if (walletManager.CurrentProduct.Code == WalletProductCode.SceCard)
+            if (walletManager.CurrentProduct.Code == WalletProductCode.SCE)
             {
                 // Same rule for SceCard: the parameter must carry at least one category ref.
                 analyticsService.TrackEvent(AnalyticsStrings.ClickHomeSce(e.CategoryRefs[0]));
@@ -379,7 +379,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         /// <summary>
         /// The fitness offer link is available only for SceCard.
         /// </summary>
-        private bool CanShowReferenceFitness() => product.Code == WalletProductCode.SceCard;
+        private bool CanShowReferenceFitness() => product.Code == WalletProductCode.SCE;
         #endregion Validate Command
     }
 }

@@ -133,7 +133,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Card
         /// Rebuilds the adapter list from ViewModel.Items on every call; with typeFilter false the
         /// type argument is ignored for selection but still passed to the adapter as Undefined.
         /// </summary>
-        private void LoadTransactions(bool typeFilter = false, TypeEnum type = TypeEnum.Undefined)
+        private void LoadTransactions(bool typeFilter = false, TypeEnum type = TypeEnum.All)
         {
             var list = ViewModel.Items;
             var listToSend = new List<ViewModels.ViewModels.Items.Card.CardTransactionItemViewModel>();

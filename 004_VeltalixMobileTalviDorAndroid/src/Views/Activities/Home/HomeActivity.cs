@@ -224,7 +224,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 		public void ReloadData(ReloadDataWithNewLangMessage e)
 		{
 			// A language change reloads data through the refresh command rather than LoadAsync.
-			_ = ViewModel.RefreshAsyncCommand.ExecuteAsync(RefreshMode.ONLY_RELOAD).FireAndForgetSafeAsync(ViewModel.ErrorHandler);
+			_ = ViewModel.RefreshAsyncCommand.ExecuteAsync(RefreshMode.Reload).FireAndForgetSafeAsync(ViewModel.ErrorHandler);
 		}
 
 		protected override void SubscribeToEvents()

@@ -176,7 +176,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Interstitial
             {
                 // This handler is only attached to the close button, so in practice sender is
                 // never the interaction button and the method is always Button.
-                CloseMethod closeMethod = sender.Equals(_interactionButton) ? CloseMethod.Interation : CloseMethod.Button;
+                CloseMethod closeMethod = sender.Equals(_interactionButton) ? CloseMethod.Interaction : CloseMethod.Close;
                 Messenger.Default.Send(new InterstitialClosedMessage(_screenName, closeMethod));
             }
 

@@ -271,13 +271,13 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
             _lengthCheckLabel?.SetState(e.RulesState.Find(x => x.Rule == ValidationRule.PasswordLength).IsValid
                 ? CheckLabelState.Valid
                 : CheckLabelState.Invalid);
-            _uppercaseCheckLabel?.SetState(e.RulesState.Find(x => x.Rule == ValidationRule.PasswordUppercase).IsValid
+            _uppercaseCheckLabel?.SetState(e.RulesState.Find(x => x.Rule == ValidationRule.PasswordUpperCase).IsValid
                 ? CheckLabelState.Valid
                 : CheckLabelState.Invalid);
             _numberCheckLabel?.SetState(e.RulesState.Find(x => x.Rule == ValidationRule.PasswordNumber).IsValid
                 ? CheckLabelState.Valid
                 : CheckLabelState.Invalid);
-            _lowercaseCheckLabel?.SetState(e.RulesState.Find(x => x.Rule == ValidationRule.PasswordLowercase).IsValid
+            _lowercaseCheckLabel?.SetState(e.RulesState.Find(x => x.Rule == ValidationRule.PasswordLowerCase).IsValid
                 ? CheckLabelState.Valid
                 : CheckLabelState.Invalid);
         }

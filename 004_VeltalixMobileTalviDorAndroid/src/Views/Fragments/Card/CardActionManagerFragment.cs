@@ -314,7 +314,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
         /// </summary>
         private void GoToFailedScreenReverseCommandOnExecuted(object sender, CardManagementActionType e)
         {
-            nissEditText.SetState(InputState.Invalid);
+            nissEditText.SetState(InputState.Error);
         }
 
         /// <summary>
@@ -381,7 +381,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
            {
                 { InputState.Default, (CustomEditControlLayout editText)=> { editText.SetState(InputState.Default);} },
                 { InputState.Valid, (CustomEditControlLayout editText)=> { editText.SetState(InputState.Valid);} },
-                { InputState.Invalid, (CustomEditControlLayout editText)=> { editText.SetState(InputState.Invalid);} }
+                { InputState.Error, (CustomEditControlLayout editText)=> { editText.SetState(InputState.Error);} }
            };
     }
 }

@@ -324,7 +324,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
             // action buttons.
             switch (ViewModel.UserCardsItems.ElementAt(ViewModel.CurrentUserCardIndex).UserCardStatus)
             {
-                case UserCardStatus.Revoked:
+                case UserCardStatus.Suspended:
                     activateBtn.Visibility = ViewStates.Visible;
                     blockBtn.Visibility = ViewStates.Visible;
                     suspendBtn.Visibility = ViewStates.Gone;
@@ -337,7 +337,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
                     break;
 
                 case UserCardStatus.Created:
-                case UserCardStatus.Sent:
+                case UserCardStatus.Dispatched:
                 case UserCardStatus.Delivered:
                     activateBtn.Visibility = ViewStates.Gone;
                     blockBtn.Visibility = ViewStates.Visible;

@@ -131,7 +131,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Home
             if (detailLabel != null)
             {
                 detailLabel.Visibility = newVisibilityState;
-                if (state == BalanceState.NoData)
+                if (state == BalanceState.NoCredit)
                 {
                     // The localized string stores line breaks as the literal two characters
                     // backslash and n. They are turned into real newlines here.

@@ -374,7 +374,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
 			// Ignores taps while a load is in progress, so searches do not stack up.
 			if (ViewModel.IsLoading == false)
 			{
-				TaskUtilities.FireAndForgetSafeAsync(ViewModel.MapStateChangedAsyncCommand.ExecuteAsync(MapState.Search), ErrorHandler);
+				TaskUtilities.FireAndForgetSafeAsync(ViewModel.MapStateChangedAsyncCommand.ExecuteAsync(MapState.ReloadMarkers), ErrorHandler);
 				_searchHereButton.Text = Strings.LoadingIn;
 			}
 		}

@@ -33,7 +33,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
         #endregion
 
         #region Fields
-        SatisfactionMood _mood = SatisfactionMood.Bof;
+        SatisfactionMood _mood = SatisfactionMood.Blah;
         #endregion
 
         #region Fragment lifecycle
@@ -86,7 +86,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
                 case SatisfactionMood.Happy:
                     UIHelper.SetImageFromResource(_moodImageView, "rating_happy");
                     break;
-                case SatisfactionMood.Bof:
+                case SatisfactionMood.Blah:
                     UIHelper.SetImageFromResource(_moodImageView, "rating_bof");
                     _ratingRequest.Text = Strings.HelpCommentTitleBofMood;
                     break;

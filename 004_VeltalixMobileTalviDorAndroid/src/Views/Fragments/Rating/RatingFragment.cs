@@ -139,7 +139,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
                 bofRatingZone.Alpha = (float)0.4;
                 sadRatingBad.Alpha = (float)0.4;
             }
-            else if (mood == SatisfactionMood.Bof) {
+            else if (mood == SatisfactionMood.Blah) {
                 happyRatingZone.Alpha = (float)0.4;
                 bofRatingZone.Alpha = (float)1;
                 sadRatingBad.Alpha = (float)0.4;
@@ -182,7 +182,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
         }
         private void OnBofMoodClicked(object sender, EventArgs args)
         {
-            ManageSatisfaction(SatisfactionMood.Bof);
+            ManageSatisfaction(SatisfactionMood.Blah);
         }
         private void OnSadMoodClicked(object sender, EventArgs args)
         {

@@ -86,7 +86,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.ViewHolders
             //Reset fonts
             customTextView.PaintFlags = PaintFlags.AntiAlias;
 
-            if (transactionType != TransactionType.Refund)
+            if (transactionType != TransactionType.ReLoad)
                 return customTextView.PaintFlags &= ~PaintFlags.StrikeThruText;
 
             return customTextView.PaintFlags |= PaintFlags.StrikeThruText;
@@ -102,8 +102,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.ViewHolders
             var informations = new Dictionary<TransactionType, (int Icon, int Template, int Color)>
             {
                 [TransactionType.Authorization] = (Resource.Drawable.icon_authorization, Resource.Style.TransactionExpandTextStyle, Resource.Color.primaryColor),
-                [TransactionType.Payment] = (Resource.Drawable.icon_payment, Resource.Style.TransactionExpandTextStyle, Resource.Color.paymentColor),
-                [TransactionType.Refund] = (Resource.Drawable.icon_refund, Resource.Style.TransactionExpandTextStyleRefund, Resource.Color.refundColor)
+                [TransactionType.Done] = (Resource.Drawable.icon_payment, Resource.Style.TransactionExpandTextStyle, Resource.Color.paymentColor),
+                [TransactionType.ReLoad] = (Resource.Drawable.icon_refund, Resource.Style.TransactionExpandTextStyleRefund, Resource.Color.refundColor)
             };
 
             return (_, transactionType) => informations[transactionType];

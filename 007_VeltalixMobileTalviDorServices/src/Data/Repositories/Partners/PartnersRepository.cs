@@ -10,7 +10,6 @@ using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Services.Data.Http;
 using Veltalix.Mobile.TalviDor.Services.Extentions;
 using Veltalix.Mobile.Framework.Extensions;
-using Veltalix.Mobile.TalviDor.Services.Common;
 using Xamarin.Essentials;
 
 namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories.Partners

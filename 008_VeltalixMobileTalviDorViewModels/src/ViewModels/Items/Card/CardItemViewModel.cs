@@ -7,7 +7,6 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card
     using Veltalix.Mobile.TalviDor.Models.Enums;
     using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
     using Veltalix.Mobile.TalviDor.ViewModels.Messages;
-    using Veltalix.Mobile.TalviDor.ViewModels.Utils;
     using GalaSoft.MvvmLight.Messaging;
     using Framework.Commands;
 
@@ -101,32 +100,32 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card
             if (card.Code == BeUniverseType.TRE.ProductCode)
             {
                 BeUniverseType = BeUniverseType.TRE;
-                productCode = WalletProductCode.BE_TRE;
+                productCode = WalletProductCode.TRE;
             }
             else if (card.Code == BeUniverseType.ECE.ProductCode)
             {
                 BeUniverseType = BeUniverseType.ECE;
-                productCode = WalletProductCode.BE_ECE;
+                productCode = WalletProductCode.ECE;
             }
             else if (card.Code == BeUniverseType.SCE.ProductCode)
             {
                 BeUniverseType = BeUniverseType.SCE;
-                productCode = WalletProductCode.BE_SCE;
+                productCode = WalletProductCode.SCE;
             }
             else if (card.Code == BeUniverseType.TCE.ProductCode)
             {
-                productCode = WalletProductCode.BE_TCE;
+                productCode = WalletProductCode.TCE;
                 BeUniverseType = BeUniverseType.TCE;
             }
 
             else if (card.Code == BeUniverseType.TRL.ProductCode)
             {
-                productCode = WalletProductCode.BE_TRL;
+                productCode = WalletProductCode.TRL;
                 BeUniverseType = BeUniverseType.TRL;
             }
             else if (card.Code == BeUniverseType.TCL.ProductCode)
             {
-                productCode = WalletProductCode.BE_TCL;
+                productCode = WalletProductCode.TCL;
                 BeUniverseType = BeUniverseType.TCL;
             }
         }

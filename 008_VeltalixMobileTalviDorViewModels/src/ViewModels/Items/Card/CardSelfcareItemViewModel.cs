@@ -6,7 +6,6 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card
     using Veltalix.Mobile.TalviDor.Models.Enums;
     using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
     using Veltalix.Mobile.TalviDor.ViewModels.Messages;
-    using Veltalix.Mobile.TalviDor.ViewModels.Utils;
     using GalaSoft.MvvmLight.Messaging;
     using Framework.Commands;
 

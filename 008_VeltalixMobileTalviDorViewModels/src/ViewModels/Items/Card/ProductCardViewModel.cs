@@ -4,6 +4,8 @@ using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.ViewModels.Messages;
 using GalaSoft.MvvmLight.Messaging;
 using System.Globalization;
+using System.Threading.Tasks;
+using Veltalix.Mobile.TalviDor.Services.Interfaces;
 
 namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card
 {
@@ -30,6 +32,11 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card
 
         public ReverseCommand OpenDetailPageCommand { get; private set; }
 
+        /// <summary>
+        /// Whether the wallet supports the product; set by the page that lists it.
+        /// </summary>
+        public bool IsSupported { get; set; }
+
         #endregion
 
         #region - Constructors -
@@ -55,6 +62,12 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card
 
             OpenDetailPageCommand = new ReverseCommand(Open);
         }
+
+        /// <summary>
+        /// The tile of one of the wallet's products.
+        /// </summary>
+        public static Task<ProductCardViewModel> FromProductTypeCode(WalletProductCode productCode, IWalletManager walletManager)
+            => Task.FromResult(new ProductCardViewModel(walletManager.Products[productCode]));
         #endregion
 
         #region - Private methods -

@@ -50,7 +50,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Carousel
                     UserCardStatus.Active => Strings.CM_Status_Active,
                     UserCardStatus.NotActive => Strings.CM_Status_Active,
                     UserCardStatus.Closed => Strings.CM_Status_Active,
-                    UserCardStatus.PendingDelivery => Strings.CM_Status_DeliveryPending,
+                    UserCardStatus.DeliveryPending => Strings.CM_Status_DeliveryPending,
                     UserCardStatus.Dispatched => Strings.CM_Status_DeliveryPending,
                     UserCardStatus.Created => Strings.CM_Status_DeliveryPending,
                     _ => string.Empty

@@ -65,7 +65,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account
             CacheRepository cacheRepository,
             ReferentialRepository referentialRepository,
             IErrorHandler errorHandler,
-            Services.Interfaces.IAnalyticsService analyticsService,
+            TalviDor.Services.Interfaces.IAnalyticsService analyticsService,
             Func<Task> cardAndNissValidatedAsync)
             : base(logoutService, universeManager, cacheRepository, referentialRepository, errorHandler, analyticsService)
         {

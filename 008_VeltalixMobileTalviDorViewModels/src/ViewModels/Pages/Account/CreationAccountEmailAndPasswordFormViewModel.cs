@@ -169,7 +169,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account
         {
             var ret = new List<(ValidationRule, bool)>(1)
             {
-                (ValidationRule.Equality, NewPassword == confirmPwd)
+                (ValidationRule.PasswordsEquality, NewPassword == confirmPwd)
             };
             return ret.Concat(Rules.PasswordChange.IsValid(confirmPwd)).ToList();
         }

@@ -1,7 +1,7 @@
 using Veltalix.Mobile.Framework.Commands;
 using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;

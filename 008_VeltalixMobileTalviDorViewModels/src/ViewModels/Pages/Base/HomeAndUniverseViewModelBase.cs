@@ -6,7 +6,7 @@ using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Carousel;
 using GalaSoft.MvvmLight.Messaging;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.Framework.Extensions;
 using Xamarin.Essentials;
 using System;
@@ -108,7 +108,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base
             var geolocationEnabledOnTheDevice =
                 locationService.IsLocationEnabledOnTheDevice();
             var resultState =
-                await locationService.GetLocationPermissionState() == LocationState.Granted;
+                await locationService.GetLocationPermissionState() == LocationState.Active;
 
 
             // Both the device setting and the app permission must hold; otherwise the list is

@@ -72,7 +72,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base
             if (canValidate == null || canValidate(value))
             {
                 propValidationRules.AddRange(validate(value));
-                inputState = propValidationRules.All(x => x.Item2) ? InputState.Valid : InputState.Invalid;
+                inputState = propValidationRules.All(x => x.Item2) ? InputState.Valid : InputState.Error;
             }
 
             ValidationReverseCommands[key].Execute(new ValidationResult(inputState, propValidationRules));

@@ -4,6 +4,7 @@ using Veltalix.Mobile.Framework;
 using Veltalix.Mobile.Framework.Commands;
 using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.TalviDor.Localization;
+using Veltalix.Mobile.TalviDor.Models.DTO;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Models.GlobalParameters;
@@ -12,7 +13,7 @@ using Veltalix.Mobile.TalviDor.Services.Extensions;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.ViewModels.Interfaces;
 using Veltalix.Mobile.TalviDor.ViewModels.Parameters;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card;
@@ -83,6 +84,11 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base
                 return navigationService;
             }
         }
+
+        /// <summary>
+        /// The look of the page's product (header, logo, footer, colour), set by the pages that show one.
+        /// </summary>
+        public PageStyleModel Style { get; protected set; }
 
         public virtual void SetNavigationData(object parameter)
         {

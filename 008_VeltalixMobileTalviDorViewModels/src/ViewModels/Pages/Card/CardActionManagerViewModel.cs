@@ -7,8 +7,7 @@ using Veltalix.Mobile.TalviDor.Models.DTO.Card;
 using Veltalix.Mobile.TalviDor.Models.Enums.Card;
 using Veltalix.Mobile.TalviDor.Models.Validation;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
-using Veltalix.Mobile.TalviDor.Services.Helpers.Extensions;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
@@ -170,8 +169,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
             return new System.Collections.Generic.Dictionary<string, ValidationModel<string>>
             {
                 [nameof(Niss)] = ValidationModel
-                    .Of(nameof(Niss), () => Niss.Replace(" ", string.Empty))
-                    .With(x =>
+                    .Of(nameof(Niss), () => Niss.Replace(" ", string.Empty), x =>
                     {
                         ValidateModel(nameof(Niss), x, Rules.NISSOrPoliceMatricule.IsValid, Rules.NISSOrPoliceMatricule.CanValidate);
                     })

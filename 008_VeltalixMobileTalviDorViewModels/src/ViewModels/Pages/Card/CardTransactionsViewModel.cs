@@ -9,7 +9,6 @@ using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
 using Veltalix.Mobile.TalviDor.ViewModels.Parameters;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Base;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card;
-using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Wallet;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base;
 using System;
 using System.Collections.Generic;

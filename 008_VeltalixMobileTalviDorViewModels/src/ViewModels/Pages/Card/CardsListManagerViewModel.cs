@@ -71,7 +71,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
         public SyncCommand ActivateCardCommand { get; private set; }
         public string NoCardsText => Strings.User_Cards_No_Data;
         public bool SupressFirstRun { get; set; } = false;
-        public CardManagementStartPoint StartPoint { get; set; } = CardManagementStartPoint.Main;
+        public CardManagementStartPoint StartPoint { get; set; } = CardManagementStartPoint.Menu;
         public List<(string csn, PaymentButtonType, DigitalCardStatus)> PaymentButtons { get; set; }
 
         public override void SetNavigationData(object parameter)
@@ -106,7 +106,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
         /// </summary>
         public SyncCommand GoBackCommand => new SyncCommand(() =>
         {
-            if (StartPoint == CardManagementStartPoint.Main)
+            if (StartPoint == CardManagementStartPoint.Menu)
             {
                 OpenMenuCommand.Execute();
                 return;

@@ -6,7 +6,6 @@ using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.Framework.Extensions;
 using Veltalix.Mobile.TalviDor.Localization;
 using Veltalix.Mobile.TalviDor.Models.DTO.Product;
-using Veltalix.Mobile.TalviDor.Models.DTO.Terminal;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;

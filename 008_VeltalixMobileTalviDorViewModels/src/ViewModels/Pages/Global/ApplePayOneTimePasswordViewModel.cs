@@ -344,7 +344,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Global
         {
             if (_code == null || _code.Length != 6)
             {
-                OneTimePasswordErrorKind = OneTimePasswordErrorKind.Invalid;
+                OneTimePasswordErrorKind = OneTimePasswordErrorKind.InvalidCode;
                 return false;
             }
             else if (!_code.All(char.IsDigit))
@@ -367,7 +367,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Global
         {
             try
             {
-                var response = await _userRepository.RequestIdentityVerification(VerificationMethod.Sms, IdentityVerificationContext.AddApplePay, _userRepository.UserIdentifier);
+                var response = await _userRepository.RequestIdentityVerification(VerificationMethod.Sms, IdentityVerificationContext.Digitalization, _userRepository.UserIdentifier);
                 if (!response.HasError)
                 {
                     OneTimePasswordErrorKind = OneTimePasswordErrorKind.None;
@@ -395,7 +395,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Global
         {
             _analyticsService.TrackEvent(AnalyticsStrings.ApplePayInAppProvisioningValidationIdentity);
 
-            return _userRepository.ValidateIdentity(IdentityVerificationContext.AddApplePay, code);
+            return _userRepository.ValidateIdentity(IdentityVerificationContext.Digitalization, code);
         }
     }
 }

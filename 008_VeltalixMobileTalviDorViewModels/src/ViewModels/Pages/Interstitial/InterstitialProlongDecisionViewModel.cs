@@ -8,8 +8,6 @@ using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Interstitial.Base;
 using Veltalix.Mobile.TalviDor.ViewModels.Parameters;
-using Veltalix.Mobile.TalviDor.ViewModels.Utilities.NavigateTo;
-using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Transaction;
 
 namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Interstitial
 {

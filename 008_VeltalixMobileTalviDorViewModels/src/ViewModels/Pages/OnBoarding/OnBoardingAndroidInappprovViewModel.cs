@@ -48,7 +48,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
         /// </summary>
         public override List<OnBoardingElementModel> Controls => new List<OnBoardingElementModel>()
         {
-            new OnBoardingElementModel((ControlType.Label, Strings.OnBoarding_Inapprov_msg_droid, OnBoardingElementType.Content)),
+            new OnBoardingElementModel((ControlType.StaticText, Strings.OnBoarding_Inapprov_msg_droid, OnBoardingElementType.Default)),
         };
     }
 }

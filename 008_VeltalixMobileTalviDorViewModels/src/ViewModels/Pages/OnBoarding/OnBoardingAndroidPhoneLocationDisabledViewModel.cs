@@ -21,7 +21,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
                 // Each read builds a new list, so changes a caller makes to it are lost.
                 return new List<OnBoardingElementModel>
                 {
-                   new OnBoardingElementModel((ControlType.StaticText, Strings.Geoloc_Phone_Request,OnBoardingElementType.GoToOsSettings))
+                   new OnBoardingElementModel((ControlType.StaticText, Strings.Geoloc_Phone_Request,OnBoardingElementType.Geolocation))
                 };
             }
         }

@@ -56,7 +56,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
                 // settings; the other steps use None.
                 return new List<OnBoardingElementModel>
                 {
-                    new OnBoardingElementModel((ControlType.ButtonOutlined, Strings.Geoloc_App_Request, OnBoardingElementType.OpenSetting))
+                    new OnBoardingElementModel((ControlType.Button, Strings.Geoloc_App_Request, OnBoardingElementType.Notification))
                 };
             }
         }

@@ -61,7 +61,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
                 // controls through it.
                 return new List<OnBoardingElementModel>
                 {
-                    new OnBoardingElementModel((ControlType.Text, Strings.OnBoarding_Inapprov_msg_ios, OnBoardingElementType.None)),
+                    new OnBoardingElementModel((ControlType.StaticText, Strings.OnBoarding_Inapprov_msg_ios, OnBoardingElementType.Default)),
                 };
             }
         }

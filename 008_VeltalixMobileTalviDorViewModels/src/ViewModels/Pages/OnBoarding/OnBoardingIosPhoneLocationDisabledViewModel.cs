@@ -27,21 +27,21 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
             {
                 return new List<OnBoardingElementModel>
                 {
-                    new OnBoardingElementModel((ControlType.ButtonText, Strings.Geoloc_App_Request , OnBoardingElementType.None))
+                    new OnBoardingElementModel((ControlType.Button, Strings.Geoloc_App_Request , OnBoardingElementType.Default))
                     {
                         // Every entry shares the same label, control type and element type None.
                         // Only the Data model tells the steps apart.
                         Data = new OnBoardingSettingsModel("device_settings", "Ouvrez l'application Réglages")
                     },
-                     new OnBoardingElementModel((ControlType.ButtonText, Strings.Geoloc_App_Request , OnBoardingElementType.None))
+                     new OnBoardingElementModel((ControlType.Button, Strings.Geoloc_App_Request , OnBoardingElementType.Default))
                     {
                         Data = new OnBoardingSettingsModel("privacy_settings", "Sélectionnez \"Confidentialité\"")
                     },
-                      new OnBoardingElementModel((ControlType.ButtonText, Strings.Geoloc_App_Request , OnBoardingElementType.None))
+                      new OnBoardingElementModel((ControlType.Button, Strings.Geoloc_App_Request , OnBoardingElementType.Default))
                     {
                         Data = new OnBoardingSettingsModel("location_settings", "Sélectionnez \"Service de localisation\"")
                     },
-                       new OnBoardingElementModel((ControlType.ButtonText, Strings.Geoloc_App_Request , OnBoardingElementType.None))
+                       new OnBoardingElementModel((ControlType.Button, Strings.Geoloc_App_Request , OnBoardingElementType.Default))
                     {
                         Data = new OnBoardingSettingsModel("switch_toggled","Activez l'option \"Service de localisation\"")
                     }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using Veltalix.Mobile.Framework.Commands;
@@ -43,7 +44,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
         /// navigation runs fire-and-forget, so its failures reach ErrorHandler rather than the
         /// caller.
         /// </summary>
-        public SyncCommand<string> GoFromOnBoardingToInAppProvisioningCommand => new SyncCommand<string>(cardUrl => TaskUtilities.FireAndForgetSafeAsync(_paymentFacade.NavigateToPaymentAsync(cardUrl), ErrorHandler));
+        public SyncCommand<string> GoFromOnBoardingToInAppProvisioningCommand => new SyncCommand<string>(cardUrl => TaskUtilities.FireAndForgetSafeAsync(_paymentFacade.NavigateToPaymentAsync(cardUrl, CancellationToken.None), ErrorHandler));
         /// <summary>
         /// Always opens the card manager with the overdraft-location start point, whichever
         /// onboarding page triggered it.

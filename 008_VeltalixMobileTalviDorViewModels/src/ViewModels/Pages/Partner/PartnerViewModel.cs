@@ -12,7 +12,7 @@ using Veltalix.Mobile.TalviDor.Models.DTO.Partners;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Models.Enums.Outlet;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Partners;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
@@ -305,7 +305,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
 
             // List view asks for AroundMe results and map view asks for ClosestOutlets.
             var request = PartnersRequest.Make(
-                                        _partnerViewType == PartnerViewType.List ? RequestOutletType.AroundMe : RequestOutletType.ClosestOutlets,
+                                        _partnerViewType == PartnerViewType.List ? RequestOutletType.List : RequestOutletType.Map,
                                         CurrentPage,
                                         location,
                                         _searchText,
@@ -407,7 +407,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
                 await LoadPartnersAsync(CameraPosition);
             }
 
-            AroundMeItemViewModel = new AroundMeItemViewModel(new OutletBE(), _walletManager, NavigationService, WalletProductCode.Meal);
+            AroundMeItemViewModel = new AroundMeItemViewModel(new OutletBE(), _walletManager, NavigationService, WalletProductCode.TRE);
         }
 
         /// <summary>
@@ -435,8 +435,8 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
         private async Task MapStateChanged(MapState mapState)
         {
             await mapState.Match()
-                          .With<Func<Task>>(x => x == MapState.Resuming, x => ResumeHandler)
-                          .With(x => x == MapState.Searching, x => ReloadMarkersHandler)
+                          .With<Func<Task>>(x => x == MapState.ResumeView, x => ResumeHandler)
+                          .With(x => x == MapState.ReloadMarkers, x => ReloadMarkersHandler)
                           .Else(x => null)
                           .Do()
                           ?.Invoke();

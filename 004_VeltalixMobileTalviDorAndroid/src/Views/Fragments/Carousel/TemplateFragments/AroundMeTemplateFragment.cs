@@ -93,7 +93,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel.TemplateFrag
             var gpsStatus = await _locationService.GetLocationPermissionState();
             // Only DeviceLocationEnabled counts as allowed; every other state shows the
             // explanation card.
-            _geolocationIsAllowedForTheApp = gpsStatus == LocationState.DeviceLocationEnabled;
+            _geolocationIsAllowedForTheApp = gpsStatus == LocationState.Active;
 
             if (_geolocationIsEnabledOnTheDevice && _geolocationIsAllowedForTheApp)
             {

@@ -25,7 +25,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Base
         where TItemViewModel : class
         where TViewHolder : ViewHolders.Base.Base.ItemViewModelViewHolderBase<TItemViewModel>
     {
-        private TypeEnum _filter = TypeEnum.Default;
+        private TypeEnum _filter = TypeEnum.All;
         
         private const int EmtyResultLayout = Resource.Layout.div_no_results_cell;
        

@@ -27,7 +27,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.OnBoarding
                                .With(x => x == ControlType.Button, x => (int)ControlType.Button)
                                .With(x => x == ControlType.Switch, x => (int)ControlType.Switch)
                                .With(x => x == ControlType.AppReview, x => (int)ControlType.AppReview)
-                               .With(x => x == ControlType.PopUpReview, x => (int)ControlType.PopUpReview)
+                               .With(x => x == ControlType.Inappprov, x => (int)ControlType.Inappprov)
                                .Else(x => (int)CellType.Item)
                                .Do();
 
@@ -63,7 +63,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.OnBoarding
                 return new OnBoardingSwitchViewHolder(view, OnClick);
             }
 
-            if (controlType == ControlType.PopUpReview)
+            if (controlType == ControlType.Inappprov)
             {
                 var view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.div_onboarding_inappprov_cell, parent, false);
                 view.SetMinimumHeight(150);

@@ -1,6 +1,5 @@
 using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.TalviDor.ViewModels.Adapters;
-using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Tabs.Transac.Datas.SolOnTop;
 using System;
 using System.Threading.Tasks;
 
@@ -16,10 +15,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
 
         public bool FirstLocationLoad { get; set; } = true;
 
-        public GeolocalisableSoldViewModelBase(Services.Interfaces.User.ILogoutService logoutService,
-            Services.Interfaces.ILocationService locationservice,
-            Services.Interfaces.Universe.IUniverseManager universeManager,
-            Services.Interfaces.IWalletManager walletManager,
+        public GeolocalisableSoldViewModelBase(TalviDor.Services.Interfaces.User.ILogoutService logoutService,
+            TalviDor.Services.Interfaces.ILocationService locationservice,
+            TalviDor.Services.Interfaces.Universe.IUniverseManager universeManager,
+            TalviDor.Services.Interfaces.IWalletManager walletManager,
             TalviDor.Services.Data.Repositories.CacheRepository cacheRepository,
             TalviDor.Services.Data.Repositories.ReferentialRepository referentialRepository,
             IErrorHandler errorHandler, TalviDor.Services.Interfaces.IAnalyticsService analyticsService) : base(logoutService,
@@ -40,7 +39,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
             await Location.Load();
 
             // Pour les écrans qui utilise un header avec la carte -> on relance le chargement une fois la position obtenue
-            RaisePropertyChanged(nameof(Current));
+            RaisePropertyChanged(nameof(Location.Current));
 
             await base.LoadDataAsync();
 

@@ -45,12 +45,12 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
         /// <summary>
         /// Geolocalisation Activée ou non
         /// </summary>
-        public bool GeolocationIsActive => !(locationService.LastSuccesfullyObtainedState == LocationState.Off);
+        public bool GeolocationIsActive => !(locationService.LastSuccesfullyObtainedState == LocationState.NotEnabled);
 
         /// <summary>
         /// Geolocalisation Autorisée ou non
         /// </summary>
-        public bool GeolocationIsAuthorized => locationService.LastSuccesfullyObtainedState == LocationState.On;
+        public bool GeolocationIsAuthorized => locationService.LastSuccesfullyObtainedState == LocationState.Active;
 
         public ReverseCommand LocationStateReverseCommand => _locationStateReverseCommand
             ?? (_locationStateReverseCommand = new ReverseCommand());
@@ -58,7 +58,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
         /// <summary>
         /// Same test as GeolocationIsAuthorized: true only in state On.
         /// </summary>
-        public bool LocationIsAvailable => locationService.LastSuccesfullyObtainedState == LocationState.On;
+        public bool LocationIsAvailable => locationService.LastSuccesfullyObtainedState == LocationState.Active;
 
         /// <summary>
         /// Durée en minutes pendant laquelle la position est mise en cache
@@ -75,7 +75,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
             CacheRepository cacheRepository,
             ReferentialRepository referentialRepository,
             IErrorHandler errorHandler,
-            Services.Interfaces.IAnalyticsService analyticsService) : base(logoutService, universeManager,
+            TalviDor.Services.Interfaces.IAnalyticsService analyticsService) : base(logoutService, universeManager,
                 cacheRepository, referentialRepository, errorHandler, analyticsService)
         {
             this.locationService = locationService ?? throw new ArgumentNullException(nameof(locationService));

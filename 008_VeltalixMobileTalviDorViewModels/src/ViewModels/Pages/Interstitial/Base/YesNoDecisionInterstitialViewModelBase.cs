@@ -1,4 +1,3 @@
-using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Transaction;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Veltalix.Mobile.Framework.Error;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Veltalix.Mobile.TalviDor.Models.DTO.Common;
 using Veltalix.Mobile.TalviDor.Models.DTO.OnBoarding;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
