@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Veltalix.Mobile.Cache;
+using Veltalix.Mobile.TalviDor.Models.DTO.Response;
+using Veltalix.Mobile.TalviDor.Services;
+using Veltalix.Mobile.TalviDor.Services.Login;
+using Xunit;
+
+namespace Veltalix.Mobile.Tests
+{
+    /// <summary>
+    /// What the services read from the servers and keep: the id token's claims, the reply envelope, the
+    /// configuration file and the cache with its expiry.
+    /// </summary>
+    public class ServiceDataTests
+    {
+        private static string Base64Url(string json)
+            => Convert.ToBase64String(Encoding.UTF8.GetBytes(json)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+
+        [Theory]
+        [InlineData("jan")]
+        [InlineData("marie.dubois@example.com")]
+        [InlineData("ab")]
+        public void IdTokenGivesUsernameAndExpiryWhateverItsPadding(string username)
+        {
+            var token = Base64Url("{\"alg\":\"HS256\"}") + "." + Base64Url($"{{\"username\":\"{username}\",\"exp\":1767225600}}") + ".sig";
+
+            Assert.Equal(username, token.DecodeUsernameFromJwtToken());
+            Assert.Equal(1767225600, token.DecodeExpiresAtFromJwtToken());
+        }
+
+        [Theory]
+        [InlineData("succeeded", true)]
+        [InlineData("success", true)]
+        [InlineData("partially_succeeded", false)]
+        [InlineData("failed", false)]
+        public void EnvelopeSucceedsOnlyOnASuccessStatus(string status, bool succeeded)
+        {
+            var envelope = JsonConvert.DeserializeObject<TypedJalbebexData<string>>(
+                $"{{\"meta\":{{\"status\":\"{status}\",\"messages\":[{{\"code\":\"E42\",\"message\":\"Card not found\"}}]}},\"data\":\"x\"}}");
+
+            Assert.Equal(succeeded, envelope.Meta.IsSucceeded);
+            Assert.Equal("Card not found", envelope.Meta.Messages[0].MessageString);
+        }
+
+        [Fact]
+        public async Task ConfigurationIsReadUnderItsJsonNames()
+        {
+            var provider = new ConfigurationProvider(() => "{\"BaseAddress\":\"http://127.0.0.1:5080/beneficiary/\",\"helpBackOfficeUrlApi\":\"http://127.0.0.1:5080/helpdesk\",\"ednConnectTargetEkivita\":\"veltalix-eshop\",\"balanceCacheDurationMins\":\"5\"}");
+
+            var configuration = await provider.GetAsync(CancellationToken.None);
+
+            Assert.Equal("http://127.0.0.1:5080/beneficiary/", configuration.BaseAddress);
+            Assert.Equal("http://127.0.0.1:5080/helpdesk", configuration.HelpEndpoint);
+            Assert.Equal("veltalix-eshop", configuration.EdnConnectTargetEkivita);
+            Assert.Equal("5", configuration.BalanceCacheDurationMins);
+        }
+
+        [Fact]
+        public async Task ExpiredEntryStaysReadableUntilTheNextStartClearsIt()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "veltalix-tests-" + Guid.NewGuid().ToString("N")));
+            var cache = new CacheRepository();
+            cache.Initialize("tests");
+            await cache.InsertDataAsync("fresh", "kept", TimeSpan.FromMinutes(5), CancellationToken.None);
+            await cache.InsertDataAsync("stale", "old", TimeSpan.FromMinutes(-1), CancellationToken.None);
+
+            Assert.False(cache.IsExpired("fresh"));
+            Assert.True(cache.IsExpired("stale"));
+            Assert.Equal((true, "old"), await cache.GetDataAsync<string>("stale", CancellationToken.None));
+
+            cache.Initialize("tests");
+
+            Assert.Equal((false, (string)null), await cache.GetDataAsync<string>("stale", CancellationToken.None));
+            Assert.Equal((true, "kept"), await cache.GetDataAsync<string>("fresh", CancellationToken.None));
+        }
+    }
+}
