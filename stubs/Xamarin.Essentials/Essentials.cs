@@ -17,13 +17,13 @@ namespace Xamarin.Essentials
 {
     public static class Platform
     {
-        internal static Context AppContext => Android.App.Application.Context;
+        internal static Context AppContext => global::Android.App.Application.Context;
 
-        public static void Init(Android.App.Application application)
+        public static void Init(global::Android.App.Application application)
         {
         }
 
-        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults)
+        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, global::Android.Content.PM.Permission[] grantResults)
         {
         }
 
@@ -145,7 +145,7 @@ namespace Xamarin.Essentials
         /// <summary>Opens the page in the phone's browser: an ACTION_VIEW intent for the address.</summary>
         public static Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options)
         {
-            Platform.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri.AbsoluteUri)));
+            Platform.StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(uri.AbsoluteUri)));
             return Task.FromResult(true);
         }
     }
@@ -153,7 +153,7 @@ namespace Xamarin.Essentials
     public static class PhoneDialer
     {
         public static void Open(string number)
-            => Platform.StartActivity(new Intent(Intent.ActionDial, Android.Net.Uri.Parse("tel:" + Uri.EscapeDataString(number ?? string.Empty))));
+            => Platform.StartActivity(new Intent(Intent.ActionDial, global::Android.Net.Uri.Parse("tel:" + Uri.EscapeDataString(number ?? string.Empty))));
     }
 
     public static class Map
@@ -165,7 +165,7 @@ namespace Xamarin.Essentials
             var uri = options.NavigationMode == NavigationMode.None
                 ? $"geo:{point}?q={point}({Uri.EscapeDataString(options.Name ?? string.Empty)})"
                 : $"google.navigation:q={point}&mode={options.NavigationMode switch { NavigationMode.Walking => "w", NavigationMode.Bicycling => "b", _ => "d" }}";
-            Platform.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri)));
+            Platform.StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(uri)));
             return Task.CompletedTask;
         }
     }
@@ -192,7 +192,7 @@ namespace Xamarin.Essentials
             return GetLastKnownLocationAsync();
         }
 
-        private static Location ToLocation(Android.Locations.Location location)
+        private static Location ToLocation(global::Android.Locations.Location location)
             => location == null ? null : new Location(location.Latitude, location.Longitude, DateTimeOffset.FromUnixTimeMilliseconds(location.Time)) { Accuracy = location.Accuracy };
     }
 
@@ -215,7 +215,7 @@ namespace Xamarin.Essentials
 
     public static class AppInfo
     {
-        private static Android.Content.PM.PackageInfo Package => Platform.AppContext.PackageManager.GetPackageInfo(PackageName, 0);
+        private static global::Android.Content.PM.PackageInfo Package => Platform.AppContext.PackageManager.GetPackageInfo(PackageName, 0);
 
         public static string PackageName => Platform.AppContext.PackageName;
 
@@ -230,7 +230,7 @@ namespace Xamarin.Essentials
         public static AppTheme RequestedTheme => AppTheme.Light;
 
         public static void ShowSettingsUI()
-            => Platform.StartActivity(new Intent(Android.Provider.Settings.ActionApplicationDetailsSettings, Android.Net.Uri.Parse("package:" + PackageName)));
+            => Platform.StartActivity(new Intent(global::Android.Provider.Settings.ActionApplicationDetailsSettings, global::Android.Net.Uri.Parse("package:" + PackageName)));
     }
 
     public static class DeviceInfo

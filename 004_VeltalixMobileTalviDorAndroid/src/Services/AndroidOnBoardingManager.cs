@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Veltalix.Mobile.TalviDor.Models.Enums;
-using Veltalix.Mobile.TalviDor.Models.Tokens;
 using Veltalix.Mobile.TalviDor.Services;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
@@ -9,7 +8,7 @@ using Xamarin.Essentials.Interfaces;
 
 namespace Veltalix.Mobile.TalviDor.Android.Services
 {
-	public class AndroidOnBoardingManager : GeneralOnBoardingManager
+	public class AndroidOnBoardingManager : GeneralOnBoardingManager, IOnBoardingManager
 	{
 		public AndroidOnBoardingManager(IPreferences preferences, IUniverseManager universeManager, ISecureStorage secureStorage) : base(preferences, universeManager, secureStorage)
 		{

@@ -4,7 +4,7 @@ using Veltalix.Mobile.TalviDor.Android.Interfaces;
 using Veltalix.Mobile.TalviDor.Models.Exceptions;
 using Veltalix.Mobile.TalviDor.Services;
 using Veltalix.Mobile.TalviDor.Services.Base;
-using Veltalix.Mobile.TalviDor.Services.Instances;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account;
 using GalaSoft.MvvmLight.Ioc;
 using Android.Content;

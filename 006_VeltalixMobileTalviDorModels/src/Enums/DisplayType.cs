@@ -18,5 +18,9 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         Pan,
         Niss,
         VoidableCalendar,
+        Number,
+        DocumentNumber,
+        DropDown,
+        MonetaryValueKeypad,
     }
 }

@@ -14,5 +14,9 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         EnrollmentServiceUnavailable,
         TermsAndConditionsTimedOut,
         TermsAndConditionsNotLoaded,
+        UserAddressMissingOrTermsError,
+        ActiveDeviceWrongAccount,
+        GooglePayUnavailableTemporarilyAtTheMoment,
+        WalletVcnUserCancelledProvisioning,
     }
 }

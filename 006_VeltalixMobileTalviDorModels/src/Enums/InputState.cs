@@ -9,5 +9,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         Valid,
         Error,
         Disable,
+        Mandatory,
+        Termiate,
     }
 }

@@ -8,6 +8,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         AskUserToNfcSettings,
         AskUserToNfcPaymentSettings,
         AskUserToAddLockingMethod,
-        AskUserForCameraPermission
+        AskUserForCameraPermission,
+        ShowWalletCardsIncorrect,
     }
 }

@@ -288,7 +288,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
 
             // The cache entry is removed only after Tap and Pay confirms the deletion. Any other
             // status leaves the cache as it was.
-            if (deletionStatus == DigitalizationDeletionStatus.Ok)
+            if (deletionStatus == DigitalizationDeletionStatus.Completed)
             {
                 await couchbaseWalletCardRepository.DeleteWalletCardByReferenceAsync(ServiceType, cardReference, cancellationToken).ConfigureAwait(true);
             }
@@ -416,7 +416,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             // If there is no current activity, the event is silently dropped. Handlers always run
             // on the UI thread.
             CurrentActivity?.RunOnUiThread(() =>
-                    DigitalCardStatusChangedLocal?.Invoke(this, new PaymentDigitalizationEventArgs(cardReference, digitalCardStatus, isDefault, CardDigitalizationStatus.Digitalized)));
+                    DigitalCardStatusChangedLocal?.Invoke(this, new PaymentDigitalizationEventArgs(cardReference, digitalCardStatus, isDefault, CardDigitalizationStatus.Completed)));
         }
 
 
@@ -546,7 +546,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             {
                 throw new GeneralPaymentException(ContactLessPayment.GooglePay, "MaxNumberOfDigitalizations", false)
                 {
-                    ErrorMessage = GeneralPaymentErrorMessage.YouCannotDigitalizeMoreThanOneCard,
+                    ErrorMessage = GeneralPaymentErrorMessage.MaxNumberOfDigitalizations,
                 };
             }
 
@@ -574,7 +574,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                 DigitalCardId = tokenized,
                 TokenizedCardId = tokenized,
                 IsPaymentDefaultCard = false,
-                DigitalizationCardStatus = CardDigitalizationStatus.Digitalized,
+                DigitalizationCardStatus = CardDigitalizationStatus.Completed,
                 User = userRepository.UserIdentifier,
             };
 
@@ -585,7 +585,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                 googleDigitalizedCard.CardReference,
                 googleDigitalizedCard.DigitalCardId,
                 googleDigitalizedCard.TokenizedCardId,
-                (short)GoogleTokenStatus.Pending,
+                (short)DigitalCardStatus.Pending,
                 (int)googleDigitalizedCard.DigitalizationCardStatus,
                 googleDigitalizedCard.IsPaymentDefaultCard,
                 cancellationToken).ConfigureAwait(true);

@@ -219,11 +219,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                 switch (tokenStatus.TokenState)
                 {
                     case 5:
-                        return DigitalCardStatus.PendingActivation;
+                        return DigitalCardStatus.Activated;
                     case 1:
-                        return DigitalCardStatus.NotFound;
+                        return DigitalCardStatus.NotDigitalized;
                     case 4:
-                        return DigitalCardStatus.PendingAddition;
+                        return DigitalCardStatus.Suspended;
                     default:
                         return DigitalCardStatus.Unknown;
                 }
@@ -231,11 +231,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             }
             catch (AndroidTapAndPayGenericException ex) when (ex.ErrorCode == 15003)
             {
-                return DigitalCardStatus.NotFound;
+                return DigitalCardStatus.NotDigitalized;
             }
             catch (ApiException)
             {
-                return DigitalCardStatus.NotFound;
+                return DigitalCardStatus.NotDigitalized;
             }
         }
 
@@ -301,17 +301,17 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                 var result = await taskCompletionSource.Task;
                 cancellationToken.ThrowIfCancellationRequested();
 
-                return result.IsOk ? DigitalizationDeletionStatus.Deleted : DigitalizationDeletionStatus.Ignored;
+                return result.IsOk ? DigitalizationDeletionStatus.Completed : DigitalizationDeletionStatus.Canceled;
             }
             catch (AndroidTapAndPayGenericException ex) when (ex.ErrorCode == 15003 || ex.ErrorCode == 15002)
             {
-                return DigitalizationDeletionStatus.Deleted;
+                return DigitalizationDeletionStatus.Completed;
             }
             catch (ApiException)
             {
                 // Other API failures mean no deletion took place, which is kept distinct from the
                 // user declining (Ignored).
-                return DigitalizationDeletionStatus.NotPerformed;
+                return DigitalizationDeletionStatus.Failed;
             }
         }
 
@@ -367,7 +367,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             {
                 var exceptionMessage = GPayHelper.GetTapAndPayStatusCodesMessage(e.ErrorCode);
                 analyticsService.TrackEvent(AnalyticsStrings.TapAndPayCreateWalletFailed(exceptionMessage));
-                GeneralPaymentErrorMessage tapAndPayErrorMessageName = GeneralPaymentErrorMessage.Generic;
+                GeneralPaymentErrorMessage tapAndPayErrorMessageName = GeneralPaymentErrorMessage.GPayCommonError;
 
                 // Codes 17 and 15009 are mapped to the missing-address-or-terms message and 8 to
                 // the wrong-account message; all others use the generic message.

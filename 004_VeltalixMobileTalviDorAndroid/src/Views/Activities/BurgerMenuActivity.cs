@@ -7,20 +7,17 @@ using Android.Widget;
 using AndroidX.CardView.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
-using AndroidX.ViewPager.Widget;
 using Veltalix.Mobile.Framework.Helpers;
 using Veltalix.Mobile.TalviDor.Android.Enums;
 using Veltalix.Mobile.TalviDor.Android.Helpers;
 using Veltalix.Mobile.TalviDor.Android.Localization;
 using Veltalix.Mobile.TalviDor.Android.Views.Activities.Base;
-using Veltalix.Mobile.TalviDor.Android.Views.Fragments.BurgerMenu;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters;
 using Veltalix.Mobile.TalviDor.Localization;
 using Veltalix.Mobile.TalviDor.Localization.Interfaces;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.ViewModels.Messages;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages;
-using Essential.Localization;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using Xamarin.Essentials;
@@ -34,7 +31,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
     [Activity(ScreenOrientation = ScreenOrientation.Portrait)]
     public class BurgerMenuActivity : ActivityBase<BurgerMenuViewModel>
     {
-        private Services.Interfaces.IAnalyticsService analyticsService;
+        private TalviDor.Services.Interfaces.IAnalyticsService analyticsService;
         private BurgerMenuItemCellAdapter _adapter;
         private RecyclerView _recyclerView;
         private TextView _usernameLabel;

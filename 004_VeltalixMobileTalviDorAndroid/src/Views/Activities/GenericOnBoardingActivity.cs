@@ -24,7 +24,6 @@ using System;
 using System.Diagnostics;
 using GalaSoft.MvvmLight.Ioc;
 using Veltalix.Mobile.TalviDor.Android.Enums;
-using Veltalix.Mobile.TalviDor.Android.Environment;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Models.DTO.OnBoarding;
 

@@ -470,7 +470,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
                 if (ViewModel.IsLoading)
                 {
                     // Note: we pass false so that the dialog cannot be canceled
-                    ShowProgressDialog(completedCallback: null, cancelParameters: null, isCancelable: false);
+                    ShowProgressDialog(cancelable: false);
                 }
                 else
                 {

@@ -3,21 +3,17 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.Net;
-using Android.Nfc;
 using Android.OS;
 using Android.Provider;
 using Android.Runtime;
 using Android.Views;
 using Android.Views.InputMethods;
 using AndroidX.AppCompat.App;
-using AndroidX.Core.App;
-using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
 using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.TalviDor.Android.Enums;
 using Veltalix.Mobile.TalviDor.Android.Helpers;
 using Veltalix.Mobile.TalviDor.Android.Views.Fragments.Base;
-using Veltalix.Mobile.TalviDor.Interfaces;
 using Veltalix.Mobile.TalviDor.Localization;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
@@ -254,6 +250,18 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Base
                     _progressDialog?.Dispose();
                     _progressDialog = null;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Completes the wait that SetActivityResultTaskCompletion registered for this request code.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode == _activityRequestCode)
+            {
+                _activityResultTaskCompletion?.TrySetResult(new ActivityResultValue(resultCode, data));
             }
         }
 

@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using Veltalix.Mobile.TalviDor.Android.Helpers;
 using Veltalix.Mobile.TalviDor.Android.Interfaces;
-using Veltalix.Mobile.TalviDor.Android.Tools;
 using Veltalix.Mobile.TalviDor.Android.Views.Fragments.Base;
 using Veltalix.Mobile.TalviDor.Android.Views.UserControls;
 using Veltalix.Mobile.TalviDor.Localization;

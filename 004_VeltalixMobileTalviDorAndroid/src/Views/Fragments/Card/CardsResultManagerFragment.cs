@@ -93,18 +93,18 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
                 }
                 switch (ViewModel.CardResultNavigationParameterData.Type)
                 {
-                    case CardManagementActionType.SuspendRequest:
+                    case CardManagementActionType.Suspend:
                         // Suspend and block share the same image.
                         SetImageFromResource(_resultImage, "ic_card_block");
                         _viewTitle.Text = Strings.CM_SuspendViewTitle;
                         _purposeTitle.Text = Strings.CM_Suspend_Success_text;
                         break;
-                    case CardManagementActionType.ActiveRequest:
+                    case CardManagementActionType.Activate:
                         SetImageFromResource(_resultImage, "ic_card_success");
                         _viewTitle.Text = Strings.CM_Btn_Active_Card;
                         _purposeTitle.Text = Strings.CM_Activate_Success_Text;
                         break;
-                    case CardManagementActionType.BlockRequest:
+                    case CardManagementActionType.Block:
                         SetImageFromResource(_resultImage, "ic_card_block");
                         _viewTitle.Text = Strings.CM_BlockViewTitle;
                         _purposeTitle.Text = Strings.CM_Block_Success_Text;

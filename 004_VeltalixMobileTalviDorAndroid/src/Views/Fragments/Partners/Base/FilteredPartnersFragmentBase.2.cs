@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Widget;
 using Veltalix.Mobile.TalviDor.Android.Interfaces;
 using Veltalix.Mobile.TalviDor.Android.Views.Fragments.Base;
-using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Partners;
 using Veltalix.Mobile.TalviDor.Android.Views.UserControls;
 using Veltalix.Mobile.TalviDor.ViewModels.Parameters;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base;
@@ -16,7 +15,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners.Base
     /// Base for screens that list partner outlets under a filter. Pressing back finishes the whole
     /// hosting activity instead of popping this fragment.
     /// </summary>
-    public abstract class FilteredPartnersFragmentBase<TViewModel> : FragmentBase<TViewModel>, IBackButtonListener
+    public abstract partial class FilteredPartnersFragmentBase<TViewModel> : FragmentBase<TViewModel>, IBackButtonListener
         where TViewModel : ViewModelBase
     {
         public FilteredPartnersFragmentBase()

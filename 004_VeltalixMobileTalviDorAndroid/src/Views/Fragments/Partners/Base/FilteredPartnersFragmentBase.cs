@@ -3,18 +3,14 @@ using Android.OS;
 using AndroidX.Fragment.App;
 
 using Veltalix.Mobile.Framework.Android.Core;
-using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Offers;
 
 namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners.Base
 {
 	/// <summary>
 	/// Implement the drawer for filtered offers
 	/// </summary>
-	public partial class FilteredPartnersFragmentBase<TViewModel> : PartnersFragmentBase<TViewModel>
-		where TViewModel : FilteredOffersViewModelBase
+	public partial class FilteredPartnersFragmentBase<TViewModel>
 	{
-		private FilteredPartnersFragmentView _filterView;
-
 		/// <summary>
 		/// Initialize Fragment
 		/// </summary>

@@ -1,0 +1,8 @@
+namespace Veltalix.Mobile.TalviDor.Android.Enums
+{
+    public enum CheckLabelState
+    {
+        Invalid,
+        Valid
+    }
+}
