@@ -25,11 +25,13 @@ namespace Veltalix.Mobile.Framework.Commands
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => !_isExecuting && (_canExecute?.Invoke() ?? true);
+        public bool CanExecute(object parameter) => CanExecute();
+
+        public bool CanExecute() => !_isExecuting && (_canExecute?.Invoke() ?? true);
 
         public async Task ExecuteAsync()
         {
-            if (!CanExecute(null))
+            if (!CanExecute())
             {
                 return;
             }

@@ -19,7 +19,9 @@ namespace Veltalix.Mobile.Framework.Commands
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => _canExecute?.Invoke() ?? true;
+        public bool CanExecute(object parameter) => CanExecute();
+
+        public bool CanExecute() => _canExecute?.Invoke() ?? true;
 
         public void Execute(object parameter) => Execute();
 

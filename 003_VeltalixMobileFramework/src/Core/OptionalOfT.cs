@@ -5,13 +5,14 @@ namespace Veltalix.Mobile.Framework.Core
 {
     /// <summary>
     /// A value that may be absent. Optional.Empty converts to an absent one, and a value converts to a present
-    /// one unless it is a null reference, as with Optional.Of.
+    /// one unless it is a null reference, as with Optional.Of. A value type, so an unset one is absent.
     /// </summary>
-    public sealed class Optional<T>
+    public readonly struct Optional<T>
     {
         private readonly T _value;
 
-        public Optional(T value) : this(value, true)
+        public Optional(T value)
+            : this(value, true)
         {
         }
 
@@ -31,9 +32,9 @@ namespace Veltalix.Mobile.Framework.Core
 
         public static implicit operator Optional<T>(T value) => Optional.Of(value);
 
-        public static bool operator ==(Optional<T> left, Optional<T> right) => Equals(left, right);
+        public static bool operator ==(Optional<T> left, Optional<T> right) => left.Equals(right);
 
-        public static bool operator !=(Optional<T> left, Optional<T> right) => !Equals(left, right);
+        public static bool operator !=(Optional<T> left, Optional<T> right) => !left.Equals(right);
 
         public override bool Equals(object obj)
             => obj is Optional<T> other

@@ -20,7 +20,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Validation
         /// Represent the more detailed state of the input concerning each <see cref="ValidationRule"/> that must be tested.
         /// <para>'bool' is true is the related rule is respected otherwise it's false</para>
         /// </summary>
-        public List<(ValidationRule, bool)> RulesState { get; }
+        public List<(ValidationRule Rule, bool IsValid)> RulesState { get; }
 
         /// <summary>
         /// Create a new instance filling its members <paramref name="state"/> to <see cref="GlobalState"/> and <paramref name="rules"/> to <see cref="RulesState"/> after check if there is any <see cref="ValidationRule.None"/> value in.

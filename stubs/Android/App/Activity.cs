@@ -99,14 +99,15 @@ namespace Android.App
         {
         }
 
-        // Called by the phone; they run the protected lifecycle methods.
-        internal void PerformCreate() => OnCreate(null);
-        internal void PerformStart() => OnStart();
+        // Called by the phone; they run the protected lifecycle methods, then what the platform does after each
+        // (window and fragments: Activity.Window.cs, FragmentActivity).
+        internal void PerformCreate() { OnCreate(null); AfterCreate(); }
+        internal void PerformStart() { OnStart(); AfterStart(); }
         internal void PerformRestart() => OnRestart();
-        internal void PerformResume() => OnResume();
-        internal void PerformPause() => OnPause();
-        internal void PerformStop() => OnStop();
-        internal void PerformDestroy() => OnDestroy();
+        internal void PerformResume() { OnResume(); AfterResume(); }
+        internal void PerformPause() { OnPause(); AfterPause(); }
+        internal void PerformStop() { OnStop(); AfterStop(); }
+        internal void PerformDestroy() { OnDestroy(); AfterDestroy(); }
         internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
     }
 }

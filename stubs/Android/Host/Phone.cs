@@ -88,6 +88,10 @@ namespace Android.Host
         /// <summary>Raised (on the main thread) when an intent opens one of the phone's other apps.</summary>
         public static event Action<OtherApp> OtherAppOpened;
 
+        /// <summary>Raised when one of the phone's other apps closes: Canceled when the user left it (back), Ok when it
+        /// handed an intent back to the app (a link to the app's own scheme).</summary>
+        public static event Action<OtherApp, Result> OtherAppClosed;
+
         /// <summary>Exceptions that escaped the app's code on its main thread: on Android they would stop the app.</summary>
         public static List<Exception> Crashes { get; } = new List<Exception>();
 
@@ -101,6 +105,7 @@ namespace Android.Host
             ReadManifest();
             _httpListener = DiagnosticListener.AllListeners.Subscribe(new HttpObserver());
             _systemServices[Context.LocationService] = new LocationManager();
+            AddSystemService(Context.InputMethodService, new Android.Views.InputMethods.InputMethodManager());
             Looper.UnhandledException = ex => { lock (Crashes) { Crashes.Add(ex); } };
             Looper.StartMainLooper();
             Invoke(() =>
@@ -120,11 +125,16 @@ namespace Android.Host
 
         public static void Post(Action action) => Looper.MainLooper.Post(action);
 
-        /// <summary>Runs the work on the main thread and waits for it.</summary>
+        /// <summary>Runs the work on the main thread and waits for it (at once when called on the main thread).</summary>
         public static T Invoke<T>(Func<T> work)
         {
             T result = default;
             Exception error = null;
+            if (Looper.MyLooper() == Looper.MainLooper)
+            {
+                try { return work(); }
+                catch (Exception ex) { throw new TargetInvocationException(ex); }
+            }
             using var done = new ManualResetEventSlim();
             Post(() =>
             {
@@ -210,16 +220,26 @@ namespace Android.Host
         {
             Post(() =>
             {
-                lock (_activities) { _otherApps.Clear(); }
+                List<OtherApp> closed;
+                lock (_activities)
+                {
+                    closed = _otherApps.ToList();
+                    _otherApps.Clear();
+                }
+                closed.ForEach(app => OtherAppClosed?.Invoke(app, Result.Ok));
                 var type = Resolve(intent);
                 if (type != null)
                 {
                     Launch(type, intent, null, -1);
                 }
+                else
+                {
+                    Show(TopActivity);
+                }
             });
         }
 
-        /// <summary>The back key: closes the other app on top, or lets the top activity handle it.</summary>
+        /// <summary>The back key: closes the other app on top, or cancels the dialog on top, or lets the top activity handle it.</summary>
         public static void Back()
         {
             Post(() =>
@@ -230,7 +250,7 @@ namespace Android.Host
                 {
                     CloseOtherApp(other, Result.Canceled, null);
                 }
-                else
+                else if (!Dialog.HandleBack())
                 {
                     TopActivity?.OnBackPressed();
                 }
@@ -249,6 +269,7 @@ namespace Android.Host
                 }
                 wasLast = _otherApps.Count == 0;
             }
+            OtherAppClosed?.Invoke(app, result);
             if (app.Caller != null && app.RequestCode >= 0 && !app.Caller.IsDestroyed)
             {
                 app.Caller.PerformActivityResult(app.RequestCode, result, data);
@@ -310,7 +331,7 @@ namespace Android.Host
             activity.PerformStart();
             activity.PerformResume();
             activity.IsResumed = true;
-            if (previous != null && !previous.IsDestroyed)
+            if (previous != null && previous.IsStarted && !previous.IsDestroyed)
             {
                 previous.PerformStop();
             }
@@ -338,13 +359,19 @@ namespace Android.Host
                 var next = TopActivity;
                 if (next != null)
                 {
-                    next.PerformRestart();
-                    next.PerformStart();
+                    if (!next.IsStarted)
+                    {
+                        next.PerformRestart();
+                        next.PerformStart();
+                    }
                     next.PerformResume();
                     next.IsResumed = true;
                 }
             }
-            activity.PerformStop();
+            if (activity.IsStarted)
+            {
+                activity.PerformStop();
+            }
             activity.PerformDestroy();
             activity.IsDestroyed = true;
         }
@@ -357,7 +384,7 @@ namespace Android.Host
             }
             activity.PerformPause();
             activity.IsResumed = false;
-            if (stop)
+            if (stop && activity.IsStarted)
             {
                 activity.PerformStop();
             }
@@ -369,8 +396,11 @@ namespace Android.Host
             {
                 return;
             }
-            activity.PerformRestart();
-            activity.PerformStart();
+            if (!activity.IsStarted)
+            {
+                activity.PerformRestart();
+                activity.PerformStart();
+            }
             activity.PerformResume();
             activity.IsResumed = true;
         }

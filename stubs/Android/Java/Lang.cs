@@ -71,6 +71,10 @@ namespace Java.Lang
         {
         }
 
+        public Throwable(string message, System.Exception cause) : base(message, cause)
+        {
+        }
+
         public void PrintStackTrace() => Console.Error.WriteLine(ToString());
     }
 
@@ -81,6 +85,10 @@ namespace Java.Lang
         }
 
         public Exception(string message) : base(message)
+        {
+        }
+
+        public Exception(string message, System.Exception cause) : base(message, cause)
         {
         }
     }

@@ -48,7 +48,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             // set is reused.
             if(analyticsService == null)
             {
-                analyticsService = SimpleIoc.Default.GetInstance<Services.Interfaces.IAnalyticsService>();
+                analyticsService = SimpleIoc.Default.GetInstance<TalviDor.Services.Interfaces.IAnalyticsService>();
             }
             UIHelper.ChangeStatusBarColor(this, Color.White, StatusBarStyle.Light);
             // Menu items must be set up before SubscribeToEvents runs, because that method hooks

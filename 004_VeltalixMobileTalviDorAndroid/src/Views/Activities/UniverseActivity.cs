@@ -479,7 +479,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             }
             // The notification is raised for the ViewModel property, but the text is read from
             // Balance.
-            if (e.PropertyName == nameof(UniverseViewModel.BalanceValidityText))
+            if (e.PropertyName == nameof(UniverseViewModel.Balance))
             {
                 _validityLabel.Text = ViewModel.Balance.BalanceValidityText;
             }

@@ -175,7 +175,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
             _line?.SetBackgroundColor(disabledColor);
 
             // Date fields are made non-focusable on every state change, whatever the state.
-            if (DisplayType == DisplayType.Date || DisplayType == DisplayType.DateOfBirth)
+            if (DisplayType == DisplayType.Calendar || DisplayType == DisplayType.VoidableCalendar)
             {
                 _customEditText.Focusable = false;
             }
@@ -250,7 +250,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
             // The right-button handler depends on DisplayType, so DisplayType must not change
             // while the control is attached. Otherwise UnsubscribeEvents removes the other handler
             // and the first stays subscribed.
-            if (DisplayType == DisplayType.Password || DisplayType == DisplayType.DateOfBirth)
+            if (DisplayType == DisplayType.Password || DisplayType == DisplayType.VoidableCalendar)
             {
                 _rightButton.Click += ActionClick;
             }
@@ -275,7 +275,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
             _leftIcon.Click -= ControlClick;
             _line.Click -= ControlClick;
 
-            if (DisplayType == DisplayType.Password || DisplayType == DisplayType.DateOfBirth)
+            if (DisplayType == DisplayType.Password || DisplayType == DisplayType.VoidableCalendar)
             {
                 _rightButton.Click -= ActionClick;
             }
@@ -295,16 +295,16 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
             var resources = new Dictionary<DisplayType, (int LeftIconId, int RightIconId, InputTypes InputType)>
             {
                 { DisplayType.Password, (Resource.Drawable.icon_password, Resource.Drawable.icon_unview_password, InputTypes.TextVariationPassword)},
-                { DisplayType.Date, (2131231392, 0, InputTypes.ClassDatetime)},
+                { DisplayType.Calendar, (2131231392, 0, InputTypes.ClassDatetime)},
                 { DisplayType.Phone, (2131231363, 0, InputTypes.ClassPhone)},
                 { DisplayType.Text, (0, 0, InputTypes.ClassText)},
                 { DisplayType.Number, (2131231016, 0, InputTypes.ClassNumber)},
                 { DisplayType.Email, (2131231315, 0, InputTypes.TextVariationEmailAddress)},
-                { DisplayType.Name, (2131231576, 0, InputTypes.TextVariationEmailAddress)},
+                { DisplayType.User, (2131231576, 0, InputTypes.TextVariationEmailAddress)},
                 { DisplayType.DocumentNumber, (2131231002, 0, InputTypes.ClassNumber)},
                 { DisplayType.DropDown, (2131231405, 0, InputTypes.ClassText)},
                 { DisplayType.MonetaryValueKeypad, (2131231009, 0, InputTypes.ClassNumber)},
-                { DisplayType.DateOfBirth, (2131231392, 2131231293, InputTypes.ClassDatetime)}
+                { DisplayType.VoidableCalendar, (2131231392, 2131231293, InputTypes.ClassDatetime)}
             };
 
             return type => resources.TryGetValue(type, out var value) ? value : defaultValue;

@@ -62,7 +62,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Base
             // Loading restarts on every resume; OnPause cancels the token so a load does not
             // finish against a paused screen. Exceptions go to the view model's error handler
             // instead of being lost.
-            _ = ViewModel.LoadAsync().FireAndForgetSafeAsync(ViewModel.ErrorHandler);
+            ViewModel.LoadAsync().FireAndForgetSafeAsync(ViewModel.ErrorHandler);
         }
 
         protected override void OnPause()

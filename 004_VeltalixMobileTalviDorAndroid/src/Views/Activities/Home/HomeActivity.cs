@@ -213,7 +213,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 			{
 				// No reload runs while an error is pending. The task is not awaited, and failures
 				// go to the view model's error handler.
-				_ = ViewModel.LoadAsync(forceRefresh: true).FireAndForgetSafeAsync(ViewModel.ErrorHandler);
+				ViewModel.LoadAsync().FireAndForgetSafeAsync(ViewModel.ErrorHandler);
 			}
 		}
 
@@ -224,7 +224,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 		public void ReloadData(ReloadDataWithNewLangMessage e)
 		{
 			// A language change reloads data through the refresh command rather than LoadAsync.
-			_ = ViewModel.RefreshAsyncCommand.ExecuteAsync(RefreshMode.Reload).FireAndForgetSafeAsync(ViewModel.ErrorHandler);
+			ViewModel.RefreshAsyncCommand.ExecuteAsync(RefreshMode.Reload).FireAndForgetSafeAsync(ViewModel.ErrorHandler);
 		}
 
 		protected override void SubscribeToEvents()

@@ -74,8 +74,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
                 // With this flag set, the view model is told about Niss changes explicitly.
                 // OnFocusChange does that when the field loses or gains focus.
                 nissEditText.ManualyRaisePropertyChanged = true;
-                nissEditText.ErrorMessage = Localization.Strings.EM_Invalid_Niss;
-                nissEditText.Title = Localization.Strings.FU_Niss_Field_Title;
+                nissEditText.ErrorMessage = TalviDor.Localization.Strings.EM_Invalid_Niss;
+                nissEditText.Title = TalviDor.Localization.Strings.FU_Niss_Field_Title;
             }
 
             if (continueBtn != null)
@@ -217,7 +217,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
             {
                 if (ViewModel.IsWaiting)
                 {
-                    ShowProgressDialog(Localization.Strings.PleaseWayKey);
+                    ShowProgressDialog(TalviDor.Localization.Strings.PleaseWayKey);
                 }
                 else
                 {

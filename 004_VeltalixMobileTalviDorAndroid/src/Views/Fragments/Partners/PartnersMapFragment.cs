@@ -113,7 +113,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
 			_marginItemDecoration = new MarginItemDecoration(0, -20, 0, -20, MarginDirection.Horizontal)
 										{
 											// Init with both because we can only set the margin after binding, so we avoid to ghost view for each items
-											MarginOnLast = MarginOnFirst = 40,
+											MarginOnLast = 40, MarginOnFirst = 40,
 										};
 
 			var view = inflater.Inflate(Resource.Layout.partners_map_fragment, container, false);
@@ -703,7 +703,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
 			MainThread.BeginInvokeOnMainThread(() =>
 			{
 				// Every reload also scrolls the carousel back to the start.
-				_aroundMeAdapter.UpdateItems(aroundMeItemViewModels, scrollTopOnNextRefresh: true);
+				_aroundMeAdapter.UpdateItems(aroundMeItemViewModels, clear: true);
 			});
 		}
 

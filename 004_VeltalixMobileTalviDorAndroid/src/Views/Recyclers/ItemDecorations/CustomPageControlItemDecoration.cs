@@ -94,7 +94,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.ItemDecorations
             var frameLayout = new FrameLayout(_context);
             frameLayout.LayoutParameters = layoutParams;
 
-            frameLayout.Background = new SeparatorStepperDrawable(color);
+            frameLayout.Background = new SeparatorStepperDrawable(color, 0);
 
             return frameLayout;
         }

@@ -72,7 +72,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
         public string NoCardsText => Strings.User_Cards_No_Data;
         public bool SupressFirstRun { get; set; } = false;
         public CardManagementStartPoint StartPoint { get; set; } = CardManagementStartPoint.Menu;
-        public List<(string csn, PaymentButtonType, DigitalCardStatus)> PaymentButtons { get; set; }
+        public List<(string CSN, PaymentButtonType PaymentButton, DigitalCardStatus CardStatus)> PaymentButtons { get; set; }
 
         public override void SetNavigationData(object parameter)
         {

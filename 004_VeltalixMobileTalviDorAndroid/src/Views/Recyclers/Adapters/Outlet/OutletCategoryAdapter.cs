@@ -1,3 +1,4 @@
+using System.Linq;
 using Android.Views;
 using Android.Widget;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Base;
@@ -38,7 +39,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Outlet
 
             if (!_multiselectionAllowed)
             {
-                foreach (var item in _viewModels)
+                foreach (var item in _viewModels.OfType<SelectableCategoryFilterItemViewModel>())
                 {
                     if (!item.Equals(viewModel))
                     {
