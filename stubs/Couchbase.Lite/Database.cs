@@ -1,6 +1,7 @@
-// Replacement for Couchbase Lite: a database is a folder of JSON documents (one file per document id) under
-// Database.DefaultDirectory, with optional expiry dates.
-// (Reconstructed from its compiled form after an accidental overwrite; its original comments were lost.)
+// Replacement for Couchbase.Lite (and Couchbase.Lite.Mapping's two extension methods), called members only:
+// a local document store. Each database is a folder, each document a JSON file of its properties, and a
+// document's expiration is kept beside it; an expired document is purged when it is next read, as Couchbase
+// purges expired documents.
 using System;
 using System.IO;
 using System.Text;
@@ -8,13 +9,13 @@ using Newtonsoft.Json.Linq;
 
 namespace Couchbase.Lite
 {
-    public class Database : IDisposable
+    public partial class Database : IDisposable
     {
         private readonly string _folder;
 
-        public static string DefaultDirectory { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CouchbaseLite");
-
-        public string Name { get; }
+        /// <summary>Where databases are created; Couchbase.Lite.Support.Droid.Activate points it at the app's files.</summary>
+        public static string DefaultDirectory { get; set; } =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CouchbaseLite");
 
         public Database(string name)
         {
@@ -22,6 +23,8 @@ namespace Couchbase.Lite
             _folder = Path.Combine(DefaultDirectory, name + ".cblite2");
             Directory.CreateDirectory(_folder);
         }
+
+        public string Name { get; }
 
         public Document GetDocument(string id)
         {
@@ -52,16 +55,17 @@ namespace Couchbase.Lite
             var path = PathOf(document.Id);
             if (!File.Exists(path))
             {
-                throw new CouchbaseLiteException("Document " + document.Id + " not found");
+                throw new CouchbaseLiteException($"Document {document.Id} not found");
             }
             File.Delete(path);
         }
 
+        /// <summary>Deletes the whole database.</summary>
         public void Delete()
         {
             if (Directory.Exists(_folder))
             {
-                Directory.Delete(_folder, recursive: true);
+                Directory.Delete(_folder, true);
             }
         }
 
@@ -70,7 +74,7 @@ namespace Couchbase.Lite
             var path = PathOf(id);
             if (!File.Exists(path))
             {
-                throw new CouchbaseLiteException("Document " + id + " not found");
+                throw new CouchbaseLiteException($"Document {id} not found");
             }
             var stored = JObject.Parse(File.ReadAllText(path));
             Write(path, (JObject)stored["properties"], expiration.HasValue ? JToken.FromObject(expiration.Value) : null);
@@ -81,7 +85,7 @@ namespace Couchbase.Lite
             var path = PathOf(id);
             if (!File.Exists(path))
             {
-                throw new CouchbaseLiteException("Document " + id + " not found");
+                throw new CouchbaseLiteException($"Document {id} not found");
             }
             return JObject.Parse(File.ReadAllText(path))["expiration"]?.ToObject<DateTimeOffset?>();
         }
@@ -131,10 +135,12 @@ namespace Couchbase.Lite
         }
     }
 
+    /// <summary>Couchbase.Lite.Mapping: documents to and from plain objects, through their JSON properties.</summary>
     public static class MappingExtensions
     {
         public static T ToObject<T>(this Document document) => document.Properties.ToObject<T>();
 
-        public static MutableDocument ToMutableDocument(this object value, string id) => new MutableDocument(id, JObject.FromObject(value));
+        public static MutableDocument ToMutableDocument(this object value, string id)
+            => new MutableDocument(id, JObject.FromObject(value));
     }
 }

@@ -63,7 +63,7 @@ namespace Veltalix.Mobile.Tests
         [Fact]
         public async Task ExpiredEntryStaysReadableUntilTheNextStartClearsIt()
         {
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "veltalix-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "veltalix-tests-" + Guid.NewGuid().ToString("N"))).FullName);
             var cache = new CacheRepository();
             cache.Initialize("tests");
             await cache.InsertDataAsync("fresh", "kept", TimeSpan.FromMinutes(5), CancellationToken.None);
