@@ -1,12 +1,18 @@
 using System;
 using System.IO;
+using System.Net.Http;
+using System.Security.Authentication;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Veltalix.Mobile.Cache;
+using Veltalix.Mobile.Framework.Error;
+using Veltalix.Mobile.TalviDor.Models.Enums;
+using Veltalix.Mobile.TalviDor.Models.Exceptions;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Services;
+using Veltalix.Mobile.TalviDor.Services.Extensions;
 using Veltalix.Mobile.TalviDor.Services.Login;
 using Xunit;
 
@@ -58,6 +64,16 @@ namespace Veltalix.Mobile.Tests
             Assert.Equal("http://127.0.0.1:5080/helpdesk", configuration.HelpEndpoint);
             Assert.Equal("veltalix-eshop", configuration.EdnConnectTargetEkivita);
             Assert.Equal("5", configuration.BalanceCacheDurationMins);
+        }
+
+        [Fact]
+        public void ErrorPicksItsScreenWrappedOrNot()
+        {
+            Assert.Equal(ScreenName.NetworkError, new DataLoadException("load", new NetworkException("down")).GetErrorType());
+            Assert.Equal(ScreenName.ErrorSessionExpired, new DataLoadException("load", new AuthorizationExpiredException()).GetErrorType());
+            Assert.Equal(ScreenName.ServiceError, new DataLoadException("load", new InvalidOperationException()).GetErrorType());
+            Assert.Equal(ScreenName.LoginError, new AuthenticationException().GetErrorType());
+            Assert.Equal(ScreenName.UnknownError, new HttpRequestException().GetErrorType());
         }
 
         [Fact]

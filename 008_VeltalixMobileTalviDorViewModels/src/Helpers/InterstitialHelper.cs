@@ -38,6 +38,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Helpers
                 .With(x => x == ScreenName.UnknownError.Code, x => typeof(InterstitialUnknownErrorViewModel))
                 .With(x => x == ScreenName.LoginError.Code, x => typeof(InterstitialServiceNoServiceViewModel))
                 .With(x => x == ScreenName.LowNetwork.Code, x => typeof(InterstitialServiceLowNetworkViewModel))
+                .With(x => x == ScreenName.NetworkError.Code, x => typeof(InterstitialServiceLowNetworkViewModel))
                 .With(x => x == ScreenName.ForceUpdate.Code, x => typeof(InterstitialErrorForceUpdateViewModel))
                 .With(x => x == ScreenName.MaxNrOfDigitalizationsError.Code, x => typeof(InterstitialErrorMaxNrOfDigitalizationsViewModel))
                 .With(x => x == ScreenName.RootJailbreakWarning.Code, x => typeof(InterstitialRootJailbreakWarningViewModel))

@@ -1,0 +1,70 @@
+using System;
+using System.Threading;
+using Veltalix.Backend;
+using Xunit;
+
+namespace Veltalix.Mobile.Tests.Jobs
+{
+    /// <summary>Signing in and out, staying signed in, the language and the screens the start may show instead.</summary>
+    public class SessionTests
+    {
+        [Fact]
+        public void SignInLeadsToTheOnboardingAndTheNextStartStaysSignedIn()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+
+            Assert.Contains("== GenericOnBoardingActivity ==", phone.SignIn());
+            Assert.Contains("== GenericOnBoardingActivity ==", phone.Start());
+        }
+
+        [Fact]
+        public void AnExpiredTokenIsRenewedAtTheNextStart()
+        {
+            using var phone = new PhoneSession(state => state.TokenLifetime = TimeSpan.FromSeconds(1));
+            phone.Start();
+            phone.SignIn();
+            Thread.Sleep(3000);
+
+            Assert.Contains("== GenericOnBoardingActivity ==", phone.Start());
+            Assert.Contains(phone.Servers.Tokens.Values, grant => grant.Kind == TokenKinds.Refresh && grant.Revoked);
+        }
+
+        [Fact]
+        public void LanguageButtonsSwitchTheTextsAndTheSignInPage()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+
+            Assert.Contains("connectButton: \"Aanmelden\"", phone.Do("tap dutchButton"));
+            Assert.Contains("ui_locales=nl", phone.Do("tap connectButton", ""));
+        }
+
+        [Fact]
+        public void ANewerVersionAsksForTheUpdateAndOpensTheStore()
+        {
+            using var phone = new PhoneSession(state => state.RemoteConfig["isforceupdate"] = "99.0");
+
+            Assert.Contains("titleTextView: \"Mise à jour requise\"", phone.Start());
+            Assert.Contains("/store/android", phone.Do("tap closeBtn"));
+        }
+
+        [Fact]
+        public void ARootedPhoneIsWarnedOnce()
+        {
+            using var phone = new PhoneSession();
+
+            Assert.Contains("titleTextView: \"Appareil non sécurisé\"", phone.Start("--rooted"));
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("tap closeBtn"));
+            Assert.Contains("== PreConnectionActivity ==", phone.Start("--rooted"));
+        }
+
+        [Fact]
+        public void UnreachableServersShowTheErrorScreen()
+        {
+            using var phone = new PhoneSession();
+
+            Assert.Contains("titleTextView: \"Une erreur est survenue\"", phone.Start("--backend", "http://127.0.0.1:9"));
+        }
+    }
+}
