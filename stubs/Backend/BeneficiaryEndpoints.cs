@@ -117,7 +117,8 @@ namespace Veltalix.Backend
                         return Api.Ok(null);
                     case "suspend":
                         if (!NissMatches(card, Api.Str(body, "suspend_code"))) return WrongCode();
-                        if (card.Status is not ("active" or "activated")) return Api.Fail(409, "invalid_card_status", "Only an active card can be suspended.");
+                        if (Unusable.Contains(card.Status) || card.Status == "suspended")
+                            return Api.Fail(409, "invalid_card_status", "A " + card.Status + " card cannot be suspended.");
                         card.Status = "suspended";
                         return Api.Ok(null);
                     case "activate":

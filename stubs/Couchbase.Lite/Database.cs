@@ -94,8 +94,14 @@ namespace Couchbase.Lite
         {
         }
 
+        /// <summary>Written aside and moved in place, as Couchbase saves a document at once: a reader meanwhile finds
+        /// the old document or the new one, never half of one.</summary>
         private static void Write(string path, JObject properties, JToken expiration)
-            => File.WriteAllText(path, new JObject { ["properties"] = properties, ["expiration"] = expiration }.ToString());
+        {
+            var aside = path + "." + Guid.NewGuid().ToString("N") + ".tmp";
+            File.WriteAllText(aside, new JObject { ["properties"] = properties, ["expiration"] = expiration }.ToString());
+            File.Move(aside, path, true);
+        }
 
         private string PathOf(string id) => Path.Combine(_folder, Convert.ToHexString(Encoding.UTF8.GetBytes(id)) + ".json");
     }

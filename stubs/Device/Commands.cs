@@ -22,6 +22,7 @@ item ID N         tap item N (from 0) of the list, or pick item N of the drop-do
 scroll ID N       swipe the list to item N
 pull ID           pull the list down to refresh it
 marker N          tap marker N of the map
+pan LAT,LNG       drag the map until its centre is there
 back              the back key
 open URL          open a link to the app from outside (another app)
 location LAT,LNG  move the phone; location off / location on
@@ -106,6 +107,11 @@ quit              turn the phone off";
                 case "marker":
                     var map = Screen.Maps.LastOrDefault(m => Screen.MapView(m)?.IsShown == true) ?? throw new ArgumentException("no map");
                     Screen.ClickMarker(map, Screen.Markers(map)[int.Parse(parts[1], CultureInfo.InvariantCulture)]);
+                    return null;
+                case "pan":
+                    var panned = Screen.Maps.LastOrDefault(m => Screen.MapView(m)?.IsShown == true) ?? throw new ArgumentException("no map");
+                    var centre = argument.Split(',');
+                    Screen.MoveCamera(panned, double.Parse(centre[0], CultureInfo.InvariantCulture), double.Parse(centre[1], CultureInfo.InvariantCulture), panned.CameraPosition.Zoom);
                     return null;
                 case "back":
                     Phone.Back();

@@ -182,14 +182,19 @@ namespace Xamarin.Essentials
         public static Task<Location> GetLastKnownLocationAsync()
             => Task.FromResult(ToLocation(Manager.GetLastKnownLocation(LocationManager.GpsProvider)));
 
-        /// <summary>The phone's current position; throws FeatureNotEnabledException when its location is off.</summary>
+        /// <summary>
+        /// The phone's current position, delivered later on the main thread as a location update is; throws
+        /// FeatureNotEnabledException when its location is off.
+        /// </summary>
         public static Task<Location> GetLocationAsync(GeolocationRequest request)
         {
             if (!Manager.IsLocationEnabled)
             {
                 throw new FeatureNotEnabledException("Location services are not enabled on device.");
             }
-            return GetLastKnownLocationAsync();
+            var fix = new TaskCompletionSource<Location>();
+            new Handler(Looper.MainLooper).Post(() => fix.SetResult(ToLocation(Manager.GetLastKnownLocation(LocationManager.GpsProvider))));
+            return fix.Task;
         }
 
         private static Location ToLocation(global::Android.Locations.Location location)

@@ -133,6 +133,12 @@ namespace Veltalix.Mobile.TalviDor.Services.ObjectAdapters
                     return UserCardStatus.Blocked;
                 case "issued":
                     return UserCardStatus.Issued;
+                case "to activate by web":
+                    return UserCardStatus.ToActivateByWeb;
+                case "to activate by phone":
+                    return UserCardStatus.ToActivateByPhone;
+                case "dispatched":
+                    return UserCardStatus.Dispatched;
                 default:
                     return UserCardStatus.Unknown;
             }

@@ -220,9 +220,8 @@ namespace Veltalix.Mobile.TalviDor.Services.User
         private async Task SaveTokenClaims(TokenDto token)
         {
             var userName = token.Id.DecodeUsernameFromJwtToken();
-            // The stored expiry is the ID token's exp claim plus ExpiresIn seconds, e.g. 1000 +
-            // 3600 = 4600, in Unix seconds.
-            var expireAt = (token.Id.DecodeExpiresAtFromJwtToken() + token.ExpiresIn).ToString();
+            // The stored expiry is the ID token's exp claim, in Unix seconds.
+            var expireAt = token.Id.DecodeExpiresAtFromJwtToken().ToString();
 
             await _secureStorage.SetAsync("LoginToken", token.AccessToken).ConfigureAwait(false);
             await _secureStorage.SetAsync("RefreshToken", token.RefreshToken).ConfigureAwait(false);

@@ -1,7 +1,8 @@
 // Stand-in for Google Pay's TapAndPay API (Play services): a client over the phone's one wallet (Android.Host.Wallet),
 // which keeps the card tokens pushed to it. Flows that show Google Pay's screens on a phone (create wallet, push a card,
-// select or delete a token) end at once here with the user accepting (unless Wallet.UserAccepts is false), and the
-// calling activity gets OnActivityResult on the main looper; data-changed listeners hear of each change.
+// select or delete a token) cover the calling activity as another app's screen that ends at once with the user
+// accepting (unless Wallet.UserAccepts is false): the activity is paused, gets OnActivityResult and is resumed on the
+// main looper; data-changed listeners hear of each change.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +80,8 @@ namespace Com.Google.Android.Gms.Tapandpay
 
             public void RemoveDataChangedListener(IDataChangedListener listener) => Wallet.Listen(listener, false);
 
+            private const string GooglePayScreen = "com.google.android.gms.tapandpay.SCREEN";
+
             private static ApiException NoWallet() => new ApiException(TapAndPayNoActiveWallet, "TAP_AND_PAY_NO_ACTIVE_WALLET");
 
             /// <summary>Google Pay's screen for the request: the user accepts (or cancels), the activity gets the result.</summary>
@@ -90,8 +93,9 @@ namespace Com.Google.Android.Gms.Tapandpay
                 }
                 Phone.Post(() =>
                 {
+                    var screen = Phone.OpenOtherApp(new Intent(GooglePayScreen), activity, requestCode);
                     var (result, data) = Wallet.UserAccepts ? accept() : (Result.Canceled, null);
-                    activity.PerformActivityResult(requestCode, result, data);
+                    Phone.CloseOtherApp(screen, result, data);
                 });
             }
         }
@@ -309,15 +313,18 @@ namespace Android.Host
             }
         }
 
+        /// <summary>The listeners hear of a change on the main looper, after the flow that made it: those registered
+        /// then (an activity that Google Pay's screen paused has resumed and listens again).</summary>
         private static void Changed()
-        {
-            Com.Google.Android.Gms.Tapandpay.TapAndPay.IDataChangedListener[] listeners;
-            lock (_lock) { listeners = _listeners.ToArray(); }
-            foreach (var listener in listeners)
+            => Phone.Post(() =>
             {
-                Phone.Post(listener.OnDataChanged);
-            }
-        }
+                Com.Google.Android.Gms.Tapandpay.TapAndPay.IDataChangedListener[] listeners;
+                lock (_lock) { listeners = _listeners.ToArray(); }
+                foreach (var listener in listeners)
+                {
+                    listener.OnDataChanged();
+                }
+            });
     }
 
     /// <summary>A card token in the phone's wallet.</summary>

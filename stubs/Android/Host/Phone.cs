@@ -99,6 +99,11 @@ namespace Android.Host
         /// (or the activity that answers <paramref name="intent"/>, as when the app is opened by a link).</summary>
         public static void Boot(Assembly app, string dataDirectory, Intent intent = null)
         {
+            // Booted again in one process (as tests do), the phone starts afresh: no activity, app or open preferences.
+            _httpListener?.Dispose();
+            _activities.Clear();
+            _otherApps.Clear();
+            _preferences.Clear();
             App = app;
             DataDirectory = Path.GetFullPath(dataDirectory);
             Directory.CreateDirectory(FilesDirectory);
@@ -405,7 +410,7 @@ namespace Android.Host
             activity.IsResumed = true;
         }
 
-        private static void OpenOtherApp(Intent intent, Activity caller, int requestCode)
+        internal static OtherApp OpenOtherApp(Intent intent, Activity caller, int requestCode)
         {
             var app = new OtherApp(intent, caller, requestCode);
             bool first;
@@ -419,6 +424,7 @@ namespace Android.Host
                 Hide(TopActivity, stop: true);
             }
             OtherAppOpened?.Invoke(app);
+            return app;
         }
 
         /// <summary>The app's activity that an intent names, or whose intent filter answers it.</summary>

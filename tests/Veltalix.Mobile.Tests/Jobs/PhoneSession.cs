@@ -1,9 +1,15 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
+using Android.Host;
+using GalaSoft.MvvmLight.Messaging;
 using Microsoft.AspNetCore.Builder;
+using Xunit;
 using Veltalix.Backend;
 
 namespace Veltalix.Mobile.Tests.Jobs
@@ -17,9 +23,13 @@ namespace Veltalix.Mobile.Tests.Jobs
         private readonly WebApplication _servers;
         private Process _phone;
 
-        public PhoneSession(Action<BackendState> prepare = null)
+        /// <summary>The servers' address of the sessions whose app runs in this process: the app reads its configuration
+        /// once a process, so each of them finds its servers there.</summary>
+        public static readonly string HereServers = "http://127.0.0.1:" + FreePort();
+
+        public PhoneSession(Action<BackendState> prepare = null, string servers = "http://127.0.0.1:0")
         {
-            _servers = BackendHost.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            _servers = BackendHost.Build(new[] { "--urls", servers });
             _servers.StartAsync().GetAwaiter().GetResult();
             Servers = BackendHost.State(_servers);
             prepare?.Invoke(Servers);
@@ -59,7 +69,7 @@ namespace Veltalix.Mobile.Tests.Jobs
             return Read();
         }
 
-        /// <summary>Types the lines (commands, or what the browser asks) and returns the screen once the phone has settled.</summary>
+        /// <summary>Types one command, with what the browser then asks, and returns the screen once the phone has settled.</summary>
         public string Do(params string[] lines)
         {
             foreach (var line in lines)
@@ -72,6 +82,46 @@ namespace Veltalix.Mobile.Tests.Jobs
 
         /// <summary>Signs in through the sign-in page, as on the pre-connection screen.</summary>
         public string SignIn(string user = "marie.dubois@example.com", string password = "Veltalix2024") => Do("tap connectButton", user, password);
+
+        /// <summary>Signs in and goes through the onboarding pages to Home.</summary>
+        public string SignInToHome(string user = "marie.dubois@example.com", string password = "Veltalix2024")
+        {
+            SignIn(user, password);
+            return FinishOnBoarding();
+        }
+
+        /// <summary>Goes through the onboarding pages on screen and taps the last one's finish text.</summary>
+        public string FinishOnBoarding()
+        {
+            for (var page = 0; page < 5 && Screen.Contains("== GenericOnBoardingActivity =="); page++)
+            {
+                Do(Screen.Contains("finish_textView") ? "tap finish_textView" : "tap next_button");
+            }
+            return Screen;
+        }
+
+        /// <summary>Each command in turn, as the user would; the last screen.</summary>
+        public string Steps(params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Do(command);
+            }
+            return Screen;
+        }
+
+        /// <summary>Turns the phone off and runs the app again in this process, on the phone's data, for the jobs that
+        /// have no screen: their view models come from the app's own container. Such tests run alone, in <see cref="InProcess"/>.</summary>
+        public void StartHere()
+        {
+            Stop();
+            // An app run here before has left its recipients in the process-wide messenger.
+            Messenger.Reset();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Data, "local"));
+            Phone.AssetOverlayDirectory = Path.Combine(Data, "settings");
+            Phone.Boot(Assembly.Load("Veltalix.Mobile.TalviDor.Android"), Data);
+            Phone.WaitForIdle(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(60));
+        }
 
         public void Stop()
         {
@@ -95,7 +145,23 @@ namespace Veltalix.Mobile.Tests.Jobs
         {
             Stop();
             _servers.StopAsync().GetAwaiter().GetResult();
-            Directory.Delete(Data, true);
+            try
+            {
+                Directory.Delete(Data, true);
+            }
+            catch (IOException)
+            {
+                // An app run in this process may still be writing its files.
+            }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         private string Read()
@@ -116,5 +182,11 @@ namespace Veltalix.Mobile.Tests.Jobs
             Screen = screen.ToString();
             return Screen;
         }
+    }
+
+    /// <summary>The tests that run the app in this process: one at a time, and none beside them.</summary>
+    [CollectionDefinition(nameof(InProcess), DisableParallelization = true)]
+    public sealed class InProcess
+    {
     }
 }

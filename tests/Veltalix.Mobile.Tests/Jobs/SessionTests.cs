@@ -14,6 +14,7 @@ namespace Veltalix.Mobile.Tests.Jobs
             using var phone = new PhoneSession();
             phone.Start();
 
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("tap connectButton", "marie.dubois@example.com", "wrong", ""));
             Assert.Contains("== GenericOnBoardingActivity ==", phone.SignIn());
             Assert.Contains("== GenericOnBoardingActivity ==", phone.Start());
         }
@@ -21,7 +22,7 @@ namespace Veltalix.Mobile.Tests.Jobs
         [Fact]
         public void AnExpiredTokenIsRenewedAtTheNextStart()
         {
-            using var phone = new PhoneSession(state => state.TokenLifetime = TimeSpan.FromSeconds(1));
+            using var phone = new PhoneSession(state => state.TokenLifetime = TimeSpan.FromSeconds(2));
             phone.Start();
             phone.SignIn();
             Thread.Sleep(3000);
@@ -31,13 +32,28 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
+        public void SignOutRevokesTheTokenAndTheNextStartAsksForSignIn()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.SignInToHome();
+            phone.Do("tap htc_header_menu_burger");
+
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("tap Se déconnecter"));
+            Assert.All(phone.Servers.Tokens.Values, grant => Assert.True(grant.Kind != TokenKinds.Access || grant.Revoked));
+            Assert.Contains("== PreConnectionActivity ==", phone.Start());
+        }
+
+        [Fact]
         public void LanguageButtonsSwitchTheTextsAndTheSignInPage()
         {
             using var phone = new PhoneSession();
             phone.Start();
 
             Assert.Contains("connectButton: \"Aanmelden\"", phone.Do("tap dutchButton"));
-            Assert.Contains("ui_locales=nl", phone.Do("tap connectButton", ""));
+            var cancelled = phone.Do("tap connectButton", "");
+            Assert.Contains("ui_locales=nl", cancelled);
+            Assert.Contains("== PreConnectionActivity ==", cancelled);
         }
 
         [Fact]

@@ -149,23 +149,23 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
         /// <summary>
         /// Returns the first known status among the card's DigitalizationDetails tokens. If no
         /// detail token is known, it falls back to the token stored in the cache. If that is also
-        /// Unknown, the cached entry is removed and listeners get Unknown.
+        /// NotDigitalized, the cached entry is removed and listeners get NotDigitalized.
         /// </summary>
         public async Task<DigitalCardStatus> GetDigitalCardStatusAsync(UserCard card, CancellationToken cancellationToken)
         {
-            // This also covers a null card. GetDigitalStatusForSqlTokenAsync returns Unknown for
+            // This also covers a null card. GetDigitalStatusForSqlTokenAsync returns NotDigitalized for
             // null, and that leads to RemoveCardIfExistsFromDbAsync, which dereferences card.Csn.
             if ((card?.DigitalizationDetails?.Count ?? 0) == 0)
             {
                 var digitalCardStatus = await GetDigitalStatusForSqlTokenAsync(card, cancellationToken).ConfigureAwait(false);
 
-                if (digitalCardStatus != DigitalCardStatus.Unknown)
+                if (digitalCardStatus != DigitalCardStatus.NotDigitalized)
                 {
                     return digitalCardStatus;
                 }
 
                 await RemoveCardIfExistsFromDbAsync(card, cancellationToken).ConfigureAwait(false);
-                return DigitalCardStatus.Unknown;
+                return DigitalCardStatus.NotDigitalized;
             }
 
             // Cards with 1 or more GPay tokens - We get the first not deleted
@@ -173,7 +173,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             {
                 var digitalCardStatus = await InternalGetDigitalCardStatusAsync(card, cardDigitalizationDetail, cancellationToken).ConfigureAwait(false);
 
-                if (digitalCardStatus != DigitalCardStatus.Unknown)
+                if (digitalCardStatus != DigitalCardStatus.NotDigitalized)
                 {
                     return digitalCardStatus;
                 }
@@ -181,14 +181,14 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
 
             var digitalCardStatus_ = await GetDigitalStatusForSqlTokenAsync(card, cancellationToken).ConfigureAwait(false);
 
-            if (digitalCardStatus_ != DigitalCardStatus.Unknown)
+            if (digitalCardStatus_ != DigitalCardStatus.NotDigitalized)
             {
                 return digitalCardStatus_;
             }
 
             await RemoveCardIfExistsFromDbAsync(card, cancellationToken).ConfigureAwait(false);
 
-            return DigitalCardStatus.Unknown;
+            return DigitalCardStatus.NotDigitalized;
         }
 
         public async Task<bool> IsDefaultCardAsync(string cardReference, CancellationToken cancellationToken)
@@ -600,9 +600,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             cancellationToken.ThrowIfCancellationRequested();
 
             // Card has been removed or never digitalized
-            if (result == DigitalCardStatus.Unknown)
+            if (result == DigitalCardStatus.NotDigitalized)
             {
-                return DigitalCardStatus.Unknown;
+                return DigitalCardStatus.NotDigitalized;
             }
 
             bool isDefault;
@@ -644,7 +644,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
         {
             if (card == null)
             {
-                return DigitalCardStatus.Unknown;
+                return DigitalCardStatus.NotDigitalized;
             }
             var googleDigitalizedCard = await couchbaseWalletCardRepository
                 .GetWalletCardByReferenceAsync(
@@ -665,12 +665,12 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                     },
                     cancellationToken).ConfigureAwait(false);
             }
-            return DigitalCardStatus.Unknown;
+            return DigitalCardStatus.NotDigitalized;
         }
 
         private async Task RemoveCardIfExistsFromDbAsync(UserCard card, CancellationToken cancellationToken)
         {
-            // Listeners get Unknown and not-default only when an entry was actually deleted.
+            // Listeners get NotDigitalized and not-default only when an entry was actually deleted.
             var cacheChange = await couchbaseWalletCardRepository.DeleteWalletCardByReferenceIfExistsAsync(
                 ServiceType,
                 card.Csn,
@@ -678,7 +678,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
 
             if (cacheChange)
             {
-                InvokeChangesListeners(card.Csn, DigitalCardStatus.Unknown, false);
+                InvokeChangesListeners(card.Csn, DigitalCardStatus.NotDigitalized, false);
             }
         }
 

@@ -178,9 +178,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                 }
 
                 var result = await CreateWalletAsync(activity, cancellationToken);
-                // The new wallet id is read from the creation flow's result intent; a non-OK
-                // result gives null.
-                return result.IsOk ? result.Intent?.GetStringExtra(TapAndPay.ExtraWalletId) : null;
+                // Once the creation flow ends OK the new wallet is the active one, so its id is
+                // read again; a non-OK result gives null.
+                return result.IsOk ? await GetWalletIdAsync(cancellationToken) : null;
             }
             catch (AndroidTapAndPayGenericException e)
             {
@@ -196,9 +196,18 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
         {
             var onCompleteListener = new AwaitableTaskCompleteListener<Java.Lang.String>();
             _tapAndPayClient.ActiveWalletId.AddOnCompleteListener(onCompleteListener);
-            var walletId = await onCompleteListener.AwaitAsync();
+            try
+            {
+                var walletId = await onCompleteListener.AwaitAsync();
 
-            return walletId?.ToString();
+                return walletId?.ToString();
+            }
+            catch (ApiException e) when (e.StatusCode == 15002)
+            {
+                // TAP_AND_PAY_NO_ACTIVE_WALLET: no wallet on the device yet, so null lets the
+                // caller create one.
+                return null;
+            }
         }
 
         public async Task<DigitalCardStatus> GetDigitalCardStatusAsync(string dpan, CancellationToken cancellationToken)
@@ -215,7 +224,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
 
                 var tokenStatus = await onCompleteListener.AwaitAsync();
 
-                // Token states without a mapping here, including active ones, fall to Unknown.
+                // Token states without a mapping here, including active ones, fall to NotDigitalized.
                 switch (tokenStatus.TokenState)
                 {
                     case 5:
@@ -225,7 +234,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                     case 4:
                         return DigitalCardStatus.Suspended;
                     default:
-                        return DigitalCardStatus.Unknown;
+                        return DigitalCardStatus.NotDigitalized;
                 }
 
             }

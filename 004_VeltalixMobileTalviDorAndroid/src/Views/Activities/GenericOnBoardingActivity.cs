@@ -16,6 +16,7 @@ using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.OnBoarding;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.ItemDecorations;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Listeners;
 using Veltalix.Mobile.TalviDor.Android.Views.UserControls;
+using Veltalix.Mobile.TalviDor.Localization;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding;
 
 using GalaSoft.MvvmLight.Messaging;
@@ -80,6 +81,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             ViewModel.CurrentIndex = 0;
             SetIndicatorDecoration();
             _nextButton.Visibility = ViewStates.Visible;
+            _finishTextview.Text = Strings.FinishKeyValue;
             _finishTextview.Visibility = ViewStates.Invisible;
         }
 
@@ -243,10 +245,16 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
 
         /// <summary>
         /// Page buttons report their action through the messenger; Item3 of the element selects the
-        /// action.
+        /// action, and the in-app provisioning row adds the card found for it to Google Pay.
         /// </summary>
         private void OnButtonBoardingClicked(GenericMessage<OnBoardingElementModel> message)
         {
+            if (message.Content.Element.Item1 == ControlType.Inappprov)
+            {
+                ViewModel.GoFromOnBoardingToInAppProvisioningCommand.Execute(ViewModel.InAppCsnToAddToWallet);
+                return;
+            }
+
             if (message.Content.Element.Item3 == OnBoardingElementType.Exit)
             {
                 ExitOnBoarding();

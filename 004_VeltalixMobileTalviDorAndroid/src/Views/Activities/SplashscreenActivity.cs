@@ -18,7 +18,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
     [IntentFilter(new[] { Intent.ActionView, Intent.ActionView },
         Categories = new[] { Intent.CategoryBrowsable, Intent.CategoryDefault },
         DataScheme = "talvidor-be",
-    DataHosts = new string[] {"forgotPassword","forgotUsername", "modifyPassword", "closeConnection", "firstDevice", "creationConfirmation", "firstDevice" })]
+    DataHosts = new string[] {"forgotpassword","forgotusername", "modifypassword", "closeconnection", "firstdevice", "creationconfirmation", "firstdevice" })]
     public class SplashscreenActivity : ActivityBase
     {
         private readonly IDeepLinkService _deepLinkService;

@@ -212,6 +212,12 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             if (_blogTemplateFragment != null)
             {
                 _blogTemplateFragment.BlogCarouselFragment.OnViewCreated             += OnBlogCarouselFragmentViewCreated;
+                // After a pause the carousel's view still exists but its children were unwired:
+                // wire them again, as its creation did.
+                if (_blogTemplateFragment.BlogCarouselFragment.CarouselRecyclerScrollListener != null)
+                {
+                    OnBlogCarouselFragmentViewCreated(this, EventArgs.Empty);
+                }
             }
 
             if (_backButton != null)

@@ -51,8 +51,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
 
         private void Init()
         {
-            InnerButton = new CustomButton(Context);
-            AddView(InnerButton);
+            Inflate(Context, Resource.Layout.custom_gpay_button, this);
+            InnerButton = FindViewById<CustomButton>(Resource.Id.custom_gpay_button_inner_btn);
         }
     }
 }

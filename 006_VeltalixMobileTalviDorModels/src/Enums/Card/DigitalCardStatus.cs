@@ -12,6 +12,5 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums.Card
         Activated = 2,
 
         Pending = 3,
-        Unknown = -1,
     }
 }

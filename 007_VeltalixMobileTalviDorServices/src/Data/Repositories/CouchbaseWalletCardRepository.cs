@@ -73,12 +73,11 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
                 };
 
             wCard = await EncryptAsync(contactLessPayment, wCard, cancellationToken).ConfigureAwait(false);
-            var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);
-            // The document id is the encrypted card reference followed by the payment type name,
-            // so the same card gets one record per payment type. Every lookup and delete rebuilds
-            // the id the same way; this only finds the record again if EncryptJsonAsync returns
-            // the same output for the same input.
-            string docId = $"{encryptedCardReference}{contactLessPayment.ToString()}";
+            // The document id comes from the encrypted card reference followed by the payment type
+            // name, so the same card gets one record per payment type. Every lookup and delete
+            // rebuilds the id the same way; this only finds the record again if EncryptJsonAsync
+            // returns the same output for the same input.
+            string docId = await GetDocumentIdAsync(contactLessPayment, cardReference, cancellationToken).ConfigureAwait(false);
             // Saving under an existing id replaces that card's record for this payment type.
             cacheRepository.SaveObject(wCard, docId, expirationTimeStamp);
         }
@@ -111,8 +110,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
                 };
 
             wCard = await EncryptAsync(contactLessPayment, wCard, cancellationToken).ConfigureAwait(false);
-            var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);
-            string docId = $"{encryptedCardReference}{contactLessPayment.ToString()}";
+            string docId = await GetDocumentIdAsync(contactLessPayment, cardReference, cancellationToken).ConfigureAwait(false);
             cacheRepository.SaveObject(wCard, docId, expirationTimeStamp);
             return true;
         }
@@ -126,8 +124,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             if (entity == null)
                 return null;
 
-            var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);
-            string docId = $"{encryptedCardReference}{contactLessPayment.ToString()}";
+            string docId = await GetDocumentIdAsync(contactLessPayment, cardReference, cancellationToken).ConfigureAwait(false);
             cacheRepository.Delete(docId);
 
             // Returns the reference as decrypted from the stored record rather than echoing the
@@ -139,10 +136,8 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
         /// <see cref="ICouchbaseWalletCardRepository.DeleteWalletCardByReferenceIfExistsAsync"/>
         public async Task<bool> DeleteWalletCardByReferenceIfExistsAsync(ContactLessPayment contactLessPayment, string cardReference, CancellationToken cancellationToken = default)
         {
-            var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);
-            // Builds the same id as the other methods; string.Format uses the enum name just as
-            // ToString does in the interpolated form.
-            var docId = string.Format("{0}{1}", encryptedCardReference, contactLessPayment);
+            // Builds the same id as the other methods.
+            var docId = await GetDocumentIdAsync(contactLessPayment, cardReference, cancellationToken).ConfigureAwait(false);
             // Returns the cache result directly, with no prior read, so a missing record costs one
             // encryption and no decryption.
             return cacheRepository.Delete(docId);
@@ -201,6 +196,18 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             await InsertWalletCardStatusAsync(contactLessPayment, cardReference, card.DigitalCardId, card.TokenizedCardId, card.CardStatus, card.DigitalizationCardStatus, card.IsPaymentDefaultCard, cancellationToken).ConfigureAwait(false);
             return true;
         }
+        /// <summary>
+        /// The id the cache keeps a card's record under: the one TryGetObjectFromCache derives from
+        /// the encrypted card reference and the payment type name, where
+        /// GetEncryptedWalletCardByReferenceAsync reads the record.
+        /// </summary>
+        private async Task<string> GetDocumentIdAsync(ContactLessPayment contactLessPayment, string cardReference, CancellationToken cancellationToken)
+        {
+            var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);
+            cacheRepository.TryGetObjectFromCache($"{encryptedCardReference}{contactLessPayment.ToString()}", out WalletCardEntity _, out string docId, "GetEncryptedWalletCardByReferenceAsync");
+            return docId;
+        }
+
         private async Task<WalletCardEntity> GetEncryptedWalletCardByReferenceAsync(ContactLessPayment contactLessPayment, string cardReference, CancellationToken cancellationToken)
         {
             var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);

@@ -305,11 +305,11 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
 
 
         /// <summary>
-        /// Products is only ever added to and never cleared here, so calling this again appends a
-        /// second set of cards.
+        /// Rebuilds Products from the wallet and tells the view, with the wallet's balance state.
         /// </summary>
         private async Task LoadUserProducts()
         {
+            Products.Clear();
             // Sort products in following order
             var products = new[] { WalletProductCode.SCE,
                                    WalletProductCode.TRE,
@@ -336,6 +336,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
                     Products.Add(productCardViewModel);
                 }
             }
+
+            ProductsBalanceState = walletManager.ProductsBalanceState;
+            RaisePropertyChanged(nameof(Products));
         }
 
 

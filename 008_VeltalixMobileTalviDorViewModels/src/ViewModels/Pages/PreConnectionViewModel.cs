@@ -202,6 +202,8 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             // leaves the login screen usable by clearing IsLoading.
             if (authentication.Data && !authentication.HasError)
             {
+                // The resumed session sets up the wallet as the sign-in does.
+                await _walletManager.Initialize();
                 await GoToMainScreen();
             }
             else
@@ -304,8 +306,13 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
                             if (IsFirstRun || (!IsFirstRun && !await OnBoardingHelper.WasInAppOnBoardingSplashScreenShown()))
                             {
                                 IsLoading = true;
-                                await OnBoardingHelper.RequestOnBoardingAsync();
+                                var onBoardingShown = await OnBoardingHelper.RequestOnBoardingAsync();
                                 IsLoading = false;
+                                // With no onboarding page to show, the user goes to home.
+                                if (!onBoardingShown)
+                                {
+                                    await GoToMainScreen();
+                                }
                             }
                             else
                             {

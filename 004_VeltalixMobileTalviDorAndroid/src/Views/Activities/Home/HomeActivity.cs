@@ -246,6 +246,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 			if (_blogTemplateFragment != null)
 			{
 				_blogTemplateFragment.BlogCarouselFragment.OnViewCreated += OnBlogCarouselFragmentViewCreated;
+				// The carousel's view may already exist (made while the activity started, or before a
+				// pause that unwired its children): wire it now, as its creation would.
+				if (_blogTemplateFragment.BlogCarouselFragment.CarouselRecyclerScrollListener != null)
+					OnBlogCarouselFragmentViewCreated(this, EventArgs.Empty);
 			}
 
 			// Unregistering before registering keeps one Messenger registration per message type

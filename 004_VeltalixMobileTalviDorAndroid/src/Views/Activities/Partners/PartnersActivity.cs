@@ -46,11 +46,6 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Partners
             // into it.
             addressEditText.Enabled = false;
 
-            // Both fragments are added to the same container up front; switching views only shows
-            // and hides them, so each keeps its state across switches.
-            AddMapFragment();
-            AddListFragment();
-
             useMyLocalisationButton = FindViewById<ImageView>(Resource.Id.partners_my_location);
 
             // Invisible rather than Gone, so the button still takes its space and the layout does
@@ -132,8 +127,12 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Partners
         {
             base.OnCreate(savedInstanceState);
 
-            // Runs once after creation, when GetComponents has already added both fragments, so
-            // the show and hide calls have fragments to act on.
+            // Both fragments are added to the same container up front, once the view model and its
+            // filter are set; switching views only shows and hides them, so each keeps its state
+            // across switches.
+            AddMapFragment();
+            AddListFragment();
+
             UpdateViewFragment(true);
         }
 

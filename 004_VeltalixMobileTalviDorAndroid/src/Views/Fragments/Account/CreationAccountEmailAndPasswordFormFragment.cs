@@ -192,7 +192,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
             _confirmEmailEditText?.SetTitle(Strings.AC_Cred_Step_ConfirmEmailField_Desc);
             _confirmEmailEditText?.SetImeOptions(ImeAction.Next);
             _confirmEmailEditText?.SetErrorMessage(Strings.EM_Different_Email);
-            _passwordEditText?.SetText(Strings.AC_Cred_Step_PwdField_desc);
+            _passwordEditText?.SetTitle(Strings.AC_Cred_Step_PwdField_desc);
             _confirmPasswordEditText?.SetTitle(Strings.AC_Cred_Step_ConfirmPwdField_Desc);
             // The confirm-password field starts in the Mandatory state, not the default one.
             _confirmPasswordEditText?.SetState(InputState.Mandatory);

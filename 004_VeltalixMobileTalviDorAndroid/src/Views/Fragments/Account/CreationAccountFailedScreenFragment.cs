@@ -37,6 +37,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
             FindControls(view);
             SetupControls();
             SetLocalization();
+            // Set once per view: SetCommand adds a handler that no unsubscription removes, so doing it on
+            // every resume would run the command once more each time the user comes back from the help page.
+            _helpButton?.SetCommand("Click", ViewModel.GoToHelpCommand);
+            _backButton?.SetCommand("Click", ViewModel.GoBackCommand);
 
             return view;
         }
@@ -45,13 +49,6 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
         {
             // Taken from the shared CreationAccountViewModel, like the other creation steps.
             return SimpleIoc.Default.GetInstance<CreationAccountViewModel>().CreationAccountFailedScreenViewModel;
-        }
-
-        protected override void SubscribeToEvents()
-        {
-            base.SubscribeToEvents();
-            _helpButton?.SetCommand("Click", ViewModel.GoToHelpCommand);
-            _backButton?.SetCommand("Click", ViewModel.GoBackCommand);
         }
 
         private void FindControls(View view)

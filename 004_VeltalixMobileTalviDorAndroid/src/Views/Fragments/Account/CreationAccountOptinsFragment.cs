@@ -51,6 +51,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
             FindControls(view);
             SetupControls();
             SetLocalization();
+            // Set once per view: SetCommand adds a handler that no unsubscription removes, so doing it on
+            // every resume would open a page once more each time the user comes back from one.
+            _dataProtectionPolicyButton?.SetCommand("Click", ViewModel.ShowGdprWebPageCommand);
+            _legalNoticeButton?.SetCommand("Click", ViewModel.ShowLegalWebPageCommand);
+            _optinsValidationButton?.SetCommand("Click", ViewModel.CreateAccountCommand);
 
             return view;
         }
@@ -73,8 +78,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
         protected override void SubscribeToEvents()
         {
             base.SubscribeToEvents();
-            // Without the checkbox, none of the bindings or commands below are wired, including
-            // the validate button.
+            // Without the checkbox, none of the bindings or handlers below are wired.
             if (_termsAndConditionsCheckbox == null)
             {
                 return;
@@ -87,10 +91,6 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
                 () => _termsAndConditionsCheckbox.IsChecked,
                 BindingMode.TwoWay)
                 .ObserveTargetEvent(nameof(CircularCheckbox.OnViewTapped)));
-
-            _dataProtectionPolicyButton?.SetCommand("Click", ViewModel.ShowLegalWebPageCommand);
-            _legalNoticeButton?.SetCommand("Click", ViewModel.ShowGdprWebPageCommand);
-            _optinsValidationButton?.SetCommand("Click", ViewModel.CreateAccountCommand);
 
             // When the view model flips acceptance itself, the checkbox is set by hand because the
             // binding above only listens to taps.

@@ -2,8 +2,10 @@ using Veltalix.Mobile.TalviDor.Localization;
 using Veltalix.Mobile.TalviDor.Models.DTO.Outlet;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Models.Helpers;
+using Veltalix.Mobile.TalviDor.Models.NavigationParameters;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Base;
+using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner;
 using GalaSoft.MvvmLight.Ioc;
 using System;
 using System.Linq;
@@ -65,6 +67,20 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Carousel
         public Location Location { get; private set; }
         public string Distance { get; private set; }
         public string CategoryImage { get; private set; }
+        #endregion
+
+        #region - Protected methods -
+
+        /// <summary>
+        /// Opens the outlet's detail page, which shows it with the distance given here, under the
+        /// balance of the card's product this item was made for.
+        /// </summary>
+        protected override void Click()
+        {
+            _analyticsService.TrackEvent(AnalyticsStrings.ClickAroundMe(_walletProductCode.ToString()));
+            _walletManager.SelectProduct(_walletProductCode);
+            _navigationService.Navigate<PartnerDetailViewModel, PartnerDetailNavigationParameter>(new PartnerDetailNavigationParameter(_outletBE, Distance));
+        }
         #endregion
     }
 }

@@ -1,6 +1,9 @@
 using Veltalix.Mobile.Framework.Commands;
 using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.TalviDor.Localization;
+using Veltalix.Mobile.TalviDor.Models.DTO.Card;
+using Veltalix.Mobile.TalviDor.Models.Enums;
+using Veltalix.Mobile.TalviDor.Models.Enums.Card;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
@@ -10,9 +13,12 @@ using Veltalix.Mobile.TalviDor.ViewModels.Parameters;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Base;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base;
+using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using static Veltalix.Mobile.TalviDor.Services.Instances;
 
 namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
 {
@@ -87,6 +93,47 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
         }
 
         /// <summary>
+        /// Loads the balance, then the transactions of its product. A yes from the prolong prompt
+        /// first renews the transaction it was given, once.
+        /// </summary>
+        protected override async Task LoadDataAsync()
+        {
+            await base.LoadDataAsync();
+
+            if (_prolongDecision?.IsDecisionOutcomeAffirmative == true)
+            {
+                // The transaction comes back through the navigation parameters as JSON.
+                var transaction = JToken.FromObject(_prolongDecision.TargetedObjectModel).ToObject<CardTransactionDto>();
+                _prolongDecision = default;
+                await RenewTransaction(transaction);
+            }
+
+            await LoadTransactions();
+        }
+
+        /// <summary>
+        /// Renews the e-credit of the transaction on the user's active card, then shows the success
+        /// screen. The next transactions request skips the cache so the list shows the renewal.
+        /// </summary>
+        private async Task RenewTransaction(CardTransactionDto transaction)
+        {
+            var userCards = await _cardRepository.GetUserCards();
+            var csn = userCards.Data?.FirstOrDefault(c => c.Status == UserCardStatus.Active)?.Csn;
+
+            var renewResponse = await _cardRepository.RenewCardTransaction(InAppConfig.ProductClass, csn, transaction.OriginalEcreditRef);
+            if (renewResponse.HasError)
+            {
+                throw new Models.Exceptions.Cards.CardTransactionsException(renewResponse.Errors);
+            }
+
+            _shouldNotUseCacheForTransactions = true;
+            ShowInterstitialCommand.Execute(new InterstitialParameter()
+            {
+                ScreenName = ScreenName.ProlongDecisionSuccess,
+            });
+        }
+
+        /// <summary>
         /// Refresh is turned off while a load is running, so two loads don't overlap.
         /// </summary>
         private bool CanRefresh()
@@ -127,7 +174,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
         }
 
         /// <summary>
-        /// A refresh runs the full LoadDataAsync of the base, not just the transactions.
+        /// A refresh runs the whole LoadDataAsync: the balance, then the transactions.
         /// </summary>
         private Task RefreshSafeAsync()
         {

@@ -36,7 +36,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
 
         /// <summary>
         /// The title and the HTML description are left empty, so all the text comes from the single
-        /// Content label in Controls.
+        /// in-app provisioning row in Controls, whose button adds the card to Google Pay.
         /// </summary>
         public override string TitleLabel => string.Empty;
 
@@ -48,7 +48,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
         /// </summary>
         public override List<OnBoardingElementModel> Controls => new List<OnBoardingElementModel>()
         {
-            new OnBoardingElementModel((ControlType.StaticText, Strings.OnBoarding_Inapprov_msg_droid, OnBoardingElementType.Default)),
+            new OnBoardingElementModel((ControlType.Inappprov, Strings.OnBoarding_Inapprov_msg_droid, OnBoardingElementType.Default)),
         };
     }
 }

@@ -303,7 +303,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
             var clear = false;
             ct ??= GetCancellationToken();
 
-            // List view asks for AroundMe results and map view asks for ClosestOutlets.
+            // List view asks for a page of the list, map view for the map's outlets.
             var request = PartnersRequest.Make(
                                         _partnerViewType == PartnerViewType.List ? RequestOutletType.List : RequestOutletType.Map,
                                         CurrentPage,

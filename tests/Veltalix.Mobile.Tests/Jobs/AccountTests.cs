@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.Host;
+using GalaSoft.MvvmLight.Ioc;
+using Veltalix.Mobile.TalviDor.Models.Enums.Account;
+using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace Veltalix.Mobile.Tests.Jobs
+{
+    /// <summary>The account jobs (J31-J38): links from outside, recovering the username or the password, creating an
+    /// account, the burger menu with its help and legal pages, deleting the account.</summary>
+    public class AccountTests
+    {
+        [Fact]
+        public void ForgotUsernameLinkRefusesAShortCardNumberThenShowsTheEmailOfTheCardsAccount()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+
+            Assert.Contains("== AccountIssueForgotUsernameInitActivity ==", phone.Do("open talvidor-be://forgotusername"));
+            Assert.Contains("textView_descricao: \"Numéro de carte invalide\"", phone.Do("type InitForgotUsernameCsnCustomEditText 50000035189"));
+            Assert.Contains("InitForgotUsernameSendInfoCustomButton: \"Retrouver mon identifiant\" (disabled)", phone.Do("type InitForgotUsernameNissCustomEditText 85031412401"));
+            phone.Do("type InitForgotUsernameCsnCustomEditText 5");
+
+            Assert.Contains("ForgotUsernameResultEmailTextView: \"marie.dubois@example.com\"", phone.Do("tap InitForgotUsernameSendInfoCustomButton"));
+        }
+
+        [Fact]
+        public void ForgotPasswordLinkSendsTheResetMailAndShowsTheAddress()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+
+            Assert.Contains("== AccountIssueForgotPasswordInitActivity ==", phone.Do("open talvidor-be://forgotpassword"));
+            phone.Steps("type InitForgotPasswordEmailCustomEditText jan.peeters@example.com", "enter InitForgotPasswordEmailCustomEditText");
+
+            Assert.Contains("ForgotPasswordResultEmailTextView: \"jan.peeters@example.com\"", phone.Do("tap InitForgotPasswordSendCustomButton"));
+            Assert.Contains(phone.Servers.SentMessages, m => m.Kind == "password-reset" && m.To == "jan.peeters@example.com");
+        }
+
+        [Fact]
+        public void CreatingAnAccountOnAFreeCardLetsItsHolderSignIn()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+
+            FillAccountCreation(phone, "500000990315", "92060727435");
+            Assert.Contains("/pages/gdpr/fr", phone.Do("tap creationAccountOptins_dataProtectionPolicyButton"));
+            phone.Do("back");
+            Assert.Contains("/pages/legal/fr", phone.Do("tap creationAccountOptins_legalNoticeButton"));
+            phone.Do("back");
+            Assert.Contains("creationAccountSuccess_finishButton", phone.Steps("tap creationAccountOptins_termsAndConditionsCheckbox", "tap creationAccountOptins_optinsValidationButton"));
+            Assert.Contains(phone.Servers.Users, u => u.Email == "sofie.janssens@example.com" && u.Civility == "mrs" && u.Language == "nl");
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("tap creationAccountSuccess_finishButton"));
+            Assert.Contains("== GenericOnBoardingActivity ==", phone.SignIn("sofie.janssens@example.com", "Sofie2024x"));
+        }
+
+        [Fact]
+        public void CreatingAnAccountOnALinkedCardFailsAndOffersHelp()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+
+            FillAccountCreation(phone, "500000351895", "85031412401");
+            Assert.Contains("createAccountFailed_helpButton", phone.Steps("tap creationAccountOptins_termsAndConditionsCheckbox", "tap creationAccountOptins_optinsValidationButton"));
+            Assert.Contains("/pages/help/fr", phone.Do("tap createAccountFailed_helpButton"));
+        }
+
+        [Fact]
+        public void BurgerMenuRowsDoWhatTheySayAndShowTheVersion()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.SignInToHome();
+
+            Assert.Contains("VersionText: \"2.4.0 - (240)\"", phone.Do("tap htc_header_menu_burger"));
+            Assert.Contains("== HomeActivity ==", phone.Do("item BurgerMenuItemsRecyclerView 0"));
+            phone.Do("tap htc_header_menu_burger");
+            Assert.Contains("== CardsListManagerActivity ==", phone.Do("item BurgerMenuItemsRecyclerView 1"));
+            phone.Steps("back", "tap htc_header_menu_burger");
+            Assert.Contains("/pages/help/fr", phone.Do("item BurgerMenuItemsRecyclerView 2"));
+            phone.Do("back");
+            Assert.Contains("== HomeTermsAcceptanceActivity ==", phone.Do("item BurgerMenuItemsRecyclerView 3"));
+            phone.Do("tap backButton");
+            Assert.Contains("== HomeActivity ==", phone.Do("tap CloseBtn"));
+            phone.Do("tap htc_header_menu_burger");
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("item BurgerMenuItemsRecyclerView 4"));
+        }
+
+        [Fact]
+        public void HelpAndLegalPagesOpenInTheLanguageChosenInTheMenu()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.SignInToHome();
+            phone.Steps("tap htc_header_menu_burger", "tap DutchLanguageBtn");
+
+            Assert.Contains("/pages/help/nl", phone.Do("item BurgerMenuItemsRecyclerView 2"));
+            phone.Steps("back", "item BurgerMenuItemsRecyclerView 3");
+            Assert.Contains("/pages/legal/nl", phone.Do("tap legalBtn"));
+            phone.Do("back");
+            Assert.Contains("/pages/gdpr/nl", phone.Do("tap dataProtectionBtn"));
+        }
+
+        /// <summary>Fills the account creation's steps with the card's number and its holder's NISS, up to the opt-ins.</summary>
+        private static void FillAccountCreation(PhoneSession phone, string csn, string niss)
+        {
+            phone.Steps("tap createButton", $"type cardNumberEditText {csn}", $"type nissOrPoliceMatriculeEditText {niss}", "tap cardValidationButton",
+                "tap creationaccount_infobeneficiaryform_madamcheckbox", "type creationaccount_infobeneficiaryform_lastnameedittext Janssens",
+                "type creationaccount_infobeneficiaryform_firstnameedittext Sofie", "tap creationaccount_infobeneficiaryform_dutchcheckbox",
+                "tap creationaccount_infobeneficiaryform_validationbutton",
+                "type fragment_creationaccountemailandpasswordform_email_edittext sofie.janssens@example.com",
+                "type fragment_creationaccountemailandpasswordform_confirmemail_edittext sofie.janssens@example.com",
+                "type fragment_creationaccountemailandpasswordform_password_edittext Sofie2024x",
+                "type fragment_creationaccountemailandpasswordform_confirmpassword_edittext Sofie2024x",
+                "tap fragment_creationaccountemailandpasswordform_validation_button");
+        }
+    }
+
+    /// <summary>J36 has no screen: its view models come from the app's container, the app running in this process (so
+    /// alone) on the phone where the user signed in.</summary>
+    [Collection(nameof(InProcess))]
+    public class DeleteAccountTests
+    {
+        [Fact]
+        public async Task DeletingTheAccountAsksToConfirmThenTakesThePasswordAndSignsOut()
+        {
+            using var phone = new PhoneSession(servers: PhoneSession.HereServers);
+            phone.Start();
+            phone.SignIn();
+            phone.StartHere();
+            var delete = SimpleIoc.Default.GetInstance<DeleteAccountViewModel>();
+
+            var confirming = delete.ConfirmRequestCommand.ExecuteAsync();
+            Phone.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
+            Assert.True(Screen.PressDialogButton(Screen.Dialogs.Last(), "OK"));
+            await confirming;
+            Assert.Equal(DeleteAccountPage.Password, delete.CurrentPage);
+            delete.Password = "Veltalix2024";
+            await delete.DeleteAccountCommand.ExecuteAsync();
+
+            Assert.DoesNotContain(phone.Servers.Users, u => u.Username == "marie.dubois@example.com");
+            Assert.Null(await SecureStorage.GetAsync("LoginToken"));
+        }
+    }
+}
