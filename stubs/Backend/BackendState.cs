@@ -87,15 +87,6 @@ namespace Veltalix.Backend
 
         public static string IdentityCodeKey(string username, string channel) => username + "|" + channel;
 
-        /// <summary>The pending one-time code of a user for a channel ("text-message" or "email"), or null.</summary>
-        public string IdentityCodeFor(string username, string channel)
-        {
-            lock (Sync)
-            {
-                return IdentityCodes.TryGetValue(IdentityCodeKey(username, channel), out var code) ? code.Code : null;
-            }
-        }
-
         /// <summary>A user by username or e-mail (case-insensitive).</summary>
         public UserRecord FindUser(string login) =>
             string.IsNullOrWhiteSpace(login) ? null : Users.FirstOrDefault(u =>

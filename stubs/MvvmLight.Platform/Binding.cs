@@ -92,12 +92,6 @@ namespace GalaSoft.MvvmLight.Helpers
             return this;
         }
 
-        public Binding<TSource, TTarget> ConvertTargetToSource(Func<TTarget, TSource> convert)
-        {
-            _toSource = convert ?? DefaultConvert<TTarget, TSource>;
-            return this;
-        }
-
         /// <summary>Follows the source through its usual event (TextChanged, CheckedChange).</summary>
         public Binding<TSource, TTarget> ObserveSourceEvent() => ObserveSourceEvent(null);
 

@@ -277,10 +277,6 @@ namespace AndroidX.RecyclerView.Widget
 
             public int AdapterPosition => Owner == null ? NoPosition : LayoutPosition;
 
-            public int BindingAdapterPosition => AdapterPosition;
-
-            public int AbsoluteAdapterPosition => AdapterPosition;
-
             internal RecyclerView Owner { get; set; }
         }
 
@@ -384,8 +380,6 @@ namespace AndroidX.RecyclerView.Widget
 
         /// <summary>A vertical list shows 8 items on the phone's screen; a horizontal one a page.</summary>
         internal override int VisibleCount => Orientation == Vertical ? 8 : 1;
-
-        public int FindFirstVisibleItemPosition() => ItemCount == 0 ? RecyclerView.NoPosition : FirstVisible;
 
         public int FindLastVisibleItemPosition()
             => ItemCount == 0 ? RecyclerView.NoPosition : Math.Min(FirstVisible + VisibleCount - 1, ItemCount - 1);

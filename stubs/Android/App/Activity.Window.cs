@@ -15,9 +15,6 @@ namespace Android.App
 
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
 
-        /// <summary>The view that has focus in the window, or null.</summary>
-        public View CurrentFocus => Window.DecorView.FocusedInTree;
-
         public virtual void SetContentView(int layoutResID)
         {
             _hasContent = true;

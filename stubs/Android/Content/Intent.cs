@@ -57,12 +57,6 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
-
         public Intent AddCategory(string category)
         {
             Categories.Add(category);

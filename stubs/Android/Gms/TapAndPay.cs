@@ -19,11 +19,6 @@ namespace Com.Google.Android.Gms.Tapandpay
     public sealed class TapAndPay : Java.Lang.Object
     {
         public const string ExtraIssuerTokenId = "extra_issuer_token_id";
-        public const string ExtraWalletId = "extra_wallet_id";
-        public const int TokenStateUntokenized = 1;
-        public const int TokenStatePending = 2;
-        public const int TokenStateNeedsIdentityVerification = 3;
-        public const int TokenStateSuspended = 4;
         public const int TokenStateActive = 5;
         public const int TapAndPayNoActiveWallet = 15002;
         public const int TapAndPayTokenNotFound = 15003;

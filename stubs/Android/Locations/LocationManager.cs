@@ -7,11 +7,8 @@ namespace Android.Locations
     public class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
-        public const string NetworkProvider = "network";
 
         public bool IsLocationEnabled => Phone.LocationEnabled;
-
-        public bool IsProviderEnabled(string provider) => Phone.LocationEnabled;
 
         /// <summary>The phone's last fix, or null when its location is off or it has none.</summary>
         public Location GetLastKnownLocation(string provider)

@@ -10,8 +10,6 @@ namespace Android.OS
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
-        public ICollection<string> KeySet() => _values.Keys;
-
         public void PutString(string key, string value) => _values[key] = value;
 
         public string GetString(string key) => _values.TryGetValue(key, out var value) ? value as string : null;
@@ -145,11 +143,6 @@ namespace Android.OS
             return true;
         }
 
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => _looper.Post(action));
-            return true;
-        }
     }
 
     public enum BuildVersionCodes

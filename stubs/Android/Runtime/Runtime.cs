@@ -26,8 +26,6 @@ namespace Android.Runtime
     public sealed class PreserveAttribute : Attribute
     {
         public bool AllMembers { get; set; }
-
-        public bool Conditional { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

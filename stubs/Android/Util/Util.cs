@@ -47,10 +47,6 @@ namespace Android.Util
     /// <summary>The phone's logcat: each line is kept in memory and appended to logcat.txt in the app's data folder.</summary>
     public static class Log
     {
-        public static int Verbose(string tag, string msg) => Write('V', tag, msg);
-
-        public static int Debug(string tag, string msg) => Write('D', tag, msg);
-
         public static int Info(string tag, string msg) => Write('I', tag, msg);
 
         public static int Warn(string tag, string msg) => Write('W', tag, msg);
@@ -75,28 +71,14 @@ namespace Android.Util
         Mm = 5
     }
 
-    /// <summary>The phone's screen: 1080 x 1920 pixels at 480 dpi (density 3).</summary>
+    /// <summary>The phone's screen: 480 dpi (density 3).</summary>
     public class DisplayMetrics : Java.Lang.Object
     {
         public float Density { get; set; } = 3f;
 
-        public DisplayMetricsDensity DensityDpi { get; set; } = DisplayMetricsDensity.Xxhigh;
-
         public float ScaledDensity { get; set; } = 3f;
 
-        public int WidthPixels { get; set; } = 1080;
-
-        public int HeightPixels { get; set; } = 1920;
-
         public float Xdpi { get; set; } = 480f;
-    }
-
-    public enum DisplayMetricsDensity
-    {
-        Medium = 160,
-        High = 240,
-        Xhigh = 320,
-        Xxhigh = 480
     }
 
     public class TypedValue : Java.Lang.Object

@@ -16,8 +16,6 @@ namespace Android.Views.Animations
         /// <summary>The res/anim file's name.</summary>
         public string Name { get; }
 
-        public long Duration { get; set; }
-
         internal void Run()
         {
         }

@@ -40,9 +40,6 @@ namespace Android.Views.InputMethods
         /// <summary>The view the keyboard is shown for, or null when the keyboard is hidden.</summary>
         public View KeyboardShownFor { get; private set; }
 
-        /// <summary>Whether the keyboard is shown for a text field.</summary>
-        public bool IsAcceptingText => KeyboardShownFor != null;
-
         public bool ShowSoftInput(View view, ShowFlags flags)
         {
             if (view == null || !view.IsAttachedToWindow)

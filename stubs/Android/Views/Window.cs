@@ -38,8 +38,6 @@ namespace Android.Views
 
         public void AddFlags(WindowManagerFlags flags) => Attributes.Flags |= flags;
 
-        public void ClearFlags(WindowManagerFlags flags) => Attributes.Flags &= ~flags;
-
         public void SetDimAmount(float amount) => Attributes.DimAmount = amount;
 
         public void SetStatusBarColor(Color color) => StatusBarColor = color;

@@ -151,8 +151,6 @@ namespace Android.Widget
             }
 
             public static BufferType Normal { get; } = new BufferType();
-
-            public static BufferType Editable { get; } = new BufferType();
         }
     }
 

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Android.Host;
-using GalaSoft.MvvmLight.Messaging;
 using Microsoft.AspNetCore.Builder;
 using Xunit;
 using Veltalix.Backend;
@@ -115,8 +114,6 @@ namespace Veltalix.Mobile.Tests.Jobs
         public void StartHere()
         {
             Stop();
-            // An app run here before has left its recipients in the process-wide messenger.
-            Messenger.Reset();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Data, "local"));
             Phone.AssetOverlayDirectory = Path.Combine(Data, "settings");
             Phone.Boot(Assembly.Load("Veltalix.Mobile.TalviDor.Android"), Data);
