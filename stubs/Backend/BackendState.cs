@@ -56,6 +56,8 @@ namespace Veltalix.Backend
         public Dictionary<string, IdentityCode> IdentityCodes { get; } = new Dictionary<string, IdentityCode>(StringComparer.OrdinalIgnoreCase);
         /// <summary>E-mails and text messages the servers would have sent (activation, password reset, one-time codes).</summary>
         public List<SentMessage> SentMessages { get; } = new List<SentMessage>();
+        /// <summary>Authorization requests with prompt=login whose user was asked for credentials, by query string.</summary>
+        public HashSet<string> LoginPrompts { get; } = new HashSet<string>(StringComparer.Ordinal);
         /// <summary>Helpdesk tickets received, as sent plus id, status and created_at.</summary>
         public List<JsonObject> Tickets { get; } = new List<JsonObject>();
 
@@ -80,6 +82,7 @@ namespace Veltalix.Backend
                 }
                 Tokens.Clear();
                 IdentityCodes.Clear();
+                LoginPrompts.Clear();
                 SentMessages.Clear();
                 Tickets.Clear();
             }

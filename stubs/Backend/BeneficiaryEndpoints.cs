@@ -153,10 +153,8 @@ namespace Veltalix.Backend
                 DeviceName = google ? "Android phone" : "iPhone",
                 TokenType = google ? "HCE" : "SE",
                 WalletServiceProvider = google ? "GooglePay" : "ApplePay",
-                DPanId = "DPAN" + Convert.ToHexString(RandomNumberGenerator.GetBytes(8)),
                 FPanId = "FPAN" + card.Csn,
             };
-            card.DigitalizationDetails.Add(detail);
 
             // Card data sealed for the wallet: AES-GCM under a key derived from an ephemeral P-256 key of this request.
             using var ephemeral = ECDiffieHellman.Create(ECCurve.NamedCurves.nistP256);
@@ -167,7 +165,6 @@ namespace Veltalix.Backend
                 csn = card.Csn,
                 masked_pan = card.MaskedPan,
                 expiry = card.ExpirationDate.ToString("MM/yy"),
-                dpan_id = detail.DPanId,
                 wallet,
                 nonce = Api.Str(body, "nonce"),
                 holder = card.HolderFirstName + " " + card.HolderLastName,
@@ -176,11 +173,16 @@ namespace Veltalix.Backend
             var cipher = new byte[plain.Length];
             var tag = new byte[16];
             using (var aes = new AesGcm(key, 16)) aes.Encrypt(iv, plain, cipher, tag);
+            var encrypted = Convert.ToBase64String(iv.Concat(cipher).Concat(tag).ToArray());
+            // The wallet's token for this card is named after the sealed data it is pushed with, as the token service
+            // names it (the wallet stand-in, stubs/Android TapAndPay, does the same): so the card's details know it.
+            detail.DPanId = "DPAN" + Convert.ToHexString(SHA256.HashData(Encoding.ASCII.GetBytes(encrypted)), 0, 8);
+            card.DigitalizationDetails.Add(detail);
 
             return Api.Ok(new
             {
                 authentication_data = Convert.ToBase64String(HMACSHA256.HashData(key, Encoding.UTF8.GetBytes(detail.DPanId + "|" + Api.Str(body, "nonce")))),
-                encrypted_data = Convert.ToBase64String(iv.Concat(cipher).Concat(tag).ToArray()),
+                encrypted_data = encrypted,
                 ephemeral_public_key = Convert.ToBase64String(publicKey),
             });
         }

@@ -41,12 +41,16 @@ namespace Veltalix.Backend
             lock (state.Sync)
             {
                 var user = BasicUser(ctx, out var login, out var password) ? state.FindUser(login) : null;
-                if (user == null || user.Password != password)
+                // prompt=login asks the user again whatever the browser holds: the request is challenged once, and the
+                // credentials given in answer are checked.
+                var asked = q["prompt"] != "login" || !state.LoginPrompts.Add(ctx.Request.QueryString.Value);
+                if (!asked || user == null || user.Password != password)
                 {
                     ctx.Response.Headers.WWWAuthenticate = "Basic realm=\"" + state.Settings.LoginRealm + "\", charset=\"UTF-8\"";
                     return Api.Page(StatusCodes.Status401Unauthorized, "TalviDor", "Sign in with your e-mail address (or username) and password.");
                 }
 
+                state.LoginPrompts.Remove(ctx.Request.QueryString.Value);
                 var code = state.AddToken(TokenKinds.Code, user.Username, clientId, state.AuthorizationCodeLifetime);
                 code.RedirectUri = redirectUri;
                 code.CodeChallenge = q["code_challenge"];

@@ -1,7 +1,7 @@
-// Stands in for the app's servers: the web pages the app opens in the device's browser (help, conditions,
-// legal, GDPR, e-shop with its auto-connect token, eco-shop, fitness, store, web shops, blog posts, outlet
-// sites) as small HTML pages computed from the request and the state, and the PNG pictures of web shops and
-// blog posts.
+// Stands in for the app's servers: the web pages the app opens in the device's browser as small HTML pages, fixed
+// text per language (help, conditions, legal, GDPR, eco-shop, fitness, store) or computed from the request and the
+// state (e-shop with its auto-connect token, web shops, blog posts, outlet sites), and the PNG pictures of web shops
+// and blog posts.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -20,8 +20,6 @@ namespace Veltalix.Backend
         {
             app.MapGet("/pages/help/{lang}", (string lang) => ByLang(lang, "Aide TalviDor", "Hulp TalviDor",
                 "Questions fréquentes sur votre carte et l'application.", "Veelgestelde vragen over je kaart en de app."));
-            app.MapGet("/pages/conditions", (HttpContext ctx) => ByLang(Api.Lang(ctx.Request.Query["lang"]), "Conditions générales", "Algemene voorwaarden",
-                "Conditions générales d'utilisation de TalviDor.", "Algemene gebruiksvoorwaarden van TalviDor."));
             app.MapGet("/pages/conditions/{lang}", (string lang) => ByLang(lang, "Conditions générales", "Algemene voorwaarden",
                 "Conditions générales d'utilisation de TalviDor.", "Algemene gebruiksvoorwaarden van TalviDor."));
             app.MapGet("/pages/legal/{lang}", (string lang) => ByLang(lang, "Mentions légales", "Wettelijke vermeldingen",

@@ -1,6 +1,6 @@
 // Stands in for the app's servers: the remote configuration (GET /config/remote, list of {key, value}),
 // the web-shops file (GET /files/webshops.json), the blog RSS feeds (GET /blog/{feed}/{lang}.xml) and the
-// helpdesk ticket API (POST/GET /helpdesk/api/v2/tickets.json, HTTP Basic).
+// helpdesk ticket API (POST /helpdesk/api/v2/tickets.json, HTTP Basic).
 using System;
 using System.Linq;
 using System.Text;
@@ -24,7 +24,6 @@ namespace Veltalix.Backend
             app.MapGet("/files/webshops.json", Webshops);
             app.MapGet("/blog/{feed}/{lang}.xml", Blog);
             app.MapPost("/helpdesk/api/v2/tickets.json", CreateTicket);
-            app.MapGet("/helpdesk/api/v2/tickets.json", ListTickets);
         }
 
         private static IResult RemoteConfig(HttpContext ctx, BackendState state)
@@ -95,15 +94,6 @@ namespace Veltalix.Backend
                 stored["created_at"] = DateTimeOffset.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
                 state.Tickets.Add(stored);
                 return Results.Json(new JsonObject { ["ticket"] = stored.DeepClone() }, Api.Json, statusCode: 201);
-            }
-        }
-
-        private static IResult ListTickets(HttpContext ctx, BackendState state)
-        {
-            if (!Authorized(ctx, state)) return Unauthorized(ctx);
-            lock (state.Sync)
-            {
-                return Results.Json(new JsonObject { ["tickets"] = new JsonArray(state.Tickets.Select(t => (JsonNode)t.DeepClone()).ToArray()), ["count"] = state.Tickets.Count }, Api.Json);
             }
         }
 

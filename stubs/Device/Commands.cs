@@ -65,7 +65,7 @@ quit              turn the phone off";
                         _console.WriteLine(message);
                     }
                 }
-                catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException)
+                catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException || ex is InvalidCastException)
                 {
                     _console.WriteLine("? " + Help.Replace("\n", "\n  "));
                 }
@@ -93,7 +93,9 @@ quit              turn the phone off";
                 case "tap":
                     return Tap(argument);
                 case "type":
-                    return Screen.Type(Find(parts[1]), parts.Length > 2 ? parts[2] : string.Empty) ? null : $"! {parts[1]} takes no text";
+                    // The text is all that follows the id and one space, its own spaces kept.
+                    var text = argument.Length > parts[1].Length ? argument.Substring(parts[1].Length + 1) : string.Empty;
+                    return Screen.Type(Find(parts[1]), text) ? null : $"! {parts[1]} takes no text";
                 case "enter":
                     return Screen.PressImeAction(Find(parts[1])) ? null : $"! {parts[1]} has no text field";
                 case "item":

@@ -2,7 +2,7 @@
 // (004), lets the phone stand-in (stubs/Android) create its Application and start its launcher activity, and is the
 // phone's screen and touch: after each step it prints what is on screen, and it reads the user's actions from
 // standard input, one a line (see Commands.Help). Its browser fetches the pages the app opens (Browser.cs).
-//   dotnet run --project stubs/Device [-- --data DIR] [--backend URL] [--location LAT,LNG | --no-location] [--rooted] [--reset]
+//   dotnet run --project stubs/Device [-- --data DIR] [--backend URL] [--location LAT,LNG | --no-location] [--deny-location] [--rooted] [--reset]
 using System;
 using System.Globalization;
 using System.IO;
@@ -21,6 +21,7 @@ namespace Veltalix.Device
         {
             var data = Path.Combine(Path.GetTempPath(), "veltalix-device");
             var backend = BuiltInServers;
+            var reset = false;
             (double, double)? position = (50.8467, 4.3525);
             for (var i = 0; i < args.Length; i++)
             {
@@ -33,8 +34,9 @@ namespace Veltalix.Device
                         position = (double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture));
                         break;
                     case "--no-location": Phone.LocationEnabled = false; break;
+                    case "--deny-location": Phone.LocationPermissionGranted = false; break;
                     case "--rooted": Build.Tags = "test-keys"; break;
-                    case "--reset": if (Directory.Exists(data)) Directory.Delete(data, true); break;
+                    case "--reset": reset = true; break;
                     default:
                         Console.Error.WriteLine($"unknown option {args[i]}");
                         return 2;
@@ -43,6 +45,7 @@ namespace Veltalix.Device
 
             // The app's files: its local data folder (where the libraries keep their stores) lives in the phone's.
             data = Path.GetFullPath(data);
+            if (reset && Directory.Exists(data)) Directory.Delete(data, true);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(data, "local")).FullName);
             Phone.Position = position;
 

@@ -258,9 +258,9 @@ namespace Xamarin.Essentials
 
     public static class Permissions
     {
-        /// <summary>The phone grants the app the permissions it asks for.</summary>
+        /// <summary>The phone's user answers the app's request for the location (the one permission it asks for).</summary>
         public static Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new()
-            => Task.FromResult(PermissionStatus.Granted);
+            => Task.FromResult(global::Android.Host.Phone.LocationPermissionGranted ? PermissionStatus.Granted : PermissionStatus.Denied);
 
         public abstract class BasePermission
         {

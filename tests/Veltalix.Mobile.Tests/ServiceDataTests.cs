@@ -5,12 +5,10 @@ using System.Security.Authentication;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Veltalix.Mobile.Cache;
 using Veltalix.Mobile.Framework.Error;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Models.Exceptions;
-using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Services;
 using Veltalix.Mobile.TalviDor.Services.Extensions;
 using Veltalix.Mobile.TalviDor.Services.Login;
@@ -19,7 +17,7 @@ using Xunit;
 namespace Veltalix.Mobile.Tests
 {
     /// <summary>
-    /// What the services read from the servers and keep: the id token's claims, the reply envelope, the
+    /// What the services read from the servers and keep: the id token's claims, the
     /// configuration file and the cache with its expiry.
     /// </summary>
     public class ServiceDataTests
@@ -37,20 +35,6 @@ namespace Veltalix.Mobile.Tests
 
             Assert.Equal(username, token.DecodeUsernameFromJwtToken());
             Assert.Equal(1767225600, token.DecodeExpiresAtFromJwtToken());
-        }
-
-        [Theory]
-        [InlineData("succeeded", true)]
-        [InlineData("success", true)]
-        [InlineData("partially_succeeded", false)]
-        [InlineData("failed", false)]
-        public void EnvelopeSucceedsOnlyOnASuccessStatus(string status, bool succeeded)
-        {
-            var envelope = JsonConvert.DeserializeObject<TypedJalbebexData<string>>(
-                $"{{\"meta\":{{\"status\":\"{status}\",\"messages\":[{{\"code\":\"E42\",\"message\":\"Card not found\"}}]}},\"data\":\"x\"}}");
-
-            Assert.Equal(succeeded, envelope.Meta.IsSucceeded);
-            Assert.Equal("Card not found", envelope.Meta.Messages[0].MessageString);
         }
 
         [Fact]

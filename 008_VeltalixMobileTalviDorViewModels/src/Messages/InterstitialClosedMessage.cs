@@ -12,7 +12,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Messages
     public class InterstitialClosedMessage
     {
         /// <summary>
-        /// The close method defaults to CloseButton when the sender doesn't give one.
+        /// The close method defaults to Close when the sender doesn't give one.
         /// </summary>
         public InterstitialClosedMessage(ScreenName screen, CloseMethod method = CloseMethod.Close)
         {

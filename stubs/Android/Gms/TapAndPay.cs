@@ -5,7 +5,10 @@
 // main looper; data-changed listeners hear of each change.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text.Json;
 using Android.App;
 using Android.Content;
 using Android.Gms.Common.Apis;
@@ -202,23 +205,32 @@ namespace Com.Google.Android.Gms.Tapandpay.Issuer
 
 namespace Android.Host
 {
-    /// <summary>The phone's Google Pay wallet, for the device host: its id (null before it exists) and card tokens.</summary>
+    /// <summary>The phone's Google Pay wallet, for the device host: its id (null before it exists) and card tokens, kept
+    /// in the phone's data folder.</summary>
     public static class Wallet
     {
         private static readonly object _lock = new object();
         private static readonly List<WalletToken> _tokens = new List<WalletToken>();
         private static readonly List<Com.Google.Android.Gms.Tapandpay.TapAndPay.IDataChangedListener> _listeners
             = new List<Com.Google.Android.Gms.Tapandpay.TapAndPay.IDataChangedListener>();
-        private static int _nextToken = 1;
 
         public static string WalletId { get; private set; }
 
         /// <summary>Whether the user accepts Google Pay's screens (false: every flow ends cancelled).</summary>
         public static bool UserAccepts { get; set; } = true;
 
-        public static IReadOnlyList<WalletToken> Tokens
+        private static string SavedFile => Path.Combine(Phone.DataDirectory, "wallet.json");
+
+        /// <summary>The wallet the phone kept in its data folder (none on a new phone).</summary>
+        internal static void Load()
         {
-            get { lock (_lock) { return _tokens.ToList(); } }
+            lock (_lock)
+            {
+                var saved = File.Exists(SavedFile) ? JsonSerializer.Deserialize<Saved>(File.ReadAllText(SavedFile)) : new Saved();
+                WalletId = saved.WalletId;
+                _tokens.Clear();
+                _tokens.AddRange(saved.Tokens);
+            }
         }
 
         /// <summary>Creates the wallet if the phone has none yet (as the wallet app's first use does).</summary>
@@ -227,8 +239,12 @@ namespace Android.Host
             lock (_lock)
             {
                 WalletId ??= "wallet-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+                Save();
             }
         }
+
+        private static void Save()
+            => File.WriteAllText(SavedFile, JsonSerializer.Serialize(new Saved { WalletId = WalletId, Tokens = _tokens }));
 
         internal static WalletToken Find(int tokenServiceProvider, string issuerTokenId)
         {
@@ -246,13 +262,13 @@ namespace Android.Host
                 Create();
                 token = new WalletToken
                 {
-                    IssuerTokenId = $"DNITHE{DateTime.UtcNow:yyMMdd}{_nextToken++:D6}",
+                    // The token service names the token after the sealed card data, as the issuer's servers know it.
+                    IssuerTokenId = "DPAN" + Convert.ToHexString(SHA256.HashData(request.OpaquePaymentCard), 0, 8),
                     DisplayName = request.DisplayName,
                     LastDigits = request.LastDigits,
                     Network = request.Network,
                     TokenServiceProvider = request.TokenServiceProvider,
                     OpaquePaymentCard = request.OpaquePaymentCard,
-                    Address = request.UserAddress,
                     TokenState = Com.Google.Android.Gms.Tapandpay.TapAndPay.TokenStateActive,
                     IsSelected = !_tokens.Any(t => t.IsSelected)
                 };
@@ -311,7 +327,9 @@ namespace Android.Host
         /// <summary>The listeners hear of a change on the main looper, after the flow that made it: those registered
         /// then (an activity that Google Pay's screen paused has resumed and listens again).</summary>
         private static void Changed()
-            => Phone.Post(() =>
+        {
+            lock (_lock) { Save(); }
+            Phone.Post(() =>
             {
                 Com.Google.Android.Gms.Tapandpay.TapAndPay.IDataChangedListener[] listeners;
                 lock (_lock) { listeners = _listeners.ToArray(); }
@@ -320,21 +338,25 @@ namespace Android.Host
                     listener.OnDataChanged();
                 }
             });
+        }
+
+        private sealed class Saved
+        {
+            public string WalletId { get; set; }
+            public List<WalletToken> Tokens { get; set; } = new List<WalletToken>();
+        }
     }
 
     /// <summary>A card token in the phone's wallet.</summary>
     public sealed class WalletToken
     {
-        public string IssuerTokenId { get; internal set; }
-        public string DisplayName { get; internal set; }
-        public string LastDigits { get; internal set; }
-        public int Network { get; internal set; }
-        public int TokenServiceProvider { get; internal set; }
-        public byte[] OpaquePaymentCard { get; internal set; }
-        public UserAddress Address { get; internal set; }
-        public int TokenState { get; internal set; }
-        public bool IsSelected { get; internal set; }
-
-        public override string ToString() => $"{IssuerTokenId} {DisplayName} •••• {LastDigits} state {TokenState}{(IsSelected ? " (default)" : string.Empty)}";
+        public string IssuerTokenId { get; set; }
+        public string DisplayName { get; set; }
+        public string LastDigits { get; set; }
+        public int Network { get; set; }
+        public int TokenServiceProvider { get; set; }
+        public byte[] OpaquePaymentCard { get; set; }
+        public int TokenState { get; set; }
+        public bool IsSelected { get; set; }
     }
 }

@@ -244,14 +244,6 @@ namespace Android.Graphics.Drawables
         public abstract void SetAlpha(int alpha);
 
         public abstract void SetColorFilter(ColorFilter colorFilter);
-
-        public void SetBounds(int left, int top, int right, int bottom)
-        {
-            Bounds.Left = left;
-            Bounds.Top = top;
-            Bounds.Right = right;
-            Bounds.Bottom = bottom;
-        }
     }
 
     public class ColorDrawable : Drawable

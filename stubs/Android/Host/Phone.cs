@@ -65,6 +65,9 @@ namespace Android.Host
 
         public static bool LocationEnabled { get; set; } = true;
 
+        /// <summary>Whether the phone's user allows the app the location when it asks.</summary>
+        public static bool LocationPermissionGranted { get; set; } = true;
+
         /// <summary>The phone's position, or null when it has no fix.</summary>
         public static (double Latitude, double Longitude)? Position { get; set; }
 
@@ -107,6 +110,7 @@ namespace Android.Host
             App = app;
             DataDirectory = Path.GetFullPath(dataDirectory);
             Directory.CreateDirectory(FilesDirectory);
+            Wallet.Load();
             ReadManifest();
             _httpListener = DiagnosticListener.AllListeners.Subscribe(new HttpObserver());
             _systemServices[Context.LocationService] = new LocationManager();

@@ -467,8 +467,6 @@ namespace Android.Views
 
         public float GetX() => _x;
 
-        public float GetY() => _y;
-
         public static MotionEvent Obtain(MotionEvent other) => new MotionEvent(other.Action, other._x, other._y);
     }
 

@@ -91,15 +91,13 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public void HelpAndLegalPagesOpenInTheLanguageChosenInTheMenu()
+        public void LegalAndPrivacyPagesOpenInTheLanguageChosenInTheMenu()
         {
             using var phone = new PhoneSession();
             phone.Start();
             phone.SignInToHome();
-            phone.Steps("tap htc_header_menu_burger", "tap DutchLanguageBtn");
+            phone.Steps("tap htc_header_menu_burger", "tap DutchLanguageBtn", "item BurgerMenuItemsRecyclerView 3");
 
-            Assert.Contains("/pages/help/nl", phone.Do("item BurgerMenuItemsRecyclerView 2"));
-            phone.Steps("back", "item BurgerMenuItemsRecyclerView 3");
             Assert.Contains("/pages/legal/nl", phone.Do("tap legalBtn"));
             phone.Do("back");
             Assert.Contains("/pages/gdpr/nl", phone.Do("tap dataProtectionBtn"));

@@ -224,7 +224,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
 
                 var tokenStatus = await onCompleteListener.AwaitAsync();
 
-                // Token states without a mapping here, including active ones, fall to NotDigitalized.
+                // Token states without a mapping here fall to NotDigitalized.
                 switch (tokenStatus.TokenState)
                 {
                     case 5:
@@ -319,7 +319,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             catch (ApiException)
             {
                 // Other API failures mean no deletion took place, which is kept distinct from the
-                // user declining (Ignored).
+                // user declining (Canceled).
                 return DigitalizationDeletionStatus.Failed;
             }
         }

@@ -167,7 +167,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
                 _ => Context?.GetColorFromResources(Resource.Color.veltalix_dark_gray) ?? Color.Gray,
             };
 
-            // Only Disbled recolours the title and text. Other states keep Color there, while the
+            // Only Disable recolours the title and text. Other states keep Color there, while the
             // underline always takes the state colour.
             _title?.SetTextColor(state == InputState.Disable ? disabledColor : Color);
             _customEditText.SetTextColor(state == InputState.Disable ? disabledColor : Color);

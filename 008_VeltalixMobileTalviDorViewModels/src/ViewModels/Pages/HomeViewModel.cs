@@ -323,7 +323,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             {
                 // The order follows the array above. A code missing from the array gets index -1
                 // and sorts before all listed ones, and OrderBy keeps ties in their original
-                // order. Example: {GIFT, MEAL} shows MEAL (index 1) before GIFT (index 2).
+                // order. Example: {TCE, TRE} shows TRE (index 1) before TCE (index 2).
                 var sortedProducts = walletManager.Products
                     .OrderBy(item => Array.IndexOf(products, item.Key));
 

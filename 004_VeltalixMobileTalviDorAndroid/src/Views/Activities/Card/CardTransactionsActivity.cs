@@ -131,7 +131,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Card
 
         /// <summary>
         /// Rebuilds the adapter list from ViewModel.Items on every call; with typeFilter false the
-        /// type argument is ignored for selection but still passed to the adapter as Undefined.
+        /// type argument is ignored for selection but still passed to the adapter (All by default).
         /// </summary>
         private void LoadTransactions(bool typeFilter = false, TypeEnum type = TypeEnum.All)
         {

@@ -175,7 +175,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Interstitial
             else
             {
                 // This handler is only attached to the close button, so in practice sender is
-                // never the interaction button and the method is always Button.
+                // never the interaction button and the method is always Close.
                 CloseMethod closeMethod = sender.Equals(_interactionButton) ? CloseMethod.Interaction : CloseMethod.Close;
                 Messenger.Default.Send(new InterstitialClosedMessage(_screenName, closeMethod));
             }

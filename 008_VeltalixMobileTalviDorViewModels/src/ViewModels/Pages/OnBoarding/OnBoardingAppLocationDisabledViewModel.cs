@@ -52,8 +52,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
         {
             get
             {
-                // One outlined button. OpenSetting is the element type tied to opening the app's
-                // settings; the other steps use None.
+                // One outlined button, of element type Notification.
                 return new List<OnBoardingElementModel>
                 {
                     new OnBoardingElementModel((ControlType.Button, Strings.Geoloc_App_Request, OnBoardingElementType.Notification))

@@ -29,7 +29,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.OnBoarding
                 {
                     new OnBoardingElementModel((ControlType.Button, Strings.Geoloc_App_Request , OnBoardingElementType.Default))
                     {
-                        // Every entry shares the same label, control type and element type None.
+                        // Every entry shares the same label, control type and element type Default.
                         // Only the Data model tells the steps apart.
                         Data = new OnBoardingSettingsModel("device_settings", "Ouvrez l'application Réglages")
                     },

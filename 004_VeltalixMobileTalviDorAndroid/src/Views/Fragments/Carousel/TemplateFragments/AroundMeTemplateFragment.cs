@@ -91,7 +91,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel.TemplateFrag
             _geolocationIsEnabledOnTheDevice = _locationService.IsLocationEnabledOnTheDevice();
 
             var gpsStatus = await _locationService.GetLocationPermissionState();
-            // Only DeviceLocationEnabled counts as allowed; every other state shows the
+            // Only Active counts as allowed; every other state shows the
             // explanation card.
             _geolocationIsAllowedForTheApp = gpsStatus == LocationState.Active;
 

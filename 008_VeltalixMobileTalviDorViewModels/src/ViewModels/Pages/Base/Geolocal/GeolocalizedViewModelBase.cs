@@ -56,7 +56,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
             ?? (_locationStateReverseCommand = new ReverseCommand());
 
         /// <summary>
-        /// Same test as GeolocationIsAuthorized: true only in state On.
+        /// Same test as GeolocationIsAuthorized: true only in state Active.
         /// </summary>
         public bool LocationIsAvailable => locationService.LastSuccesfullyObtainedState == LocationState.Active;
 
@@ -104,7 +104,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
             if (useCache && this.GeolocationIsActive && this.GeolocationIsAuthorized && currentLocation != null
                 && DateTime.Now < this.lastCachedlocation.AddMinutes(LocationCacheDuration))
             {
-                // Reuse needs state On, a stored position and an age under LocationCacheDuration.
+                // Reuse needs state Active, a stored position and an age under LocationCacheDuration.
                 // For example, a duration of 1 with a fetch at 10:00:00 reuses it until 10:01:00.
                 return;
             }// if useCache
