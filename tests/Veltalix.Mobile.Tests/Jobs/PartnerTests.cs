@@ -26,6 +26,23 @@ namespace Veltalix.Mobile.Tests.Jobs
             var namur = phone.Do("tap searchHereButton");
             Assert.Contains("marker [1] Bistro Citadelle", namur);
             Assert.DoesNotContain("Le Comptoir des Herbes", namur);
+
+            phone.Steps("back");
+            Assert.Contains("marker [1] Le Comptoir des Herbes", phone.Do("tap validate_button"));
+            Assert.Contains("resultLabel: \"Nombre de résultats : 11\"", phone.Do("tap switchView"));
+        }
+
+        [Fact]
+        public void AnSceCategoryIconOpensThePartnersOfThatCategory()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.SignInToHome("jan.peeters@example.com", "TalviDor2024");
+            phone.Do("item home_cards_rv 1");
+
+            var culture = phone.Do("tap sce_filter_culture_icon");
+            Assert.Contains("marker [1] Cinéma Galerie Royale", culture);
+            Assert.DoesNotContain("Piscine Haute", culture);
         }
 
         [Fact]

@@ -326,10 +326,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
 
         private void SceFilterFragmentOnCategoryItemClick(object sender, string e)
         {
-            // The SCE filter passes only the category name, with no category ref.
+            // The SCE filter passes only the category ref, with no category name.
             FilterOutletsParameter                      parameter     = new FilterOutletsParameter()
             {
-                CategoryNames                             = new System.Collections.Generic.List<string>()
+                CategoryRefs                              = new System.Collections.Generic.List<string>()
                 {
                     e
                 },

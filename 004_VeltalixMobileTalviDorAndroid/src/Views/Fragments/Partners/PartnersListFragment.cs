@@ -75,6 +75,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
         public override void OnResume()
         {
             base.OnResume();
+            // Shows the partners the view model already holds, as when a load ended before this
+            // fragment resumed.
+            LoadPartnerCollection(ViewModel.AroundMeItemViewModels, false);
         }
 
         /// <inheritdoc />

@@ -262,6 +262,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
 			MapReadyEvent -= RequestCenterOnMap;
 
 			AttachMapEvents();
+			// Draws the partners the view model already holds, as when a load ended before the map
+			// was ready.
+			AddOrRemoveMarkersOnMap(ViewModel.AroundMeItemViewModels);
+			CarouselReloadPartner(ViewModel.AroundMeItemViewModels);
 		}
 
 		public void OnFinish()
