@@ -88,9 +88,13 @@ namespace Veltalix.Mobile.Tests.Jobs
 
             var category = phone.Do("item recycler_view 1");
             Assert.Contains("category_title: \"Alimentation bio\"", category);
+            Assert.Contains("category_icon: @drawable/cat_be_ece_sea_002", category);
             Assert.Contains("categoryContentProductRecyclerView: list of 3", category);
             Assert.Contains("category_title=\"Fruits et légumes bio\"", category);
             Assert.Contains("poi_logo_name_text_view=\"Seconde main\"", phone.Do("tap continue_btn"));
+            var partners = phone.Do("tap validate_button");
+            Assert.Contains("marker [1] Marché Vert Dansaert", partners);
+            Assert.DoesNotContain("Jardinerie Namur", partners);
         }
 
         [Fact]

@@ -144,8 +144,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             else if (e.PropertyName == nameof(ViewModel.CategoryRef))
             {
                 // On formate le nom pour accéder facilement à la resource
-                var formattedString = ViewModel.CategoryRef.Replace(".", "_").ToUpper();
-                // For example, a ref "food.meal" becomes the field name "FOOD_MEAL" in
+                var formattedString = ViewModel.CategoryRef.Replace(".", "_").ToLower();
+                // For example, a ref "food.meal" becomes the field name "food_meal" in
                 // Resource.Drawable.
                 SetImageFromResource(_categoryIcon, formattedString);
             }

@@ -45,6 +45,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         private SyncCommand _resetFiltersCommand;
         private SyncCommand _loadSubCategoriesCommand;
         private ReverseCommand<int> _indexCategoryReverseCommand;
+        private string _categoryRef;
 
         #endregion
 
@@ -167,6 +168,14 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             Categories.Clear();
             SubCategories.Clear();
             OutletFilterQuery = null;
+        }
+
+        /// <summary>
+        /// Keeps the first category ref handed on, to be chosen once the categories are loaded.
+        /// </summary>
+        public override void SetNavigationData(object parameter)
+        {
+            _categoryRef = ((FilterOutletsParameter)parameter).CategoryRefs.FirstOrDefault();
         }
 
         #endregion
@@ -390,8 +399,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         /// <summary>
         /// Keeps only categories that have a Ref and whose product group maps to the current
         /// product. If there is no current product, nothing is added and Categories ends up empty.
-        /// A category whose Ref matches the previously selected one is created already selected,
-        /// which keeps the choice across reloads. Null or blank content leaves the current
+        /// A category whose Ref matches the one handed on by the navigation, or else the previously
+        /// selected one, is created already selected, which keeps the choice across reloads; the one
+        /// handed on is then chosen as a tap on it would. Null or blank content leaves the current
         /// categories untouched.
         /// </summary>
         private void GetCategoriesFromJson(string jsonContent)
@@ -406,7 +416,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
                         && ProductHelper.ToEnum(c.ProductGroupLabel) == walletManager.CurrentProduct.Code)
                     {
                         categories.Add(new SelectableCategoryFilterItemViewModel(c, _universeManager,
-                            c.Ref == SelectedCategory?.OutletCategory?.Ref));
+                            c.Ref == (_categoryRef ?? SelectedCategory?.OutletCategory?.Ref)));
                     }
                 }
 
@@ -417,6 +427,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
 
                 CategoriesCounter = Categories.Count;
                 this.RaisePropertyChanged(nameof(CategoriesCounter));
+
+                var chosen = Categories.FirstOrDefault(x => x.Code == _categoryRef);
+                if (chosen != null) ExecuteSelectOutletCategory(chosen);
+                _categoryRef = null;
             }
         }
 
