@@ -26,6 +26,23 @@ namespace Veltalix.Mobile.Tests.Jobs
             var namur = phone.Do("tap searchHereButton");
             Assert.Contains("marker [1] Bistro Citadelle", namur);
             Assert.DoesNotContain("Le Comptoir des Herbes", namur);
+
+            phone.Steps("back");
+            Assert.Contains("marker [1] Le Comptoir des Herbes", phone.Do("tap validate_button"));
+            Assert.Contains("resultLabel: \"Nombre de résultats : 11\"", phone.Do("tap switchView"));
+        }
+
+        [Fact]
+        public void AnSceCategoryIconOpensThePartnersOfThatCategory()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.SignInToHome("jan.peeters@example.com", "TalviDor2024");
+            phone.Do("item home_cards_rv 1");
+
+            var culture = phone.Do("tap sce_filter_culture_icon");
+            Assert.Contains("marker [1] Cinéma Galerie Royale", culture);
+            Assert.DoesNotContain("Piscine Haute", culture);
         }
 
         [Fact]
@@ -71,9 +88,13 @@ namespace Veltalix.Mobile.Tests.Jobs
 
             var category = phone.Do("item recycler_view 1");
             Assert.Contains("category_title: \"Alimentation bio\"", category);
+            Assert.Contains("category_icon: @drawable/cat_be_ece_sea_002", category);
             Assert.Contains("categoryContentProductRecyclerView: list of 3", category);
             Assert.Contains("category_title=\"Fruits et légumes bio\"", category);
             Assert.Contains("poi_logo_name_text_view=\"Seconde main\"", phone.Do("tap continue_btn"));
+            var partners = phone.Do("tap validate_button");
+            Assert.Contains("marker [1] Marché Vert Dansaert", partners);
+            Assert.DoesNotContain("Jardinerie Namur", partners);
         }
 
         [Fact]
