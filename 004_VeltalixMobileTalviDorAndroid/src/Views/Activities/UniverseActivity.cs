@@ -483,8 +483,6 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
                     HideProgressDialog();
                 }
             }
-            // The notification is raised for the ViewModel property, but the text is read from
-            // Balance.
             if (e.PropertyName == nameof(UniverseViewModel.Balance))
             {
                 _validityLabel.Text = ViewModel.Balance.BalanceValidityText;
