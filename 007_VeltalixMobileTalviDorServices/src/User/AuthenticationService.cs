@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Ioc;
 using Veltalix.Mobile.TalviDor.Models.DTO.AppConfiguration;
 using Veltalix.Mobile.TalviDor.Models.DTO.Response;
 using Veltalix.Mobile.TalviDor.Models.DTO.User;
@@ -110,6 +111,12 @@ namespace Veltalix.Mobile.TalviDor.Services.User
                 _isTokenRenewalInProgress = true;
                 token = await RenewToken();
                 _isTokenRenewalInProgress = false;
+                // A refused renewal signs the user out and throws AuthorizationExpiredException, as
+                // the ApiClient handler does, so the session-expired screen shows.
+                if (string.IsNullOrEmpty(token))
+                {
+                    await SimpleIoc.Default.GetInstance<ILogoutService>().ConnectionExpiredAsync(CancellationToken.None);
+                }
             }
             else
             {

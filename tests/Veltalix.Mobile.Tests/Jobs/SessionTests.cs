@@ -20,7 +20,7 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public void AnExpiredTokenIsRenewedAtTheNextStart()
+        public void AnExpiredTokenIsRenewedAtTheNextStartAndARefusedRenewalAsksToSignInAgain()
         {
             using var phone = new PhoneSession(state => state.TokenLifetime = TimeSpan.FromSeconds(2));
             phone.Start();
@@ -29,6 +29,11 @@ namespace Veltalix.Mobile.Tests.Jobs
 
             Assert.Contains("== GenericOnBoardingActivity ==", phone.Start());
             Assert.Contains(phone.Servers.Tokens.Values, grant => grant.Kind == TokenKinds.Refresh && grant.Revoked);
+            phone.Servers.RevokeAllOf("marie.dubois@example.com");
+            Thread.Sleep(3000);
+            Assert.Contains("titleTextView: \"Votre session a expiré\"", phone.Start());
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("tap Se reconnecter"));
+            Assert.Contains("== GenericOnBoardingActivity ==", phone.SignIn());
         }
 
         [Fact]
