@@ -37,6 +37,15 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
+        public void AFailedCodeExchangeShowsTheLoginErrorScreen()
+        {
+            using var phone = new PhoneSession(state => state.AuthorizationCodeLifetime = TimeSpan.Zero);
+            phone.Start();
+
+            Assert.Contains("titleTextView: \"Service indisponible\"", phone.SignIn());
+        }
+
+        [Fact]
         public void SignOutRevokesTheTokenAndTheNextStartAsksForSignIn()
         {
             using var phone = new PhoneSession();

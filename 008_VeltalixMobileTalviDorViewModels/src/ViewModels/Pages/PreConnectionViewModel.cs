@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Security.Authentication;
 using System.Threading;
 using System.Threading.Tasks;
 using Veltalix.Mobile.Framework.Commands;
@@ -323,8 +324,8 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
                     else
                     {
                         // A failed or false token response is rethrown so the catch below reports
-                        // it as a loading error.
-                        throw new Exception("Authentication exception");
+                        // it as a login error.
+                        throw new AuthenticationException("Authentication exception");
                     }
                 }
 
