@@ -29,6 +29,18 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
+        public void ForgotUsernameOnANissThatIsNotTheCardHoldersStaysOnTheFormWithItsMessage()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.Steps("open talvidor-be://forgotusername", "type InitForgotUsernameCsnCustomEditText 500000351895", "type InitForgotUsernameNissCustomEditText 92060727435");
+
+            var screen = phone.Do("tap InitForgotUsernameSendInfoCustomButton");
+            Assert.Contains("== AccountIssueForgotUsernameInitActivity ==", screen);
+            Assert.Contains("InitForgotUsernameBadRequestErrorTextView: \"Aucun compte ne correspond", screen);
+        }
+
+        [Fact]
         public void ForgotPasswordLinkSendsTheResetMailAndShowsTheAddress()
         {
             using var phone = new PhoneSession();

@@ -166,11 +166,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account
                 else
                 {
                     // On an error response the email is cleared and the bad-request message is
-                    // shown, but the flow still moves to the next step.
+                    // shown, and the user stays on this step.
                     this.Email = string.Empty;
                     EmailHasBeenRecovered = false;
                     this.DisplayBadRequestCommand.Execute();
-                    this.NextStepReverseCommand.Execute();
                 }
 
                 IsWaiting = false;
