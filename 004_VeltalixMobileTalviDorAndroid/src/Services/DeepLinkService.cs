@@ -17,7 +17,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services
         public DeepLinkService(IErrorHandler errorHandler) : base(errorHandler)
         {}
 
-        public void HandleDeepLink(Intent intent)
+        public bool HandleDeepLink(Intent intent)
         {
             if (intent == null)
                 throw new ArgumentNullException(nameof(intent));
@@ -31,7 +31,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services
 
                 // Links with any other scheme are dropped silently; the comparison ignores case.
                 if (!intent.Data.Scheme.Equals(InAppConfig.LinkScheme, StringComparison.OrdinalIgnoreCase))
-                    return;
+                    return false;
 
                 // The host selects the target screen; it is lower-cased so that host matching does
                 // not depend on case.
@@ -45,12 +45,14 @@ namespace Veltalix.Mobile.TalviDor.Android.Services
                     {
                         var accountIssueForgotPasswordInitViewModel = SimpleIoc.Default.GetInstance<AccountIssueForgotPasswordInitViewModel>();
                         accountIssueForgotPasswordInitViewModel?.GoToForgotPasswordInitCommand.Execute();
+                        return true;
                     }
 
                     if (host == InAppConfig.DeepLinkForgotUsername)
                     {
                         var accountIssueForgotUsernameInitViewModel = SimpleIoc.Default.GetInstance<AccountIssueForgotUsernameInitViewModel>();
                         accountIssueForgotUsernameInitViewModel?.GoToForgotUsernameInitCommand.Execute();
+                        return true;
                     }
                 }
             }
@@ -60,6 +62,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Services
                 // intent escapes to the caller.
                 ErrorHandler.Handle(ex);
             }
+
+            return false;
         }
     }
 }

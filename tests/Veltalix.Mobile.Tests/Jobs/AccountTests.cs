@@ -41,11 +41,12 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public void ForgotPasswordLinkSendsTheResetMailAndShowsTheAddress()
+        public void AnUnhandledLinkStartsAsUsualAndTheForgotPasswordLinkSendsTheResetMail()
         {
             using var phone = new PhoneSession();
             phone.Start();
 
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("open talvidor-be://modifypassword"));
             Assert.Contains("== AccountIssueForgotPasswordInitActivity ==", phone.Do("open talvidor-be://forgotpassword"));
             phone.Steps("type InitForgotPasswordEmailCustomEditText jan.peeters@example.com", "enter InitForgotPasswordEmailCustomEditText");
 

@@ -39,15 +39,14 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             base.OnCreate(savedInstanceState);
             if (!Intent.DataString.IsNullOrWhiteSpace())
             {
-                _loadDeeplink = true;
-                _deepLinkService.HandleDeepLink(Intent);
+                _loadDeeplink = _deepLinkService.HandleDeepLink(Intent);
             }
 
         }
 
-        // Without a link the splash goes straight to the pre-login screen. With a link, the
-        // deep-link service handles navigation, so only the flag is cleared, and a later resume
-        // opens the pre-login screen.
+        // Without a link, or with one the deep-link service does not handle, the splash goes
+        // straight to the pre-login screen. With a handled link, the deep-link service handles
+        // navigation, so only the flag is cleared, and a later resume opens the pre-login screen.
         protected override void OnResume()
         {
             base.OnResume();
