@@ -29,11 +29,24 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public void ForgotPasswordLinkSendsTheResetMailAndShowsTheAddress()
+        public void ForgotUsernameOnANissThatIsNotTheCardHoldersStaysOnTheFormWithItsMessage()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.Steps("open talvidor-be://forgotusername", "type InitForgotUsernameCsnCustomEditText 500000351895", "type InitForgotUsernameNissCustomEditText 92060727435");
+
+            var screen = phone.Do("tap InitForgotUsernameSendInfoCustomButton");
+            Assert.Contains("== AccountIssueForgotUsernameInitActivity ==", screen);
+            Assert.Contains("InitForgotUsernameBadRequestErrorTextView: \"Aucun compte ne correspond", screen);
+        }
+
+        [Fact]
+        public void AnUnhandledLinkStartsAsUsualAndTheForgotPasswordLinkSendsTheResetMail()
         {
             using var phone = new PhoneSession();
             phone.Start();
 
+            Assert.Contains("== PreConnectionActivity ==", phone.Do("open talvidor-be://modifypassword"));
             Assert.Contains("== AccountIssueForgotPasswordInitActivity ==", phone.Do("open talvidor-be://forgotpassword"));
             phone.Steps("type InitForgotPasswordEmailCustomEditText jan.peeters@example.com", "enter InitForgotPasswordEmailCustomEditText");
 
