@@ -36,10 +36,13 @@ namespace Veltalix.Mobile.Tests.Jobs
             Assert.Contains("carousel_recyclerView: list of 4", screen);
             Assert.Contains("status_customTextView=\"EN COURS DE LIVRAISON\"; csn_customTextView=\"5100 0053 8827 \"; expiration_customTextView=\"EXP", screen);
             Assert.Contains("status_customTextView=\"SUSPENDUE\"; csn_customTextView=\"5000 0028 4410 \"", screen);
-            screen = phone.Do("scroll carousel_recyclerView 1");
+            screen = phone.Do("scroll carousel_recyclerView 2");
             Assert.Contains("suspendCardBtn_CardManager", screen);
             Assert.Contains("blockCardBtn_CardManager", screen);
             Assert.DoesNotContain("activateCardBtn_CardManager", screen);
+            screen = phone.Do("scroll carousel_recyclerView 1");
+            Assert.Contains("activateCardBtn_CardManager", screen);
+            Assert.DoesNotContain("blockCardBtn_CardManager", screen);
             screen = phone.Do("scroll carousel_recyclerView 3");
             Assert.Contains("activateCardBtn_CardManager", screen);
             Assert.DoesNotContain("suspendCardBtn_CardManager", screen);
@@ -51,7 +54,7 @@ namespace Veltalix.Mobile.Tests.Jobs
             using var phone = new PhoneSession();
             OpenCardManagement(phone);
 
-            phone.Steps("scroll carousel_recyclerView 1", "tap blockCardBtn_CardManager");
+            phone.Steps("scroll carousel_recyclerView 2", "tap blockCardBtn_CardManager");
             var screen = phone.Do("type edt_block_card_page_number 8503141240");
             Assert.Contains("textView_descricao: \"Numéro de registre national invalide\"", screen);
             Assert.Contains("btn_block_card_page_continue: \"Continuer\" (disabled)", screen);
@@ -59,8 +62,8 @@ namespace Veltalix.Mobile.Tests.Jobs
             screen = phone.Do("tap btn_block_card_page_continue");
 
             Assert.Contains("purposeTitle_CardResult: \"Votre carte a bien été bloquée.\"", screen);
-            Assert.Contains("BLOQUÉE\"; csn_customTextView=\"5100 0053 8827 \"", phone.Do("tap continueBtn_CardResult"));
-            Assert.Equal("blocked", phone.Servers.Cards.Single(c => c.Csn == "510000538827").Status);
+            Assert.Contains("BLOQUÉE\"; csn_customTextView=\"5000 0035 1895 \"", phone.Do("tap continueBtn_CardResult"));
+            Assert.Equal("blocked", phone.Servers.Cards.Single(c => c.Csn == "500000351895").Status);
         }
 
         [Fact]
@@ -69,12 +72,12 @@ namespace Veltalix.Mobile.Tests.Jobs
             using var phone = new PhoneSession();
             OpenCardManagement(phone);
 
-            phone.Steps("scroll carousel_recyclerView 1", "tap suspendCardBtn_CardManager", "type edt_block_card_page_number " + Niss);
+            phone.Steps("scroll carousel_recyclerView 2", "tap suspendCardBtn_CardManager", "type edt_block_card_page_number " + Niss);
             var screen = phone.Do("tap btn_block_card_page_continue");
 
             Assert.Contains("viewTitle_CardResult: \"Suspendre la carte\"", screen);
             Assert.Contains("purposeTitle_CardResult: \"Votre carte a bien été suspendue.\"", screen);
-            Assert.Contains("SUSPENDUE\"; csn_customTextView=\"5100 0053 8827 \"", phone.Do("tap continueBtn_CardResult"));
+            Assert.Contains("SUSPENDUE\"; csn_customTextView=\"5000 0035 1895 \"", phone.Do("tap continueBtn_CardResult"));
         }
 
         [Fact]

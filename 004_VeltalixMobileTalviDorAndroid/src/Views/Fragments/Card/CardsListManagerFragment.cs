@@ -336,17 +336,17 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
                     suspendBtn.Visibility = ViewStates.Gone;
                     break;
 
-                case UserCardStatus.Created:
-                case UserCardStatus.Dispatched:
-                case UserCardStatus.Delivered:
+                case UserCardStatus.Active:
+                case UserCardStatus.Expiring:
+                case UserCardStatus.Replaced:
                     activateBtn.Visibility = ViewStates.Gone;
                     blockBtn.Visibility = ViewStates.Visible;
                     suspendBtn.Visibility = ViewStates.Visible;
                     break;
 
-                case UserCardStatus.Active:
-                case UserCardStatus.Expiring:
-                case UserCardStatus.Replaced:
+                case UserCardStatus.Created:
+                case UserCardStatus.Dispatched:
+                case UserCardStatus.Delivered:
                     activateBtn.Visibility = ViewStates.Visible;
                     blockBtn.Visibility = ViewStates.Gone;
                     suspendBtn.Visibility = ViewStates.Gone;
