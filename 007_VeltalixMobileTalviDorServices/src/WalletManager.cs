@@ -50,6 +50,8 @@ namespace Veltalix.Mobile.TalviDor.Services
             // The placeholder stays as the user id whenever no card has a non-empty CSN.
             var tempConstructedAppCenterUserId = noCardAppCenterUserIdPlaceholder; //In E2E, initially there will be no user cards, so analytics have to track it nonetheless for product and payment analytics; for Universe new users nocard is a correct value as they have no cards and no value to identify them
 
+            _userHasACardToActivate = false;
+
             // All cards
             var resultGetUserCards = await _cardRepository.GetUserCards(false);
             if (!resultGetUserCards.HasError && resultGetUserCards.Data != null && resultGetUserCards.Data.Count > 0)

@@ -79,14 +79,22 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public void ACardToActivateShowsTheReminderThatLeadsToCardManagement()
+        public void ACardToActivateShowsItsUserTheReminderOnEachReturnHomeThatLeadsToCardManagement()
         {
             using var phone = new PhoneSession();
             phone.Start();
             var home = phone.SignInToHome("jan.peeters@example.com", "TalviDor2024");
 
             Assert.Contains("notification_title: \"Activez votre carte\"", home);
+            phone.Do("item home_cards_rv 0");
+            Assert.Contains("notification_title: \"Activez votre carte\"", phone.Do("back"));
             Assert.Contains("== CardsListManagerActivity ==", phone.Do("tap notification_root_layout"));
+            // On the phone started again Jan's session resumes; he signs out and Marie signs in.
+            phone.Start();
+            phone.Steps("tap htc_header_menu_burger", "tap Se déconnecter");
+            home = phone.SignInToHome();
+            Assert.Contains("== HomeActivity ==", home);
+            Assert.DoesNotContain("notification_title", home);
         }
 
         [Fact]

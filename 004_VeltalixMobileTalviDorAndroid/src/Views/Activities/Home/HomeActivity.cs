@@ -97,10 +97,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 			}
 			if (e.PropertyName == nameof(ViewModel.UserHasACardToActivate))
 			{
-				// Only a change to true shows the popup; a change to false is ignored, and
-				// OnResume hides it instead.
+				// A change to true shows the popup; a change to false hides it.
 				if (ViewModel.UserHasACardToActivate)
 					DisplayActivationPopup();
+				else
+					HideActivationPopup();
 			}
 			else if (e.PropertyName == nameof(ViewModel.Products))
 			{
@@ -197,17 +198,13 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 		{
 			base.OnResume();
 
-			// A resume caused by returning from a permission request skips both the popup reset
-			// and the reload, and clears the flag for the next resume.
+			// A resume caused by returning from a permission request skips the reload, and clears
+			// the flag for the next resume.
 			if (PermissionWasRequested)
 			{
 				PermissionWasRequested = false;
 				return;
 			}
-
-			// The popup is hidden before the forced reload, so it reappears only if the reload
-			// sets UserHasACardToActivate to true again.
-			HideActivationPopup();
 
 			if (!HasError)
 			{
