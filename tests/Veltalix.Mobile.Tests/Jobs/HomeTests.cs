@@ -98,6 +98,16 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
 
         [Fact]
+        public void TheCveUniverseShowsTheCveFeed()
+        {
+            using var phone = new PhoneSession();
+            phone.Start();
+            phone.SignInToHome("jan.peeters@example.com", "TalviDor2024");
+
+            Assert.Contains("title_blog_customtextView=\"Préparer vos vacances\"", phone.Do("item home_cards_rv 0"));
+        }
+
+        [Fact]
         public void EShopNotReadyForAutoConnectSignsInAgainThenOpensWithAToken()
         {
             using var phone = new PhoneSession();

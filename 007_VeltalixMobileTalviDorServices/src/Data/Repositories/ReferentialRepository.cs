@@ -165,7 +165,8 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
                         rssUri = Instances.InAppConfig.TreRss;
                         break;
 
-                    // All three QR code products share one feed.
+                    // CVE and the three QR code products share one feed.
+                    case WalletProductCode.CVE:
                     case WalletProductCode.QRCodeECE:
                         rssUri = Instances.InAppConfig.CveRss;
                         break;
