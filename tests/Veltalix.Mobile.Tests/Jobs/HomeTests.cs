@@ -89,9 +89,8 @@ namespace Veltalix.Mobile.Tests.Jobs
             phone.Do("item home_cards_rv 0");
             Assert.Contains("notification_title: \"Activez votre carte\"", phone.Do("back"));
             Assert.Contains("== CardsListManagerActivity ==", phone.Do("tap notification_root_layout"));
-            // On the phone started again Jan's session resumes; he signs out and Marie signs in.
-            phone.Start();
-            phone.Steps("tap htc_header_menu_burger", "tap Se déconnecter");
+            // Jan signs out and Marie signs in on the same phone, the app still running.
+            phone.Steps("back", "tap htc_header_menu_burger", "tap Se déconnecter");
             home = phone.SignInToHome();
             Assert.Contains("== HomeActivity ==", home);
             Assert.DoesNotContain("notification_title", home);
