@@ -86,6 +86,9 @@ namespace Veltalix.Mobile.Tests.Jobs
             var home = phone.SignInToHome("jan.peeters@example.com", "TalviDor2024");
 
             Assert.Contains("notification_title: \"Activez votre carte\"", home);
+            phone.Steps("tap htc_header_menu_burger", "tap DutchLanguageBtn");
+            Assert.Contains("notification_title: \"Activeer uw kaart\"", phone.Do("back"));
+            phone.Steps("tap htc_header_menu_burger", "tap FrenchLanguageBtn", "back");
             phone.Do("item home_cards_rv 0");
             Assert.Contains("notification_title: \"Activez votre carte\"", phone.Do("back"));
             Assert.Contains("== CardsListManagerActivity ==", phone.Do("tap notification_root_layout"));

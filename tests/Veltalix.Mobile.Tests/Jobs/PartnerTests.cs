@@ -26,6 +26,10 @@ namespace Veltalix.Mobile.Tests.Jobs
             var namur = phone.Do("tap searchHereButton");
             Assert.Contains("marker [1] Bistro Citadelle", namur);
             Assert.DoesNotContain("Le Comptoir des Herbes", namur);
+            phone.Steps("pan 51.2090,3.2240", "tap searchHereButton");
+            var none = phone.Do("tap switchView");
+            Assert.Contains("resultLabel: \"Nombre de résultats : 0\"", none);
+            Assert.Contains("LPRecyclerView: list of 0", none);
 
             phone.Steps("back");
             Assert.Contains("marker [1] Le Comptoir des Herbes", phone.Do("tap validate_button"));
@@ -95,6 +99,9 @@ namespace Veltalix.Mobile.Tests.Jobs
             var partners = phone.Do("tap validate_button");
             Assert.Contains("marker [1] Marché Vert Dansaert", partners);
             Assert.DoesNotContain("Jardinerie Namur", partners);
+            // The ECE category chosen there is not TRE's, so TRE's partners all show.
+            phone.Steps("back", "back", "back", "back", "item home_cards_rv 0", "tap activity_universe_seeMoreButton");
+            Assert.Contains("marker [1] Le Comptoir des Herbes", phone.Do("tap validate_button"));
         }
 
         [Fact]

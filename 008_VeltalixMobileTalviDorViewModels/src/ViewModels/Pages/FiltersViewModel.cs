@@ -401,8 +401,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         /// product. If there is no current product, nothing is added and Categories ends up empty.
         /// A category whose Ref matches the one handed on by the navigation, or else the previously
         /// selected one, is created already selected, which keeps the choice across reloads; the one
-        /// handed on is then chosen as a tap on it would. Null or blank content leaves the current
-        /// categories untouched.
+        /// handed on is then chosen as a tap on it would. A chosen category that the loaded ones
+        /// don't hold (another product's) no longer counts as chosen. Null or blank content leaves
+        /// the current categories untouched.
         /// </summary>
         private void GetCategoriesFromJson(string jsonContent)
         {
@@ -428,6 +429,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
                 CategoriesCounter = Categories.Count;
                 this.RaisePropertyChanged(nameof(CategoriesCounter));
 
+                if (!Categories.Any(x => x.IsSelected)) SelectedCategory = null;
                 var chosen = Categories.FirstOrDefault(x => x.Code == _categoryRef);
                 if (chosen != null) ExecuteSelectOutletCategory(chosen);
                 _categoryRef = null;

@@ -43,6 +43,13 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Home
             title = view.FindViewById<CustomTextView>(Resource.Id.notification_title);
             description = view.FindViewById<CustomTextView>(Resource.Id.notification_description);
 
+            return view;
+        }
+
+        public override void OnResume()
+        {
+            base.OnResume();
+            // Set on every resume: the fragment stays on Home, whose language may have changed.
             if (title != null)
             {
                 title.Text = Strings.Home_Card_Activation_Title;
@@ -51,8 +58,6 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Home
             {
                 description.Text = Strings.Home_Card_Activation_Text;
             }
-
-            return view;
         }
 
         protected override void SubscribeToEvents()

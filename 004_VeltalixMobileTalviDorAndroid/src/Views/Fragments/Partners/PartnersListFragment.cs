@@ -186,13 +186,13 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
         {
             MainThread.BeginInvokeOnMainThread(() =>
             {
-                // Loading stays enabled when this page was empty or more pages remain. An empty
-                // list counts as loaded, so the footer does not hang.
-                _partnerAdapter.SetLoaded(!aroundMeItemViewModels.Any() || !ViewModel.IsLastPartnersPage);
+                // Loading stays enabled while more pages remain. An empty list counts as loaded,
+                // so the footer does not hang.
+                _partnerAdapter.SetLoaded(aroundMeItemViewModels.Any() && !ViewModel.IsLastPartnersPage);
 
-                // An empty page changes neither the items nor the count label, so the last shown
-                // count stays.
-                if (aroundMeItemViewModels.Count > 0)
+                // An empty next page changes neither the items nor the count label, so the last
+                // shown count stays; an empty first page empties the list.
+                if (aroundMeItemViewModels.Count > 0 || clearItems)
                 {
                     _partnerAdapter.UpdateItems(aroundMeItemViewModels, true);
                     // The label counts every item held by the view model, not only this page; for
