@@ -451,8 +451,14 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
             }
 
             // Finishing normally releases the token source, so a later Dispose has nothing pending
-            // to cancel.
-            CancelTokenSource();
+            // to cancel. A source that belongs to a newer run is left alone.
+            var cts = _ctsChangesCallbackTaskHandler;
+            if (cts != null && cts.Token == cancellationToken
+                && Interlocked.CompareExchange(ref _ctsChangesCallbackTaskHandler, null, cts) == cts)
+            {
+                cts.TryCancel();
+                cts.TryDispose();
+            }
         }
 
         private void RegisterForCallback()
