@@ -70,12 +70,12 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Base
 
             if (SupportFragmentManager.Fragments.Count > 0)
             {
-                // Last throws when no fragment implements IBackButtonListener, so every fragment
-                // in this manager must implement it. The activity back handling still runs after
+                // Only the last fragment implementing IBackButtonListener is notified; if none
+                // implements it, no fragment is notified. The activity back handling still runs after
                 // the fragment's.
-                var fragment = SupportFragmentManager.Fragments.Last(f => f is IBackButtonListener);
+                var fragment = SupportFragmentManager.Fragments.LastOrDefault(f => f is IBackButtonListener);
                 var bf = (IBackButtonListener)fragment;
-                bf.OnBackPressed();
+                bf?.OnBackPressed();
             }
 
             base.OnBackPressed();
