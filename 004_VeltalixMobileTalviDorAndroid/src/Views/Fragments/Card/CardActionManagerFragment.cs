@@ -117,7 +117,18 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
         }
 
         /// <summary>
-        /// Handlers are detached only on explicit disposal, mirroring ManuallySubscribeToEvents, so
+        /// Handlers are detached when the view is destroyed, since OnCreateView subscribes again
+        /// for each new view.
+        /// </summary>
+        public override void OnDestroyView()
+        {
+            ManuallyUnsubscribeFromEvents();
+
+            base.OnDestroyView();
+        }
+
+        /// <summary>
+        /// Handlers are also detached on explicit disposal, mirroring ManuallySubscribeToEvents, so
         /// the view model does not keep this fragment alive through its events.
         /// </summary>
         protected override void Dispose(bool disposing)
