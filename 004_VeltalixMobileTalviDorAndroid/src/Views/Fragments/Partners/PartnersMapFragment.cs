@@ -442,6 +442,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
 				// The adapter can hold more items than the list after a single-item reload, so the
 				// index is guarded.
 				if (ViewModel.AroundMeItemViewModels.Count <= centeredItemPos) return;
+				if (ViewModel.PartnerIdSelected != null && !ViewModel.AroundMeItemViewModels.Any(x => x.OutletRef == ViewModel.PartnerIdSelected)) return;
 				var clickedItem = ViewModel.AroundMeItemViewModels[centeredItemPos];
 				if (clickedItem == null)
 					return;
@@ -623,7 +624,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
 			if (string.IsNullOrEmpty(poiId))
 				throw new ArgumentException("poiId is empty. Cannot retrieve associated ViewModel", nameof(poiId));
 
-			var aroundMeItemViewModel = ViewModel.AroundMeItemViewModels.SingleOrDefault(ivm => ivm.OutletRef == poiId);
+			var aroundMeItemViewModel = ViewModel.AroundMeItemViewModels.FirstOrDefault(ivm => ivm.OutletRef == poiId);
 
 			// The selected partner may only exist as the single AroundMeItemViewModel and not in
 			// the list.
