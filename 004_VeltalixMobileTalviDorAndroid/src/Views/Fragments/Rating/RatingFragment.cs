@@ -59,6 +59,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
             ratingValidationBtn.Enabled = false;
             // Must run after the view is inflated and before SubscribeToEvents, which attaches
             // Click handlers to the three zones it looks up.
+            happyRatingZone = null;
+            bofRatingZone = null;
+            sadRatingBad = null;
             InitializeSatisfactionElements();
             mainRatingQuestion = view.FindViewById<CustomTextView>(Resource.Id.mainRatingQuestion);
             ratingHappyText = view.FindViewById<CustomTextView>(Resource.Id.happyRatingText);
