@@ -146,22 +146,20 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Base
 
         protected virtual void OnClick(int position)
         {
-            // The upper check uses greater than, so a position equal to Count passes and the index
-            // below can go out of range.
-            if (position < 0 || position > _viewModels.Count) 
+            // With a header, adapter position 3 maps to list index 2; rows outside the list, such
+            // as a header or footer row, are ignored.
+            int positionChanged = HasHeader ? position - 1 : position;
+            if (positionChanged < 0 || positionChanged >= _viewModels.Count) 
             {
                 return;
             }
 
-            // With a header, adapter position 3 maps to list index 2; the same shifted index is
-            // passed to NotifyItemChanged.
-            int positionChanged = HasHeader ? position - 1 : position;
             var viewModel = _viewModels[positionChanged];
 
             if (viewModel is TItemViewModel typedViewModel)
             {
                 HandleItemOnClick(positionChanged, typedViewModel);
-                NotifyItemChanged(positionChanged);
+                NotifyItemChanged(position);
             }
         }
 
@@ -341,10 +339,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Base
         public override int GetItemViewType(int position)
         {
             // Any position past the last list entry, header included, is treated as the loader
-            // row; item and no-result rows both report as plain items.
+            // row; list entries report their item or no-result type.
             if (position <= _viewModels.Count - 1)
             {
-                return (int) CellType.Item;
+                return base.GetItemViewType(position);
             }
             
             return LOADER_VIEW;
