@@ -187,6 +187,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
 
         public void SetHint(string value)
         {
+            _hint = value;
             if(_customEditText != null)
             {
                 _customEditText.Hint = value;
@@ -330,9 +331,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
         /// </summary>
         void EditTextFocusChange(object sender, View.FocusChangeEventArgs e)
         {
-            if (string.IsNullOrWhiteSpace(CustomEditText?.Text))
+            if (string.IsNullOrWhiteSpace(CustomEditText?.Text) && _customEditText != null)
             {
-                Hint = string.Empty;
+                _customEditText.Hint = string.Empty;
             }
 
             _customEditText?.SetCursorVisible(e.HasFocus);
