@@ -20,7 +20,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
         }
 
         public CustomEditText(Context context, IAttributeSet attrs)
-            : this(context, attrs, 0)
+            : this(context, attrs, global::Android.Resource.Attribute.EditTextStyle)
         {
         }
 
