@@ -160,9 +160,9 @@ namespace Veltalix.Mobile.TalviDor.Models.DTO.Outlet
             if (Location.HasValue)
                 main.Append($"&location={Location.Value.Latitude.ToString("N3", CultureInfo.InvariantCulture)},{Location.Value.Longitude.ToString("N3", CultureInfo.InvariantCulture)}");
 
-            // Radius uses the current culture's default formatting.
+            // Radius uses the invariant culture's default formatting.
             if (Radius > 0)
-                main.Append($"&radius={Radius}");
+                main.Append($"&radius={Radius.ToString(CultureInfo.InvariantCulture)}");
 
             return main.ToString();
         }
