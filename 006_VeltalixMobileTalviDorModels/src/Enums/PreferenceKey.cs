@@ -60,7 +60,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
             var dictionary = new Dictionary<string, PreferenceKey>()
             {
                 {"onboardinghomectr", OnBoardingGeneral},
-                {"onboardinghomeks", OnBoardingInApp},
+                {"onboardinginapp", OnBoardingInApp},
             };
             return args => dictionary[args.ToLower()];
         }
