@@ -14,7 +14,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         public static readonly UniverseType TicketRestaurant = new UniverseType(0, nameof(TicketRestaurant), "TRE");
         public static readonly UniverseType Ecocheque = new UniverseType(1, nameof(Ecocheque), "ECE");
 
-        public static IEnumerable<UniverseType> ToList() => new[] { TicketRestaurant };
+        public static IEnumerable<UniverseType> ToList() => new[] { TicketRestaurant, Ecocheque };
         public static readonly System.Func<int, UniverseType> From = FromCodeCore();
         public static readonly System.Func<string, UniverseType> FromName = FromNameCore();
         #endregion
@@ -39,11 +39,11 @@ namespace Veltalix.Mobile.TalviDor.Models.Enums
         public string DisplayName => _displayName;
 
         internal static System.Func<int, UniverseType> FromCodeCore() {
-            Dictionary<int, UniverseType> d = new Dictionary<int, UniverseType>(){{ 0, TicketRestaurant }};
+            Dictionary<int, UniverseType> d = new Dictionary<int, UniverseType>(){{ 0, TicketRestaurant }, { 1, Ecocheque }};
             return args => d[args];
         }
         internal static System.Func<string, UniverseType> FromNameCore() {
-            Dictionary<string, UniverseType> d = new Dictionary<string, UniverseType>(){{ "ticketrestaurant", TicketRestaurant }};
+            Dictionary<string, UniverseType> d = new Dictionary<string, UniverseType>(){{ "ticketrestaurant", TicketRestaurant }, { "ecocheque", Ecocheque }};
             return args => d[args.ToLower()];
         }
     }
