@@ -20,7 +20,7 @@ namespace Veltalix.Mobile.TalviDor.Models.Universe.Base
 
 		public Dictionary<UniverseAsset, string> Assets { get; set; }
 
-		public Dictionary<UniverseWording, string> Wordings { get; set; }
+		public Dictionary<UniverseWording, string> Wordings { get; set; } = new Dictionary<UniverseWording, string>();
 
 		public Dictionary<ProductType, HomeTileAsset> HomeTileAssets { get; set; }
 
