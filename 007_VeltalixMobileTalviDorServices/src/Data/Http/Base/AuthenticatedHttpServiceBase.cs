@@ -53,20 +53,20 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http.Base
         {
             var strBody = await httpResponse.Content.ReadAsStringAsync();
 
-            // The whole body, including any personal data, goes to analytics along with
-            // correlation and request ids so one reply can be traced server-side.
+            // The request goes to analytics along with correlation and request ids so one reply
+            // can be traced server-side.
             _analyticsService.TrackEvent($"[HTTP][{httpResponse.RequestMessage.Method}][CONTENT] \n " +
-                $"{httpResponse.RequestMessage.RequestUri}\n{strBody} \n " +
+                $"{httpResponse.RequestMessage.RequestUri} \n " +
                 $"Correlation Id: " + httpResponse.GetCorrelationId() + 
                 $" \nXRequest Id: " + httpResponse.GetXRequestId());
 
             // The body is read as the envelope; if it is empty or JSON null, data is null and
-            // data.Meta throws before any error is recorded.
+            // an error is recorded.
             var data = JsonConvert.DeserializeObject<TypedJalbebexData<T>>(strBody);
 
             // Data is copied only when Meta reports success; otherwise Data keeps its prior value
             // and one error is appended.
-            if (data.Meta.IsSucceeded)
+            if (data?.Meta.IsSucceeded == true)
             {
                 responseContainer.Data = data.Data;
             }
@@ -74,7 +74,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http.Base
             {
                 // The tag says GET whatever the request method was, so POST failures are logged
                 // under the same label.
-                _analyticsService.TrackEvent($"[HTTP][GET][ERROR]Content wrapper status is not succeded - {data.Meta.Status} \n" +
+                _analyticsService.TrackEvent($"[HTTP][GET][ERROR]Content wrapper status is not succeded - {data?.Meta.Status} \n" +
                                               $"{httpResponse.RequestMessage.RequestUri}\n " +
                                               $"Correlation Id: " + httpResponse.GetCorrelationId() + 
                                               $" \nXRequest Id: " + httpResponse.GetXRequestId());
