@@ -20,11 +20,10 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
         private readonly UserRepository userRepository;
         private readonly IEncryptService _encryptService;
         /// <summary>
-        /// The expiry is computed once when the repository is created and reused for every save, so
-        /// records saved later in the repository's life expire at that same moment rather than a
-        /// full cache duration after they were written.
+        /// The expiry is computed on each access, so every record expires a full cache duration
+        /// after it was written.
         /// </summary>
-        private DateTime expirationTimeStamp = DateTimeExtensions.CreateExpirationDateTime(Convert.ToInt32(Instances.InAppConfig.CardsCacheDurationMins));
+        private DateTime expirationTimeStamp => DateTimeExtensions.CreateExpirationDateTime(Convert.ToInt32(Instances.InAppConfig.CardsCacheDurationMins));
 
         #endregion
 
