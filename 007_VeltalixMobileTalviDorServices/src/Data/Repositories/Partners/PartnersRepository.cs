@@ -54,7 +54,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories.Partners
         {
             var result = new ResponseContainer<ICollection<OutletBE>>();
 
-            string collectionItemId = BuildDbDocumentIdStringPartBasedOnUrl(supportedProducts, location, pageIndex, pageSize, categories, search, merchantName, radius);
+            string collectionItemId = BuildDbDocumentIdStringPartBasedOnUrl(supportedProducts, location, pageIndex, pageSize, categories, search, merchantName, radius) + (level.IsNullOrWhiteSpace() ? string.Empty : ",level=" + WebUtility.UrlEncode(level));
 
             // On a miss the cache returns the key to save under, and that key, not
             // collectionItemId, is passed on so the fresh result is stored where the next lookup
