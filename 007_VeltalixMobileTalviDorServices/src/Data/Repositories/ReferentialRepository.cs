@@ -331,9 +331,12 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
         private bool IsUpdateNeeded(string version)
         {
             var currentVersion = AppInfo.Version;
-            // The Version constructor throws on an empty or malformed string, and this is not
-            // caught in GetRemoteConfig.
-            var newVersion = new Version(version);
+            // An empty or malformed version string is treated as no update needed.
+            if (!Version.TryParse(version, out var newVersion))
+            {
+                return false;
+            }
+
             return newVersion > currentVersion;
         }
 
