@@ -187,8 +187,8 @@ namespace Veltalix.Mobile.TalviDor.Services.Http
 
                 var tokenResponse = await httpClient.PostAsync(TokenUrl, new FormUrlEncodedContent(parameters));
 
-                // On a non-success status only the HTTP error is logged, so the caller gets a
-                // container with neither data nor errors.
+                // On a non-success status the HTTP error is logged and an error is added to the
+                // returned container.
                 if (tokenResponse.IsSuccessStatusCode)
                 {
                     var contentString = await tokenResponse.Content.ReadAsStringAsync();
@@ -208,6 +208,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Http
                 else
                 {
                     await this.LogService.LogHttpError(tokenResponse);
+                    response.Errors.Add(new AppError { Name = "Can't get token", Detail = $"AuthenticationHttpService - GetTokenAsync - {(int)tokenResponse.StatusCode}" });
                 }
 
                 return response;
