@@ -68,11 +68,13 @@ namespace Veltalix.Mobile.TalviDor.Services.User
         /// <exception cref="AuthenticationException">Could not get token</exception>
         public async Task RetrieveAsync(string code, string codeVerifier, CancellationToken cancellationToken)
         {
+            var semaphoreAcquired = false;
             try
             {
-                // WaitAsync is inside the try, so if it is cancelled the finally still calls
-                // Release without the semaphore having been taken, raising its count above one.
+                // WaitAsync is inside the try, so a cancelled wait is still wrapped by the catch;
+                // the finally calls Release only when the semaphore was taken.
                 await _semaphoreSlim.WaitAsync(cancellationToken).ConfigureAwait(false);
+                semaphoreAcquired = true;
 
                 TokenDto result = await GetTokenAsync(code, codeVerifier, cancellationToken).ConfigureAwait(false);
 
@@ -95,7 +97,10 @@ namespace Veltalix.Mobile.TalviDor.Services.User
             }
             finally
             {
-                _semaphoreSlim.Release();
+                if (semaphoreAcquired)
+                {
+                    _semaphoreSlim.Release();
+                }
             }
         }
 
@@ -106,9 +111,11 @@ namespace Veltalix.Mobile.TalviDor.Services.User
         /// <exception cref="AuthenticationException"></exception>
         public async Task RefreshAsync(CancellationToken cancellationToken)
         {
+            var semaphoreAcquired = false;
             try
             {
                 await _semaphoreSlim.WaitAsync(cancellationToken).ConfigureAwait(false);
+                semaphoreAcquired = true;
 
                 TokenDto result = await GetRefreshTokenAsync(cancellationToken).ConfigureAwait(false);
 
@@ -129,7 +136,10 @@ namespace Veltalix.Mobile.TalviDor.Services.User
             }
             finally
             {
-                _semaphoreSlim.Release();
+                if (semaphoreAcquired)
+                {
+                    _semaphoreSlim.Release();
+                }
             }
         }
 
@@ -247,9 +257,9 @@ namespace Veltalix.Mobile.TalviDor.Services.User
                 throw new ArgumentNullException(nameof(username));
             }
 
-            // The expiry read from the ID token plus ExpiresIn, in seconds; for example 1700000000
-            // + 3600 gives "1700003600", the value IsTokenExpiredAsync compares against.
-            var expireAt = (GetExpirationFromToken(token) + token.ExpiresIn).ToString();
+            // The absolute expiry read from the ID token, in Unix seconds; for example 1700000000
+            // gives "1700000000", the value IsTokenExpiredAsync compares against.
+            var expireAt = GetExpirationFromToken(token).ToString();
 
             // Saves the login token
             await _secureStorage.SetAsync("LoginToken", token.AccessToken).ConfigureAwait(false);
