@@ -160,9 +160,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Card
                 }
                 else
                 {
-                    // The source date is formatted here without a ToLocalTime call, unlike the
-                    // other branches, so it keeps its own offset.
-                    return sourceDate.ToString(stringFormat);
+                    // The source date is formatted here in local time, like the
+                    // other branches.
+                    return sourceDate.ToLocalTime().ToString(stringFormat);
                 }
             }
             else if (sourceDate > DateTimeOffset.MinValue)
