@@ -115,17 +115,21 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account
             {
                 // Shows the loader for the length of the request.
                 IsWaiting = true;
+                try
+                {
+                    var response = await this.userRepository.ResetPasswordUsingEmailCoreAsync(Email);
 
-                var response = await this.userRepository.ResetPasswordUsingEmailCoreAsync(Email);
-
-                // On retourne vers l'écran résultat
-                if (response.Data != false)
-                    this.NextStepReverseCommand.Execute();
-                else
-                    // sinon on affiche l'écran d'erreur
-                    this.GoToScreenReverseCommand.Execute(ScreenName.InputData);
-
-                IsWaiting = false;
+                    // On retourne vers l'écran résultat
+                    if (response.Data != false)
+                        this.NextStepReverseCommand.Execute();
+                    else
+                        // sinon on affiche l'écran d'erreur
+                        this.GoToScreenReverseCommand.Execute(ScreenName.InputData);
+                }
+                finally
+                {
+                    IsWaiting = false;
+                }
             }, () =>
 
             {
