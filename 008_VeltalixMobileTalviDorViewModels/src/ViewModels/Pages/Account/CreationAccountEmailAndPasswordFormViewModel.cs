@@ -111,13 +111,13 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account
         }
 
         /// <summary>
-        /// Enables the command only when the confirmation email passes the mail rules, both
-        /// password fields pass the password-change rules, and the two passwords are equal. Each
-        /// rule yields (rule, passed) pairs; All returns true for an empty list.
+        /// Enables the command only when the confirmation email passes the mail rules and equals
+        /// the email, both password fields pass the password-change rules, and the two passwords
+        /// are equal. Each rule yields (rule, passed) pairs; All returns true for an empty list.
         /// </summary>
         private bool CanExecuteEmailAndPasswordValidation()
         {
-            if (Rules.Mail.IsValid(_confirmEmail).All(x => x.Item2))
+            if (Rules.Mail.IsValid(_confirmEmail).All(x => x.Item2) && _email == _confirmEmail)
             {
                 if (Rules.PasswordChange.IsValid(_newPassword).All(x => x.Item2))
                 {
