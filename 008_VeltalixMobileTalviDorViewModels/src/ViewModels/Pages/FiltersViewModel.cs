@@ -310,12 +310,18 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         private void InitializeFilter(FilterLoadMessage message)
         {
             if (!OutletTypes.Any())
-                TaskUtilities.FireAndForgetSafeAsync(LoadDataAsync().ContinueWith(_ => SelectOutletTypes(message.Filters)), ErrorHandler);
+                TaskUtilities.FireAndForgetSafeAsync(LoadThenSelectOutletTypesAsync(message.Filters), ErrorHandler);
             else
             {
                 ClearFilters();
                 SelectOutletTypes(message.Filters);
             }
+        }
+
+        private async Task LoadThenSelectOutletTypesAsync(List<FilterItemViewModelBase> filters)
+        {
+            await LoadDataAsync();
+            MainThread.BeginInvokeOnMainThread(() => SelectOutletTypes(filters));
         }
 
         /// <summary>
