@@ -48,9 +48,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Global
 
         protected override async Task LoadDataAsync()
         {
-            // The backing field is written directly, so no change is raised. A bound view sees the
-            // title only if it reads it after loading.
-            _title = Strings.Added_To_Wallet_Title;
+            // The title is set through the property, so a bound view is notified of the change
+            // even when it was bound before loading.
+            Title = Strings.Added_To_Wallet_Title;
             _analyticsService.TrackEvent(AnalyticsStrings.ApplePayAddedToWallet(_cardParameter?.CardRef));
 
             await System.Threading.Tasks.Task.CompletedTask;
