@@ -225,10 +225,10 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http.Base
         /// </summary>
         internal async Task DefaultHttpResponseContentDeserialisation<T>(HttpResponseMessage httpResponse, ResponseContainer<T> response)
         {
-            // The body is read once as a string so it can be logged and then parsed from the same
-            // text.
+            // The body is read once as a string and parsed from that text; only the request goes
+            // to analytics, not the body with its personal data.
             var responseContent = await httpResponse.Content.ReadAsStringAsync();
-            _analyticsService.TrackEvent($"[HTTP][{httpResponse.RequestMessage.Method}][CONTENT] \n{httpResponse.RequestMessage.RequestUri}\n{responseContent}");
+            _analyticsService.TrackEvent($"[HTTP][{httpResponse.RequestMessage.Method}][CONTENT] \n{httpResponse.RequestMessage.RequestUri}");
 
             // An empty or whitespace body is treated as "no data", not as a parse failure, so
             // 204-style replies succeed.
