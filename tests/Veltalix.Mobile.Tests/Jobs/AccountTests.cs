@@ -124,10 +124,12 @@ namespace Veltalix.Mobile.Tests.Jobs
                 "type creationaccount_infobeneficiaryform_firstnameedittext Sofie", "tap creationaccount_infobeneficiaryform_dutchcheckbox",
                 "tap creationaccount_infobeneficiaryform_validationbutton",
                 "type fragment_creationaccountemailandpasswordform_email_edittext sofie.janssens@example.com",
-                "type fragment_creationaccountemailandpasswordform_confirmemail_edittext sofie.janssens@example.com",
-                "type fragment_creationaccountemailandpasswordform_password_edittext Sofie2024x",
-                "type fragment_creationaccountemailandpasswordform_confirmpassword_edittext Sofie2024x",
-                "tap fragment_creationaccountemailandpasswordform_validation_button");
+                "type fragment_creationaccountemailandpasswordform_confirmemail_edittext sofie.janssens@example.co",
+                "type fragment_creationaccountemailandpasswordform_password_edittext Sofie2024x");
+            // A confirmation that is a valid address but not the email keeps the form from going on.
+            Assert.Contains("fragment_creationaccountemailandpasswordform_validation_button: \"Continuer\" (disabled)",
+                phone.Do("type fragment_creationaccountemailandpasswordform_confirmpassword_edittext Sofie2024x"));
+            phone.Steps("type fragment_creationaccountemailandpasswordform_confirmemail_edittext m", "tap fragment_creationaccountemailandpasswordform_validation_button");
         }
     }
 

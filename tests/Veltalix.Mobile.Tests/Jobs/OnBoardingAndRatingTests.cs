@@ -68,6 +68,7 @@ namespace Veltalix.Mobile.Tests.Jobs
             Assert.Contains("ratingSubmitBtn: \"Envoyer\" (disabled)", phone.Do("type ratingCommentText Trop lent"));
             phone.Do("type ratingCommentText , toujours");
             Assert.Contains("mainRatingThank: \"Merci pour votre avis !\"", phone.Do("tap ratingSubmitBtn"));
+            Assert.DoesNotContain("the app crashed", phone.Do("back"));
             Assert.Contains("== HomeActivity ==", phone.Do("wait 2000"));
 
             var ticket = Assert.Single(phone.Servers.Tickets);
