@@ -231,7 +231,7 @@ namespace Veltalix.Backend
             }
         }
 
-        /// <summary>E9: links a card not yet linked to an account to a new user who can then sign in.</summary>
+        /// <summary>Links a card not yet linked to an account to a new user who can then sign in.</summary>
         private static async Task<IResult> CreateBeneficiary(HttpContext ctx, BackendState state)
         {
             var body = await Api.ReadJson(ctx);
@@ -296,7 +296,7 @@ namespace Veltalix.Backend
             }
         }
 
-        /// <summary>E12: the e-mail of the account linked to the card, when the NISS is the holder's.</summary>
+        /// <summary>The e-mail of the account linked to the card, when the NISS is the holder's.</summary>
         private static async Task<IResult> RequestUsername(HttpContext ctx, BackendState state)
         {
             var body = await Api.ReadJson(ctx);

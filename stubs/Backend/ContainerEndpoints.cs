@@ -82,7 +82,7 @@ namespace Veltalix.Backend
             }
         }
 
-        /// <summary>E16: checks the password proof, removes the user, unlinks their cards and revokes their tokens.</summary>
+        /// <summary>Checks the password proof, removes the user, unlinks their cards and revokes their tokens.</summary>
         private static async Task<IResult> DeleteUser(HttpContext ctx, BackendState state, string userName)
         {
             var body = await Api.ReadJson(ctx);

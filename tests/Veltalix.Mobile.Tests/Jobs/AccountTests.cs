@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Veltalix.Mobile.Tests.Jobs
 {
-    /// <summary>The account jobs (J31-J38): links from outside, recovering the username or the password, creating an
+    /// <summary>The account jobs: links from outside, recovering the username or the password, creating an
     /// account, the burger menu with its help and legal pages, deleting the account.</summary>
     public class AccountTests
     {
@@ -133,7 +133,7 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
     }
 
-    /// <summary>J36 has no screen: its view models come from the app's container, the app running in this process (so
+    /// <summary>Deleting the account has no screen: its view models come from the app's container, the app running in this process (so
     /// alone) on the phone where the user signed in.</summary>
     [Collection(nameof(InProcess))]
     public class DeleteAccountTests

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Veltalix.Mobile.Tests.Jobs
 {
-    /// <summary>Card management (J24-J28) through the phone, from the burger menu.</summary>
+    /// <summary>Card management through the phone, from the burger menu.</summary>
     public class CardTests
     {
         private const string Niss = "85031412401";
@@ -123,7 +123,7 @@ namespace Veltalix.Mobile.Tests.Jobs
         }
     }
 
-    /// <summary>The one-time password of the Apple Pay flow (J43, iOS only, no screen) through its view model, from the
+    /// <summary>The one-time password of the Apple Pay flow (iOS only, no screen) through its view model, from the
     /// app's container: Apple Pay itself, which only iOS registers, records the card it is handed.</summary>
     [Collection(nameof(InProcess))]
     public class OneTimePasswordTests
