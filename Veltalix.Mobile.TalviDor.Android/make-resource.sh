@@ -73,11 +73,11 @@ PY
 cp "$tmp/Resource.designer.cs" "$here/Resources/Resource.designer.cs"
 echo "make-resource.sh: wrote Resources/Resource.designer.cs"
 
-# Check: every Resource.<Kind>.<name> used in src/ is a field of the generated class.
+# Check: every Resource.<Kind>.<name> used in src/ (not the framework's Android.Resource) is a field of the generated class.
 awk '/public partial class/ && !/class Resource$/ { kind = $4 }
      /public (const int|static int\[\])/ { sub(/\[\]/, ""); print kind "." $4 }' \
     "$here/Resources/Resource.designer.cs" | sort -u > "$tmp/defined"
-grep -rhoE 'Resource\.[A-Z][A-Za-z]*\.[A-Za-z_][A-Za-z0-9_]*' "$here/src" | sed 's/^Resource\.//' | sort -u > "$tmp/used"
+grep -rhoE '(^|[^.[:alnum:]_])Resource\.[A-Z][A-Za-z]*\.[A-Za-z_][A-Za-z0-9_]*' "$here/src" | sed 's/^.*Resource\.//' | sort -u > "$tmp/used"
 missing="$(comm -23 "$tmp/used" "$tmp/defined")"
 if [ -n "$missing" ]; then
     echo "make-resource.sh: referenced in src/ but not generated:" >&2
