@@ -42,7 +42,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners.Base
         /// </summary>
         public void OnBackPressed()
         {
-            ((Activity)Activity).Finish();
+            Activity.Finish();
         }
         #endregion
 
