@@ -114,8 +114,7 @@ namespace Veltalix.Mobile.TalviDor.Services {
 
                 // If reading or deserializing throws, _loaded stays false and the finally still
                 // releases the semaphore, so the next call tries the load again.
-                var config = await ReadAsync().ConfigureAwait(false);
-                _configuration = config;
+                _configuration = await ReadAsync().ConfigureAwait(false);
                 // Set only after _configuration is assigned.
                 _loaded = true;
             }

@@ -151,8 +151,7 @@ namespace Veltalix.Mobile.TalviDor.Services
                 // The serializer left the CryptoStream open, so the final padded block can still
                 // be flushed here.
                 stream.FlushFinalBlock();
-                var inputAsBytes = ms.ToArray();
-                return Convert.ToBase64String(inputAsBytes);
+                return Convert.ToBase64String(ms.ToArray());
             }
         }
 

@@ -61,12 +61,12 @@ namespace Veltalix.Mobile.TalviDor.Services
 
         public T Deserialize<T>(string value)
         {
-            var valueFromStream = JsonConvert.DeserializeObject<T>(value,
+            var deserializedValue = JsonConvert.DeserializeObject<T>(value,
                 new JsonSerializerSettings() { NullValueHandling = NullValueHandling.Ignore });
-            if (valueFromStream == null)
+            if (deserializedValue == null)
                 throw new InvalidDataException(nameof(value));
 
-            return valueFromStream;
+            return deserializedValue;
         }
 
         public void Serialize(object value, Stream stream)

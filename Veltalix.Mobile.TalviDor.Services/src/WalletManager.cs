@@ -95,17 +95,17 @@ namespace Veltalix.Mobile.TalviDor.Services
             }
 
             // Products
-            var resultGetNotSoldProduct = await _cardRepository.GetProductBalances();
+            var resultGetProductBalances = await _cardRepository.GetProductBalances();
             // Both collections are cleared before the result is checked, so a failed load leaves
             // them empty with the state set to Error.
             Products.Clear();
             SupportedProductRefs.Clear();
-            if (!resultGetNotSoldProduct.HasError && resultGetNotSoldProduct.Data != null)
+            if (!resultGetProductBalances.HasError && resultGetProductBalances.Data != null)
             {
-                var nbProducts = resultGetNotSoldProduct.Data.Count;
+                var nbProducts = resultGetProductBalances.Data.Count;
                 for (int index = 0; index < nbProducts; index++)
                 {
-                    var productBalance = resultGetNotSoldProduct.Data[index];
+                    var productBalance = resultGetProductBalances.Data[index];
                     var productEnum = productBalance.Code.ToEnum();
                     // Duplicate codes keep the first balance, and SupportedProductRefs stays in
                     // step with the dictionary keys.

@@ -115,10 +115,10 @@ namespace Veltalix.Mobile.TalviDor.Models.DTO
 
             // Unknown codes give an empty string, never null; a null code depends on the
             // TryGetValue extension.
-            return args =>
+            return code =>
             {
-                var (success, key) = motifs.TryGetValue(args);
-                return success ? key : string.Empty;
+                var (success, motif) = motifs.TryGetValue(code);
+                return success ? motif : string.Empty;
             };
         }
 

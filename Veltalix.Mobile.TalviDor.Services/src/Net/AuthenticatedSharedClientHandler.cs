@@ -138,9 +138,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Net
         /// </summary>
         private async Task<AuthenticationHeaderValue> RefreshTokenIfNeededAsync()
         {
-            var isTokenExpiredAsync = _tokenManager.IsTokenExpiredAsync().ConfigureAwait(false);
-
-            if (await isTokenExpiredAsync)
+            if (await _tokenManager.IsTokenExpiredAsync().ConfigureAwait(false))
             {
                 return await RenewAuthorizationAsync();
             }

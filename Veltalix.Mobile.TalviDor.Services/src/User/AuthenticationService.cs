@@ -57,14 +57,14 @@ namespace Veltalix.Mobile.TalviDor.Services.User
                 // Both keys must be present for a previous sign-in to count. The stored user name
                 // is also pushed to UserRepository whenever one is found.
                 var userName = await _secureStorage.GetAsync("Username");
-                var hasToken = await _secureStorage.GetAsync("LoginToken");
+                var loginToken = await _secureStorage.GetAsync("LoginToken");
 
                 if (!string.IsNullOrWhiteSpace(userName))
                 {
                     UserRepository.SetUserIdentifier(userName);
                 }
 
-                response.Data = !string.IsNullOrEmpty(hasToken) && !string.IsNullOrEmpty(userName);
+                response.Data = !string.IsNullOrEmpty(loginToken) && !string.IsNullOrEmpty(userName);
             }
             catch (Exception ex)
             {

@@ -52,12 +52,12 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http
             var url = $"v1/users/{userName}";
             var httpClient = await GetHttpClientAsync();
             httpClient.DefaultRequestHeaders.Authorization = await GetAuthorizationToken();
-            var request = await Delete<TypedJalbebexData<bool?>>(httpClient, url, removeAccountDto, DefaultHttpResponseContentDeserialisation<TypedJalbebexData<bool?>>)
+            var deleteResponse = await Delete<TypedJalbebexData<bool?>>(httpClient, url, removeAccountDto, DefaultHttpResponseContentDeserialisation<TypedJalbebexData<bool?>>)
                 .ConfigureAwait(false);
 
-            if (!request.HasError)
+            if (!deleteResponse.HasError)
             {
-                if (request.Data?.Meta != null && request.Data.Meta.IsSucceeded)
+                if (deleteResponse.Data?.Meta != null && deleteResponse.Data.Meta.IsSucceeded)
                 {
                     return new ResponseContainer<bool?>
                     {
@@ -66,14 +66,14 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http
                 }
             }
 
-            if (request.Data == null)
+            if (deleteResponse.Data == null)
             {
-                response.Errors.Add(AppError.FromException(new ArgumentNullException(nameof(request.Data))));
+                response.Errors.Add(AppError.FromException(new ArgumentNullException(nameof(deleteResponse.Data))));
             }
 
-            if (request.Errors.Any())
+            if (deleteResponse.Errors.Any())
             {
-                response.Errors.AddRange(request.Errors);
+                response.Errors.AddRange(deleteResponse.Errors);
             }
 
             return response;

@@ -72,7 +72,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http
                 // A missing title, pubDate, description or link throws, so no posts are returned
                 // and one error is recorded. ImageUrl is empty when no namespace was found, and
                 // null when an item lacks the image element.
-                var dates = xml.Descendants("item")
+                var blogPosts = xml.Descendants("item")
                                .Select(descendant => new BlogPost
                                {
                                    Title = descendant.Element("title").Value,
@@ -82,7 +82,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http
                                    ImageUrl = !string.IsNullOrWhiteSpace(imageUrlKey) ? descendant.Element($"{{{imageUrlKey}}}talvidor")?.Value : string.Empty
                                }).ToList();
 
-                responseContainer.Data = dates;
+                responseContainer.Data = blogPosts;
             }
             catch (Exception e)
             {

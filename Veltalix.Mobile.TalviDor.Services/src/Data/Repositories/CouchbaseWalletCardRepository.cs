@@ -212,7 +212,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             var encryptedCardReference = await _encryptService.EncryptJsonAsync<string>(cardReference, cancellationToken).ConfigureAwait(false);
             var docId = $"{encryptedCardReference}{contactLessPayment.ToString()}";
             // Any lookup error is discarded; a failed read and a missing record both yield null.
-            cacheRepository.TryGetObjectFromCache(docId, out WalletCardEntity walletEntity, out string error, "GetEncryptedWalletCardByReferenceAsync");
+            cacheRepository.TryGetObjectFromCache(docId, out WalletCardEntity walletEntity, out _, "GetEncryptedWalletCardByReferenceAsync");
             return walletEntity;
         }
 

@@ -144,10 +144,10 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             {
                 // With no current product the code is 0, which matches no listed case and falls to
                 // the first page feed.
-                var productFamilyId = walletManager.CurrentProduct == null ? 0 : walletManager.CurrentProduct.Code;
+                var productCode = walletManager.CurrentProduct == null ? 0 : walletManager.CurrentProduct.Code;
 
                 // Select the right rss client according to wallet product code
-                switch (productFamilyId)
+                switch (productCode)
                 {
                     case WalletProductCode.ECE:
                         rssUri = Instances.InAppConfig.EceRss;
@@ -342,33 +342,33 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
 
         private async Task<ResponseContainer<List<Webshop>>> GetWebshopsFromHttp(string listDocumentId)
         {
-            var cachedResponse = await _referentialHttpService.GetOnlinePartners();
+            var onlinePartnersResponse = await _referentialHttpService.GetOnlinePartners();
 
-            if (cachedResponse.HasError)
+            if (onlinePartnersResponse.HasError)
             {
-                return cachedResponse;
+                return onlinePartnersResponse;
             }
 
             // The duration setting is parsed as whole minutes; a non-numeric value makes Convert
             // throw.
             var expirationDateTime = Convert.ToInt32(Instances.InAppConfig.OnlineShopsCacheDurationMins).CreateExpirationDateTime();
 
-            if (cachedResponse.Data != null)
+            if (onlinePartnersResponse.Data != null)
             {
-                cacheRepository.SaveObject(cachedResponse.Data, listDocumentId, expirationDateTime);
+                cacheRepository.SaveObject(onlinePartnersResponse.Data, listDocumentId, expirationDateTime);
             }
 
-            return cachedResponse;
+            return onlinePartnersResponse;
         }
 
         private async Task<ResponseContainer<RemoteConfig>> GetRemoteConfigFromHttp(string cachedObjectDocumentId)
         {
             var configData = new ResponseContainer<RemoteConfig>();
-            var cachedResponse = await _referentialHttpService.GetRemoteConfig();
+            var remoteConfigKeysResponse = await _referentialHttpService.GetRemoteConfig();
 
-            if (!cachedResponse.HasError && cachedResponse.Data != null)
+            if (!remoteConfigKeysResponse.HasError && remoteConfigKeysResponse.Data != null)
             {
-                var remoteConfig = BuildRemoteConfigFromKeys(cachedResponse.Data);
+                var remoteConfig = BuildRemoteConfigFromKeys(remoteConfigKeysResponse.Data);
                 var expirationDateTime = Convert.ToInt32(Instances.InAppConfig.RemoteConfigCacheDurationMins).CreateExpirationDateTime();
                 // The cache document id is stored on the object so it can be identified later.
                 remoteConfig.CacheKey = cachedObjectDocumentId;
@@ -378,7 +378,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             }
             else
             {
-                configData.Errors.AddRange(cachedResponse.Errors);
+                configData.Errors.AddRange(remoteConfigKeysResponse.Errors);
             }
 
             return configData;
@@ -397,7 +397,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
                     new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
                 client.BaseAddress = new Uri(blogsUri);
 
-                var cachedResponse = await _referentialHttpService
+                var blogPostsResponse = await _referentialHttpService
                     .Get<List<BlogPost>>(client, blogsUri, async (x, r) =>
                     {
                         // The feed is XML, so the response body goes through the blog
@@ -405,9 +405,9 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
                         await _referentialHttpService.HttpBlogResponseXmlDeserialize(x, r);
                     });
 
-                if (cachedResponse.HasError)
+                if (blogPostsResponse.HasError)
                 {
-                    responseData.Errors.AddRange(cachedResponse.Errors);
+                    responseData.Errors.AddRange(blogPostsResponse.Errors);
                     return responseData;
                 }
 
@@ -415,8 +415,8 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
 
                 // Unlike the other fetches, a null result with no error is still saved to the
                 // cache.
-                cacheRepository.SaveObject(cachedResponse.Data, cachedObjectDocumentId, expirationDateTime);
-                responseData.Data = cachedResponse.Data;
+                cacheRepository.SaveObject(blogPostsResponse.Data, cachedObjectDocumentId, expirationDateTime);
+                responseData.Data = blogPostsResponse.Data;
 
                 return responseData;
             }

@@ -58,18 +58,18 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
             var dataResponse = new ResponseContainer<bool>();
             // ConfigureAwait(false) lets the rest of the method run off the calling thread, so no
             // UI objects may be touched after the await.
-            var responseCo = await httpUserService.CreateNewUser(userRequest).ConfigureAwait(false);
+            var httpResponse = await httpUserService.CreateNewUser(userRequest).ConfigureAwait(false);
 
-            if (!responseCo.HasError)
+            if (!httpResponse.HasError)
             {
-                dataResponse.Data = responseCo.Data;
+                dataResponse.Data = httpResponse.Data;
             }
             else
             {
                 // On failure the result is explicitly false alongside the errors, so callers
                 // reading only Data see a failure.
                 dataResponse.Data = false;
-                dataResponse.Errors.AddRange(responseCo.Errors);
+                dataResponse.Errors.AddRange(httpResponse.Errors);
             }
 
             return dataResponse;
@@ -78,16 +78,16 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
         public async Task<ResponseContainer<bool>> ResendActivationAccountMail(string email)
         {
             var dataResponse = new ResponseContainer<bool>();
-            var responseCo = await httpUserService.ResendActivationAccountMail(email).ConfigureAwait(false);
+            var httpResponse = await httpUserService.ResendActivationAccountMail(email).ConfigureAwait(false);
 
-            if (!responseCo.HasError)
+            if (!httpResponse.HasError)
             {
-                dataResponse.Data = responseCo.Data;
+                dataResponse.Data = httpResponse.Data;
             }
             else
             {
                 dataResponse.Data = false;
-                dataResponse.Errors.AddRange(responseCo.Errors);
+                dataResponse.Errors.AddRange(httpResponse.Errors);
             }
 
             return dataResponse;
@@ -96,16 +96,16 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories
         public async Task<ResponseContainer<bool>> ResetPasswordUsingEmailCoreAsync(string email)
         {
             var dataResponse = new ResponseContainer<bool>();
-            var responseCo = await httpUserService.ResetPasswordUsingEmailCoreAsync(email).ConfigureAwait(false);
+            var httpResponse = await httpUserService.ResetPasswordUsingEmailCoreAsync(email).ConfigureAwait(false);
 
-            if (!responseCo.HasError)
+            if (!httpResponse.HasError)
             {
-                dataResponse.Data = responseCo.Data;
+                dataResponse.Data = httpResponse.Data;
             }
             else
             {
                 dataResponse.Data = false;
-                dataResponse.Errors.AddRange(responseCo.Errors);
+                dataResponse.Errors.AddRange(httpResponse.Errors);
             }
 
             return dataResponse;

@@ -236,8 +236,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Http.Base
             {
                 // Malformed JSON throws here. The caller's catch turns it into an error entry, so
                 // Data stays unset. A literal "null" body gives null Data with no error.
-                T data = JsonConvert.DeserializeObject<T>(responseContent);
-                response.Data = data;
+                response.Data = JsonConvert.DeserializeObject<T>(responseContent);
             }
             else
             {

@@ -59,13 +59,13 @@ namespace Veltalix.Mobile.TalviDor.Services.Data.Repositories.Partners
             // On a miss the cache returns the key to save under, and that key, not
             // collectionItemId, is passed on so the fresh result is stored where the next lookup
             // will find it.
-            if (cacheRepository.TryGetObjectFromCache<List<OutletBE>>(collectionItemId, out var cachedOutlets, out var remainingCollectionItemId, nameof(GetPartners)))
+            if (cacheRepository.TryGetObjectFromCache<List<OutletBE>>(collectionItemId, out var cachedOutlets, out var cacheDocumentId, nameof(GetPartners)))
             {
                 result.Data = cachedOutlets;
                 return result;
             }
 
-            result.Data = await GetPartnersFromHttp(remainingCollectionItemId, supportedProducts, location, pageIndex, pageSize, categories, level, search, merchantName, radius);
+            result.Data = await GetPartnersFromHttp(cacheDocumentId, supportedProducts, location, pageIndex, pageSize, categories, level, search, merchantName, radius);
             return result;
         }
 
