@@ -67,14 +67,14 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             var leftPart = Convert.ToInt64(number.Substring(0, number.Length - 2));
             var checkPart = Convert.ToInt64(number.Substring(number.Length - 2));
 
-            var test = 97 - (leftPart % 97);
+            var expectedCheck = 97 - (leftPart % 97);
             // A check value of 00 can never match: the body is mapped to a result from 1 to 97.
-            if (test == 0)
+            if (expectedCheck == 0)
             {
-                test = 97;
+                expectedCheck = 97;
             }
 
-            if (test == checkPart)
+            if (expectedCheck == checkPart)
             {
                 return true;
             }
@@ -124,12 +124,12 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             // month is shifted down before a second try.
             if (!IsDate(birthDate))
             {
-                var tmp = Convert.ToInt32(birthDate.Substring(2, 2));
+                var encodedMonth = Convert.ToInt32(birthDate.Substring(2, 2));
                 var dayPart = Convert.ToInt32(birthDate.Substring(4, 2));
 
                 // Months from 40 lose 40 and months from 20 lose 20, so 45 is tried as 05 and 25
                 // as 05, while 12 stays 12.
-                var monthPart = tmp >= 40 ? tmp - 40 : tmp >= 20 ? tmp - 20 : tmp;
+                var monthPart = encodedMonth >= 40 ? encodedMonth - 40 : encodedMonth >= 20 ? encodedMonth - 20 : encodedMonth;
                 // The number is rejected only when the shifted date still fails and both month and
                 // day are non-zero. A month or day of 00 is accepted without a real date.
                 if (!IsDate(birthDate.Substring(0, 2) + monthPart.ToString().PadLeft(2, '0') + birthDate.Substring(4, 2)) && monthPart != 0 && dayPart != 0)
@@ -152,9 +152,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels
             var number = value.Trim();
             // The pattern allows exactly nine characters, so the checked slices 0 to 6 and 7 to 8
             // cover the whole value.
-            var nissRegex = new Regex(@"^4(4|6)\d{7}$");
-            var nissMatch = nissRegex.Match(number);
-            if (!nissMatch.Success)
+            var matriculeRegex = new Regex(@"^4(4|6)\d{7}$");
+            var matriculeMatch = matriculeRegex.Match(number);
+            if (!matriculeMatch.Success)
             {
                 return false;
             }

@@ -28,13 +28,13 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Adapters
         public bool IsActive => locationService.LastSuccesfullyObtainedState != LocationState.NotEnabled;
         public bool IsAuthorized => locationService.LastSuccesfullyObtainedState != LocationState.PermissionDisabled;
 
-        private DateTime lastCachedlocation;
+        private DateTime lastLocationFetchTime;
         public async Task RequestUserLocationAsync(bool useCache = false)
         {
             // Returns early only if a cached fix exists, location is active and authorized, and it
             // is younger than CacheDuration minutes; e.g. fixed at 10:00 with 1 minute, calls
             // before 10:01 skip the lookup.
-            if (useCache && IsActive && IsAuthorized && currentLocation != null && DateTime.Now < lastCachedlocation.AddMinutes(CacheDuration))
+            if (useCache && IsActive && IsAuthorized && currentLocation != null && DateTime.Now < lastLocationFetchTime.AddMinutes(CacheDuration))
                 return;
 
             LocationState state = LocationState.None;
@@ -55,7 +55,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Adapters
                 {
                     // The cache clock starts only when some location was obtained, so a failed
                     // lookup never looks fresh.
-                    this.lastCachedlocation = DateTime.Now;
+                    this.lastLocationFetchTime = DateTime.Now;
                 }
 
                 state = locationService.LastSuccesfullyObtainedState;

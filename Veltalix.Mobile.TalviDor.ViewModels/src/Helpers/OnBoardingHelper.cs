@@ -52,8 +52,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.Helpers
         public static async Task<bool> WasInAppOnBoardingSplashScreenShown()
         {
             var onBoardingManager = SimpleIoc.Default.GetInstance<IOnBoardingManager>();
-            var isNotForceUpdate = await onBoardingManager.HasToShowInAppAsync() == false;
-            return isNotForceUpdate;
+            return await onBoardingManager.HasToShowInAppAsync() == false;
         }
 
         /// <summary>

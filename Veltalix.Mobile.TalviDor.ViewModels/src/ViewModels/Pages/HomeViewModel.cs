@@ -311,7 +311,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
         {
             Products.Clear();
             // Sort products in following order
-            var products = new[] { WalletProductCode.SCE,
+            var productOrder = new[] { WalletProductCode.SCE,
                                    WalletProductCode.TRE,
                                    WalletProductCode.TCE,
                                    WalletProductCode.ECE,
@@ -325,7 +325,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
                 // and sorts before all listed ones, and OrderBy keeps ties in their original
                 // order. Example: {TCE, TRE} shows TRE (index 1) before TCE (index 2).
                 var sortedProducts = walletManager.Products
-                    .OrderBy(item => Array.IndexOf(products, item.Key));
+                    .OrderBy(item => Array.IndexOf(productOrder, item.Key));
 
                 foreach (var product in sortedProducts)
                 {

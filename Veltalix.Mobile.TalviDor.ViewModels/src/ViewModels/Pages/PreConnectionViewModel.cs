@@ -354,10 +354,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             // The code is expected as "page/track". With no '/' in it, reading index 1 throws
             // IndexOutOfRangeException, which the caller's catch reports. Anything after a second
             // '/' is ignored.
-            string[] arrOfStrings = code.Split('/');
+            string[] segments = code.Split('/');
 
-            string page = arrOfStrings[0];
-            string track = arrOfStrings[1];
+            string page = segments[0];
+            string track = segments[1];
 
             await PerformSegueReverseAsyncCommand.ExecuteAsync((page, track));
         }

@@ -196,14 +196,14 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
 
             if (LocationState != LocationState.Active || CurrentUserLocation == null)
                 return new List<AroundMeItemViewModel>();
-            var distances = await partnersRepository.GetUniversePartners(ProductCode, CurrentUserLocation);
+            var partnersResponse = await partnersRepository.GetUniversePartners(ProductCode, CurrentUserLocation);
 
-            if (!distances.HasError && distances.Data != null)
+            if (!partnersResponse.HasError && partnersResponse.Data != null)
             {
                 var aroundMeItemViews = new List<AroundMeItemViewModel>();
-                for (int i = 0, count = distances.Data.Count; i < count; i++)
+                for (int i = 0, count = partnersResponse.Data.Count; i < count; i++)
                 {
-                    var aroundMeItemViewModel = new AroundMeItemViewModel(distances.Data.ElementAt(i), walletManager, NavigationService, product.Code);
+                    var aroundMeItemViewModel = new AroundMeItemViewModel(partnersResponse.Data.ElementAt(i), walletManager, NavigationService, product.Code);
                     aroundMeItemViews.Add(aroundMeItemViewModel);
                 }
                 return aroundMeItemViews;
@@ -276,9 +276,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages
             // Amounts are stored in cents and converted to currency units here. For example, 1250
             // becomes 12.50. A missing value becomes zero.
             var remainingAmount = product.Balance.RemainingAmount.HasValue ? product.Balance.RemainingAmount.Value / (decimal)100 : decimal.Zero;
-            var firstExpiredAmount = product.Balance.FirstLoadToExpire?.RemainingAmount.HasValue == true ? product.Balance.FirstLoadToExpire.RemainingAmount.Value / (decimal)100 : decimal.Zero;
+            var firstToExpireAmount = product.Balance.FirstLoadToExpire?.RemainingAmount.HasValue == true ? product.Balance.FirstLoadToExpire.RemainingAmount.Value / (decimal)100 : decimal.Zero;
 
-            Balance = new BalanceModel(remainingAmount, firstExpiredAmount, product.Balance.FirstLoadToExpire?.ExpirationDate);
+            Balance = new BalanceModel(remainingAmount, firstToExpireAmount, product.Balance.FirstLoadToExpire?.ExpirationDate);
             // Colors must contain ColorTint.Main, otherwise the dictionary lookup throws.
             Style = new PageStyleModel(
                 product.Assets.Header,

@@ -28,7 +28,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account
         /// </summary>
         public string LoaderMessage = TalviDor.Localization.Strings.PleaseWayKey;
         private readonly UserRepository userRepository;
-        private AsyncCommand _reinitCommand;
+        private AsyncCommand _resetPasswordCommand;
         private ReverseCommand<ScreenName> _goToScreenReverseCommand;
         private string _email = null;
         private bool _isWaiting = false;
@@ -58,7 +58,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Account
         /// <summary>
         /// Created once and enabled only while every mail rule passes.
         /// </summary>
-        public AsyncCommand ResetPasswordCommand => _reinitCommand ?? (_reinitCommand = new AsyncCommand(SafeExecuteResetPasswordAsync, CanResetPassword));
+        public AsyncCommand ResetPasswordCommand => _resetPasswordCommand ?? (_resetPasswordCommand = new AsyncCommand(SafeExecuteResetPasswordAsync, CanResetPassword));
 
         public ReverseCommand<ScreenName> GoToScreenReverseCommand => _goToScreenReverseCommand
          ?? (_goToScreenReverseCommand = new ReverseCommand<ScreenName>());

@@ -107,13 +107,13 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base
 
             var geolocationEnabledOnTheDevice =
                 locationService.IsLocationEnabledOnTheDevice();
-            var resultState =
+            var isLocationAuthorized =
                 await locationService.GetLocationPermissionState() == LocationState.Active;
 
 
             // Both the device setting and the app permission must hold; otherwise the list is
             // emptied without a property-changed notification.
-            if (!geolocationEnabledOnTheDevice || !resultState)
+            if (!geolocationEnabledOnTheDevice || !isLocationAuthorized)
             {
                 AroundMeItemViewModels.Clear();
                 IsAroundMeLoading = false;
@@ -259,11 +259,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base
             {
                 List<BlogItemViewModel> blog = new List<BlogItemViewModel>();
 
-                // The count is read once before the loop, so i is the item count and blogIndex
-                // walks from 0 to count - 1.
-                for (int i = blogPosts.Data.Count,
+                // The count is read once before the loop, and blogIndex walks from 0 to count - 1.
+                for (int count = blogPosts.Data.Count,
                      blogIndex = 0;
-                     blogIndex < i;
+                     blogIndex < count;
                      blogIndex++)
                 {
                     BlogPost blogItem = blogPosts.Data[blogIndex];

@@ -94,10 +94,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base
         }
         private void ValidateProperty(string propName)
         {
-            (bool valid, ValidationModel<string> validate) = PropertiesValidation.TryGetValue(propName);
+            (bool hasRule, ValidationModel<string> validationModel) = PropertiesValidation.TryGetValue(propName);
 
-            if (valid)
-                validate.Apply(validate.GetValue());
+            if (hasRule)
+                validationModel.Apply(validationModel.GetValue());
         }
         #endregion
     }

@@ -162,9 +162,9 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
             {
                 var items = new List<CardTransactionItemViewModel>();
 
-                foreach (var o in cardTransactionsResponse.Data)
+                foreach (var transaction in cardTransactionsResponse.Data)
                 {
-                    items.Add(new CardTransactionItemViewModel(o, this));
+                    items.Add(new CardTransactionItemViewModel(transaction, this));
                 }
 
                 Items.AddRange(items);

@@ -218,16 +218,16 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
         {
             // Throws ArgumentOutOfRangeException when no cards are loaded, since the index is then
             // 0.
-            var properCsn = UserCardsItems[CurrentUserCardIndex].Csn;
+            var selectedCsn = UserCardsItems[CurrentUserCardIndex].Csn;
             
-            if (userCards.Any(uc => uc.Csn == properCsn) == false)
+            if (userCards.Any(uc => uc.Csn == selectedCsn) == false)
             {
                 throw new GeneralPaymentException(ContactLessPayment.Error, "Cannot obtain in-memory card from viewmodel csn");
             }
 
             try
             {
-               await paymentFacade.NavigateToPaymentAsync(properCsn, cancellationToken);
+               await paymentFacade.NavigateToPaymentAsync(selectedCsn, cancellationToken);
             }
             catch (GeneralPaymentException e)
             {
@@ -247,7 +247,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
         {
             analyticsService.TrackEvent(AnalyticsStrings.WalletSetPaymentInformation);
 
-            List<Task> tasks1 = new List<Task>();
+            List<Task> allRequests = new List<Task>();
             var tasks = new List<(UserCard card, Task<PaymentCardVisual> paymentCardVisualTask, Task<DigitalCardStatus> getDigitalCardStatus)>();
 
             // this cycle starts both tasks of every card so that they run concurrently
@@ -256,17 +256,17 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
             {
                 // Both calls start here and are awaited only later, so every card's requests run
                 // at the same time.
-                var task_1 = paymentFacade.GetPaymentCardVisualAsync(card, cancellationToken);
-                var task_2 = paymentFacade.GetDigitalCardStatusAsync(card, cancellationToken);
+                var paymentCardVisualTask = paymentFacade.GetPaymentCardVisualAsync(card, cancellationToken);
+                var digitalCardStatusTask = paymentFacade.GetDigitalCardStatusAsync(card, cancellationToken);
                 
-                tasks1.Add(task_1);
-                tasks1.Add(task_2);
+                allRequests.Add(paymentCardVisualTask);
+                allRequests.Add(digitalCardStatusTask);
 
-                tasks.Add(new (card, task_1, task_2));
+                tasks.Add(new (card, paymentCardVisualTask, digitalCardStatusTask));
             }
 
             // If any request faults, WhenAll throws and PaymentButtons stays as it was.
-            await Task.WhenAll(tasks1);
+            await Task.WhenAll(allRequests);
 
             List<(string csn, PaymentButtonType, DigitalCardStatus)> cards = new ();
 
@@ -275,7 +275,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
             {
                 // These tasks have already finished, so awaiting them only reads their results.
                 var visual = await getPaymentCardVisualTask;
-                var dcst = await getDigitalCardStatusTask;
+                var digitalCardStatus = await getDigitalCardStatusTask;
 
                 // Cancellation is checked only after all requests are done, so it stops the update
                 // but not the requests.
@@ -283,7 +283,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Card
 
                 if (visual.PaymentButton != PaymentButtonType.None)
                 {
-                    cards.Add((userCard.Csn, visual.PaymentButton, dcst));
+                    cards.Add((userCard.Csn, visual.PaymentButton, digitalCardStatus));
                 }
             }
 

@@ -63,10 +63,10 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Category
         /// </summary>
         public string CategoryJsonContent
         {
-            get { return _categoryJsonPath; }
+            get { return _categoryJsonContent; }
             set
             {
-                _categoryJsonPath = value;
+                _categoryJsonContent = value;
                 RaisePropertyChanged("CategoryJsonContent");
             }
         }
@@ -78,7 +78,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Category
         private string _categoryTitle = string.Empty;
         private string _categoryText = string.Empty;
         private string _tipsText = string.Empty;
-        private string _categoryJsonPath = string.Empty;
+        private string _categoryJsonContent = string.Empty;
         
 
         /// <summary>

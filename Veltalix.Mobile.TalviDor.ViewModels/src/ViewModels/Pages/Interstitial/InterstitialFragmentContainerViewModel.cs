@@ -35,13 +35,13 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Interstitial
         public override void SetNavigationData(object parameter)
         {
             // extract
-            String lFragmentName = (String)parameter;
+            String fragmentName = (String)parameter;
 
             // check parameter is null or empty
-            if (lFragmentName.IsNullOrEmpty()) { return; }
+            if (fragmentName.IsNullOrEmpty()) { return; }
 
             // set parameter
-            FragmentName = lFragmentName;
+            FragmentName = fragmentName;
         }
     }
 }

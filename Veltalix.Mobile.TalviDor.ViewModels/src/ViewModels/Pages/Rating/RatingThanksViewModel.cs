@@ -1,4 +1,5 @@
 using Veltalix.Mobile.Framework.Error;
+using Veltalix.Mobile.TalviDor.Models.Constants;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Veltalix.Mobile.TalviDor.Services.Interfaces;
 using Veltalix.Mobile.TalviDor.Services.Interfaces.Universe;
@@ -33,7 +34,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Rating
 
             // The message stays visible for 1.5 seconds, then the app returns to the home page,
             // dropping the rating pages from the back stack.
-            await Task.Delay(1500);
+            await Task.Delay(RatingConstants.RatingThanksDelay);
 
             NavigationService.BackTo<HomeViewModel>();
         }

@@ -24,7 +24,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
         /// <summary>
         /// Date de mise en cache de la géolocalisation
         /// </summary>
-        private DateTime lastCachedlocation;
+        private DateTime lastLocationFetchTime;
         private ReverseCommand _locationStateReverseCommand;
         private LocationState _previousLocationState;
         private Location currentLocation;
@@ -102,7 +102,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
         {
             // Utilisation du cache ?
             if (useCache && this.GeolocationIsActive && this.GeolocationIsAuthorized && currentLocation != null
-                && DateTime.Now < this.lastCachedlocation.AddMinutes(LocationCacheDuration))
+                && DateTime.Now < this.lastLocationFetchTime.AddMinutes(LocationCacheDuration))
             {
                 // Reuse needs state Active, a stored position and an age under LocationCacheDuration.
                 // For example, a duration of 1 with a fetch at 10:00:00 reuses it until 10:01:00.
@@ -127,7 +127,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Base.Geolocal
                 // The cache timestamp moves only when a position was obtained, so a failed fetch
                 // never extends an old one.
                 if (CurrentUserLocation != null)
-                    this.lastCachedlocation = DateTime.Now;
+                    this.lastLocationFetchTime = DateTime.Now;
 
                 // The state is read after the fetch so it reflects the outcome of this call.
                 state = locationService.LastSuccesfullyObtainedState;
