@@ -27,6 +27,7 @@ using GalaSoft.MvvmLight.Ioc;
 using Veltalix.Mobile.TalviDor.Android.Enums;
 using Veltalix.Mobile.TalviDor.Models.Enums;
 using Veltalix.Mobile.TalviDor.Models.DTO.OnBoarding;
+using Veltalix.Mobile.TalviDor.Models.Constants;
 
 namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
 {
@@ -74,7 +75,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             _onBoardingRecyclerView.SetLayoutManager(new LinearLayoutManager(this, LinearLayoutManager.Horizontal, false));
             _onBoardingRecyclerView.AddOnItemTouchListener(_swipeScrollListener);
             // Reports the settled page index through OnCurrentIndexSet.
-            _carouselRecyclerScrollListener = new CarouselRecyclerScrollListener(1, _onBoardingRecyclerView);
+            _carouselRecyclerScrollListener = new CarouselRecyclerScrollListener(GeneralConstants.SingleSpanCount, _onBoardingRecyclerView);
             _onBoardingRecyclerView.AddOnScrollListener(_carouselRecyclerScrollListener);
             // Snapping makes the horizontal list behave as one page at a time.
             _boardingLinearSnapHelper.AttachToRecyclerView(_onBoardingRecyclerView);

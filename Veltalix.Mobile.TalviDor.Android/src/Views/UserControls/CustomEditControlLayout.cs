@@ -296,16 +296,16 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
             var resources = new Dictionary<DisplayType, (int LeftIconId, int RightIconId, InputTypes InputType)>
             {
                 { DisplayType.Password, (Resource.Drawable.icon_password, Resource.Drawable.icon_unview_password, InputTypes.TextVariationPassword)},
-                { DisplayType.Calendar, (2131231392, 0, InputTypes.ClassDatetime)},
-                { DisplayType.Phone, (2131231363, 0, InputTypes.ClassPhone)},
+                { DisplayType.Calendar, (Resource.Drawable.icon_calendar, 0, InputTypes.ClassDatetime)},
+                { DisplayType.Phone, (Resource.Drawable.icon_phone, 0, InputTypes.ClassPhone)},
                 { DisplayType.Text, (0, 0, InputTypes.ClassText)},
-                { DisplayType.Number, (2131231016, 0, InputTypes.ClassNumber)},
-                { DisplayType.Email, (2131231315, 0, InputTypes.TextVariationEmailAddress)},
-                { DisplayType.User, (2131231576, 0, InputTypes.TextVariationEmailAddress)},
-                { DisplayType.DocumentNumber, (2131231002, 0, InputTypes.ClassNumber)},
-                { DisplayType.DropDown, (2131231405, 0, InputTypes.ClassText)},
-                { DisplayType.MonetaryValueKeypad, (2131231009, 0, InputTypes.ClassNumber)},
-                { DisplayType.VoidableCalendar, (2131231392, 2131231293, InputTypes.ClassDatetime)}
+                { DisplayType.Number, (Resource.Drawable.icon_number, 0, InputTypes.ClassNumber)},
+                { DisplayType.Email, (Resource.Drawable.icon_email, 0, InputTypes.TextVariationEmailAddress)},
+                { DisplayType.User, (Resource.Drawable.icon_name, 0, InputTypes.TextVariationEmailAddress)},
+                { DisplayType.DocumentNumber, (Resource.Drawable.icon_document, 0, InputTypes.ClassNumber)},
+                { DisplayType.DropDown, (Resource.Drawable.icon_dropdown, 0, InputTypes.ClassText)},
+                { DisplayType.MonetaryValueKeypad, (Resource.Drawable.icon_money, 0, InputTypes.ClassNumber)},
+                { DisplayType.VoidableCalendar, (Resource.Drawable.icon_calendar, Resource.Drawable.icon_calendar_right, InputTypes.ClassDatetime)}
             };
 
             return type => resources.TryGetValue(type, out var value) ? value : defaultValue;

@@ -32,8 +32,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
         public override bool OnTouchEvent(MotionEvent e)
         {
             var inputMethodManager = (InputMethodManager) Context.GetSystemService(Context.InputMethodService);
-            // Passing flags 0 hides the keyboard whether it was opened explicitly or implicitly.
-            inputMethodManager.HideSoftInputFromWindow(WindowToken, 0);
+            // Passing no flags hides the keyboard whether it was opened explicitly or implicitly.
+            inputMethodManager.HideSoftInputFromWindow(WindowToken, HideSoftInputFlags.None);
             return base.OnTouchEvent(e);
         }
     }

@@ -144,7 +144,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
         protected void CloseKeyboard()
         {
             InputMethodManager inputMethodManager = (InputMethodManager)Activity.GetSystemService(global::Android.Content.Context.InputMethodService);
-            inputMethodManager.HideSoftInputFromWindow(View.WindowToken, 0);
+            inputMethodManager.HideSoftInputFromWindow(View.WindowToken, HideSoftInputFlags.None);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel.Base;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Carousel;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.ViewHolders.Carousel;
 using Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Carousel;
+using Veltalix.Mobile.TalviDor.Models.Constants;
 
 namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel
 {
@@ -14,9 +15,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel
         /// <summary>
         /// Three rows, because the grid scrolls sideways.
         /// </summary>
-        protected override int SpanCount => 3;
+        protected override int SpanCount => GeneralConstants.AroundMeSpanCount;
 
         protected override LinearLayoutManager CurrentLayoutManager =>
-            new GridLayoutManager(Context, SpanCount) { Orientation = 0 };
+            new GridLayoutManager(Context, SpanCount) { Orientation = LinearLayoutManager.Horizontal };
     }
 }

@@ -6,6 +6,7 @@ using Veltalix.Mobile.TalviDor.Android.Views.Fragments.Base;
 using Veltalix.Mobile.TalviDor.Android.Views.UserControls;
 using Veltalix.Mobile.TalviDor.Localization;
 using GalaSoft.MvvmLight.Helpers;
+using Veltalix.Mobile.TalviDor.Models.Constants;
 
 namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
 {
@@ -35,7 +36,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
         {
             base.OnResume();
             // The thank-you stays up for 1.5 seconds before the activity closes.
-            await Task.Delay(1500);
+            await Task.Delay(RatingConstants.RatingThanksDelay);
             // After the delay the fragment may already be detached from its activity, and Activity
             // is then null.
             if (Activity != null)

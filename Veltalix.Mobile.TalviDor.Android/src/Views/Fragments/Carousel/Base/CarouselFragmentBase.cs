@@ -5,6 +5,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Veltalix.Mobile.TalviDor.Android.Views.Fragments.Base;
+using Veltalix.Mobile.TalviDor.Models.Constants;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Adapters.Base;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.ItemDecorations;
 using Veltalix.Mobile.TalviDor.Android.Views.Recyclers.Listeners;
@@ -46,7 +47,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Carousel.Base
         /// count both depend on it, so an override must agree with the layout manager.
         /// </summary>
         protected virtual int SpanCount
-            => 1;
+            => GeneralConstants.SingleSpanCount;
 
         /// <summary>
         /// Builds a new manager on every read, so it is read only once, when the RecyclerView is
