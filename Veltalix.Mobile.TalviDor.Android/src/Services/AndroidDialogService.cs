@@ -116,7 +116,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Services
 			// The button exists only after Show(), so the colour is set after the dialog is
 			// displayed.
 			if (isDestructive)
-				((TextView)dialog.GetButton((int)DialogButtonType.Positive)).SetTextColor(Color.Red);
+				dialog.GetButton((int)DialogButtonType.Positive).SetTextColor(Color.Red);
 
 			return await tcs.Task;
 		}

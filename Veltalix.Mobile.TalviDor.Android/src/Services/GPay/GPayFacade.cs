@@ -179,11 +179,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
                 }
             }
 
-            var digitalCardStatus_ = await GetDigitalStatusForSqlTokenAsync(card, cancellationToken).ConfigureAwait(false);
+            var sqlTokenStatus = await GetDigitalStatusForSqlTokenAsync(card, cancellationToken).ConfigureAwait(false);
 
-            if (digitalCardStatus_ != DigitalCardStatus.NotDigitalized)
+            if (sqlTokenStatus != DigitalCardStatus.NotDigitalized)
             {
-                return digitalCardStatus_;
+                return sqlTokenStatus;
             }
 
             await RemoveCardIfExistsFromDbAsync(card, cancellationToken).ConfigureAwait(false);

@@ -62,7 +62,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             base.OnCreate(savedInstanceState);
             // May call Finish, but the rest of OnCreate still runs, so the views below must still
             // exist.
-            InitializeScreenName();
+            FinishIfRequested();
             _boardingLinearSnapHelper = new PagerSnapHelper();
             _onBoardingRecyclerView = FindViewById<RecyclerView>(Resource.Id.onboarding_recycler_view);
             _previousButton = FindViewById<ImageButton>(Resource.Id.previous_button);
@@ -102,7 +102,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             _nextButton.Click += NextButtonClicked;
             _finishTextview.Click += NextButtonClicked;
             _previousButton.Click += PreviousButtonClicked;
-            _carouselRecyclerScrollListener.OnCurrentIndexSet += UserCardsCarouselFragmentOnCurrentIndexSet;
+            _carouselRecyclerScrollListener.OnCurrentIndexSet += OnBoardingPagesOnCurrentIndexSet;
             Messenger.Default.Register<GalaSoft.MvvmLight.Messaging.GenericMessage<OnBoardingElementModel>>(this, OnButtonBoardingClicked);
         }
 
@@ -114,7 +114,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             _nextButton.Click -= NextButtonClicked;
             _finishTextview.Click -= NextButtonClicked;
             _previousButton.Click -= PreviousButtonClicked;
-            _carouselRecyclerScrollListener.OnCurrentIndexSet -= UserCardsCarouselFragmentOnCurrentIndexSet;
+            _carouselRecyclerScrollListener.OnCurrentIndexSet -= OnBoardingPagesOnCurrentIndexSet;
             Messenger.Default.Unregister(this);
             base.UnsubscribeFromEvents();
         }
@@ -129,7 +129,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             base.ReleaseResources();
         }
 
-        private void InitializeScreenName()
+        private void FinishIfRequested()
         {
             if (ViewModel.ShouldFinish)
             {
@@ -142,7 +142,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
         /// location still off, the app-location page right after it is removed; with it on and the
         /// app initially lacking location, that page is inserted if absent.
         /// </summary>
-        private void UserCardsCarouselFragmentOnCurrentIndexSet(object sender, int index)
+        private void OnBoardingPagesOnCurrentIndexSet(object sender, int index)
         {
             // index > 0 guards the index - 1 lookup of the page just left.
             if (index > 0 &&
@@ -187,7 +187,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
             {
                 // Goes through the same handler as a swipe so page insertion and removal also
                 // apply to button navigation.
-                UserCardsCarouselFragmentOnCurrentIndexSet(null, ViewModel.CurrentIndex + 1);
+                OnBoardingPagesOnCurrentIndexSet(null, ViewModel.CurrentIndex + 1);
                 _onBoardingRecyclerView.SmoothScrollToPosition(ViewModel.CurrentIndex);
             }
         }

@@ -297,11 +297,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities
         // puts it on top.
         private void StartActivity(Type activityType)
         {
-            using (var activity = new Intent(this, activityType))
+            using (var intent = new Intent(this, activityType))
             {
-                activity.AddFlags(ActivityFlags.ClearTop |
+                intent.AddFlags(ActivityFlags.ClearTop |
                                       ActivityFlags.NewTask);
-                StartActivity(activity);
+                StartActivity(intent);
             }
         }
 

@@ -159,7 +159,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
             // If there is no edit text, this returns before State is stored, so State keeps its
             // previous value.
             State = state;
-            var disabledColor = state switch
+            var stateColor = state switch
             {
                 InputState.Disable => Context?.GetColorFromResources(Resource.Color.veltalix_gray) ?? Color.Gray,
                 InputState.Error => Context?.GetColorFromResources(Resource.Color.veltalix_orange) ?? Color.Gray,
@@ -169,10 +169,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.UserControls
 
             // Only Disable recolours the title and text. Other states keep Color there, while the
             // underline always takes the state colour.
-            _title?.SetTextColor(state == InputState.Disable ? disabledColor : Color);
-            _customEditText.SetTextColor(state == InputState.Disable ? disabledColor : Color);
+            _title?.SetTextColor(state == InputState.Disable ? stateColor : Color);
+            _customEditText.SetTextColor(state == InputState.Disable ? stateColor : Color);
             _customEditText.Enabled = state != InputState.Disable;
-            _line?.SetBackgroundColor(disabledColor);
+            _line?.SetBackgroundColor(stateColor);
 
             // Date fields are made non-focusable on every state change, whatever the state.
             if (DisplayType == DisplayType.Calendar || DisplayType == DisplayType.VoidableCalendar)

@@ -127,14 +127,14 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 
 			if (scrollView != null)
 			{
-				var params1 = scrollView.LayoutParameters as RelativeLayout.LayoutParams;
-				if (params1 != null)
+				var scrollViewParams = scrollView.LayoutParameters as RelativeLayout.LayoutParams;
+				if (scrollViewParams != null)
 				{
 					// This pushes the scroll view down to make room for the notification card.
 					// HideActivationPopup restores 120 dp, and the two methods must stay in step.
 					var marginTop = UIHelper.DpToPx(230);
-					params1.SetMargins(0, marginTop, 0, 0);
-					scrollView.LayoutParameters = params1;
+					scrollViewParams.SetMargins(0, marginTop, 0, 0);
+					scrollView.LayoutParameters = scrollViewParams;
 				}
 			}
 
@@ -142,13 +142,13 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 
 			if (container != null)
 			{
-				var params2 = container.LayoutParameters;
-				if (params2 != null)
+				var containerParams = container.LayoutParameters;
+				if (containerParams != null)
 				{
 					// The products area grows to 400 dp while the popup shows; HideActivationPopup
 					// sets it back to 280 dp.
-					params2.Height = UIHelper.DpToPx(400);
-					container.LayoutParameters = params2;
+					containerParams.Height = UIHelper.DpToPx(400);
+					container.LayoutParameters = containerParams;
 				}
 			}
 
@@ -163,12 +163,12 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 
 			if (scrollView != null)
 			{
-				var params1 = scrollView.LayoutParameters as RelativeLayout.LayoutParams;
-				if (params1 != null)
+				var scrollViewParams = scrollView.LayoutParameters as RelativeLayout.LayoutParams;
+				if (scrollViewParams != null)
 				{
 					var marginTop = UIHelper.DpToPx(120);
-					params1.SetMargins(0, marginTop, 0, 0);
-					scrollView.LayoutParameters = params1;
+					scrollViewParams.SetMargins(0, marginTop, 0, 0);
+					scrollView.LayoutParameters = scrollViewParams;
 				}
 			}
 
@@ -176,11 +176,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Home
 
 			if (container != null)
 			{
-				var params2 = container.LayoutParameters;
-				if (params2 != null)
+				var containerParams = container.LayoutParameters;
+				if (containerParams != null)
 				{
-					params2.Height = UIHelper.DpToPx(280);
-					container.LayoutParameters = params2;
+					containerParams.Height = UIHelper.DpToPx(280);
+					container.LayoutParameters = containerParams;
 				}
 			}
 

@@ -217,7 +217,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Partners
             // The button shows the icon of the view it switches to: the map icon in list view, the
             // list icon in map view, and the map icon when unlocalized. Any other type gives an
             // empty name.
-            string iconIdentifier = ViewModel.ViewType.Match()
+            string iconName = ViewModel.ViewType.Match()
                                                       .With(v => v == PartnerViewType.List, v => PartnerViewType.Map.DisplayName)
                                                       .With(v => v == PartnerViewType.Map, v => PartnerViewType.List.DisplayName)
                                                       .With(v => v == PartnerViewType.Unlocalized, v => PartnerViewType.Map.DisplayName)
@@ -226,12 +226,12 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Activities.Partners
 
             // An empty or unknown name makes GetIdentifier return 0, which leaves the button
             // without an image.
-            int icnIdentifier = Resources.GetIdentifier(iconIdentifier, "drawable",
+            int iconResourceId = Resources.GetIdentifier(iconName, "drawable",
                 PackageName);
 
             MainThread.BeginInvokeOnMainThread(() =>
             {
-                switchViewButton.SetImageResource(icnIdentifier);
+                switchViewButton.SetImageResource(iconResourceId);
             });
 
             // The unlocalized type changes only the icon; both fragments keep their current

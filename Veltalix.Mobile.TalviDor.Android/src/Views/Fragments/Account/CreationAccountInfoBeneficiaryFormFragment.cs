@@ -124,7 +124,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
 
             // Validation results come back per property, keyed by the model's property name; a
             // rename of FirstName or LastName in the model must keep these keys in step.
-            ViewModel.ValidationReverseCommands[nameof(CreationAccountInfoBeneficiaryFormViewModel.FirstName)].Executed += OnFirstNameDateReverseCommandeChanged;
+            ViewModel.ValidationReverseCommands[nameof(CreationAccountInfoBeneficiaryFormViewModel.FirstName)].Executed += OnFirstNameReverseCommandeChanged;
             ViewModel.ValidationReverseCommands[nameof(CreationAccountInfoBeneficiaryFormViewModel.LastName)].Executed += OnLastNameReverseCommandeChanged;
 
             _firstNameEditText.OnEditorAction += OnEditorAction;
@@ -144,7 +144,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
 
             // Each handler removed here must match one added in SubscribeToEvents, or the model
             // keeps calling into a fragment whose views are gone.
-            ViewModel.ValidationReverseCommands[nameof(CreationAccountInfoBeneficiaryFormViewModel.FirstName)].Executed -= OnFirstNameDateReverseCommandeChanged;
+            ViewModel.ValidationReverseCommands[nameof(CreationAccountInfoBeneficiaryFormViewModel.FirstName)].Executed -= OnFirstNameReverseCommandeChanged;
             ViewModel.ValidationReverseCommands[nameof(CreationAccountInfoBeneficiaryFormViewModel.LastName)].Executed -= OnLastNameReverseCommandeChanged;
 
             _firstNameEditText.OnEditorAction -= OnEditorAction;
@@ -220,7 +220,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
             CircularCheckbox.RemoveGroupedCheckboxes(new[] { TitleCheckboxesGroupId, LanguageCheckboxesGroupId });
         }
 
-        private void OnFirstNameDateReverseCommandeChanged(object sender, Models.Validation.ValidationResult e)
+        private void OnFirstNameReverseCommandeChanged(object sender, Models.Validation.ValidationResult e)
         {
             // GlobalState of the result drives the field's shown validation state.
             _firstNameEditText?.SetState(e.GlobalState);

@@ -179,7 +179,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
             }
 
             continueBtn.Click += ContinueBtnOnClick;
-            nissEditText.OnTextChanged += OnCardNumberTextHasChanged;
+            nissEditText.OnTextChanged += OnNissTextChanged;
             nissEditText.OnEditorAction += OnEditorAction;
             nissEditText.CustomEditText.FocusChange += OnFocusChange;
             backBtn.Click += BackBtnOnClick;
@@ -209,7 +209,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
             }
 
             continueBtn.Click -= ContinueBtnOnClick;
-            nissEditText.OnTextChanged -= OnCardNumberTextHasChanged;
+            nissEditText.OnTextChanged -= OnNissTextChanged;
             nissEditText.OnEditorAction -= OnEditorAction;
             nissEditText.CustomEditText.FocusChange -= OnFocusChange;
             backBtn.Click -= BackBtnOnClick;
@@ -349,7 +349,7 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Card
             }
         }
 
-        private void OnCardNumberTextHasChanged(object sender, TextChangedEventArgs e)
+        private void OnNissTextChanged(object sender, TextChangedEventArgs e)
         {
         }
 

@@ -533,11 +533,11 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Partners
 				ClearMapMarkers(keysToDelete);
 			}
 
-			var newMarkerOffest = aroundMeItemViewModels.Where(p => _poiMarkers.Keys.Contains(p.OutletRef));
+			var alreadyMarkedItems = aroundMeItemViewModels.Where(p => _poiMarkers.Keys.Contains(p.OutletRef));
 			var markersToAdd = new Dictionary<string, MarkerOptions>();
 
 			// Update new Markers
-			foreach (var aroundMeItemViewModel in aroundMeItemViewModels.Except(newMarkerOffest))
+			foreach (var aroundMeItemViewModel in aroundMeItemViewModels.Except(alreadyMarkedItems))
 			{
 				// Duplicate OutletRefs in the list produce only one pin.
 				if (!markersToAdd.ContainsKey(aroundMeItemViewModel.OutletRef))

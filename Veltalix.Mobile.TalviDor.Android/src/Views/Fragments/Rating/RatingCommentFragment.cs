@@ -48,9 +48,9 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
                 Enum.TryParse(mood, out _mood);
             }
             _ratingReasonSpinner = _rootView.FindViewById<Spinner>(Resource.Id.ratingReasonSpinner);
-            var languages = ViewModel.Reasons.ToArray();
+            var reasons = ViewModel.Reasons.ToArray();
             // The row layout for the items is the same as the nothing-selected row.
-            ArrayAdapter<string> dataAdapter = new ArrayAdapter<string>(Activity, Resource.Layout.support_signin_spinner_row_nothing_selected, languages);
+            ArrayAdapter<string> dataAdapter = new ArrayAdapter<string>(Activity, Resource.Layout.support_signin_spinner_row_nothing_selected, reasons);
             // The wrapper puts a placeholder row at position 0, which is why OnReasonSelected
             // subtracts one.
             _ratingReasonSpinner.Adapter = new NothingSelectedSpinnerAdapter(dataAdapter, Resource.Layout.support_signin_spinner_row_nothing_selected, Context);
