@@ -59,9 +59,6 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
             ratingValidationBtn.Enabled = false;
             // Must run after the view is inflated and before SubscribeToEvents, which attaches
             // Click handlers to the three zones it looks up.
-            happyRatingZone = null;
-            bofRatingZone = null;
-            sadRatingBad = null;
             InitializeSatisfactionElements();
             mainRatingQuestion = view.FindViewById<CustomTextView>(Resource.Id.mainRatingQuestion);
             ratingHappyText = view.FindViewById<CustomTextView>(Resource.Id.happyRatingText);
@@ -114,19 +111,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Rating
         }
         private void InitializeSatisfactionElements()
         {
-            // The null checks keep the zones already found, so calling this again does not look
-            // them up a second time.
-            if (happyRatingZone == null) { 
-                happyRatingZone = view.FindViewById<LinearLayout>(Resource.Id.happyRatingZone);
-            }
-            if (bofRatingZone == null)
-            { 
-                bofRatingZone = view.FindViewById<LinearLayout>(Resource.Id.bofRatingZone);
-            }
-            if (sadRatingBad == null)
-            {
-                sadRatingBad = view.FindViewById<LinearLayout>(Resource.Id.sadRatingZone);
-            }
+            // Looked up in the view just inflated, so a re-created view gets its own zones.
+            happyRatingZone = view.FindViewById<LinearLayout>(Resource.Id.happyRatingZone);
+            bofRatingZone = view.FindViewById<LinearLayout>(Resource.Id.bofRatingZone);
+            sadRatingBad = view.FindViewById<LinearLayout>(Resource.Id.sadRatingZone);
         }
         /// <summary>
         /// Dims all three zones to 0.4 and brings the chosen one to full opacity, then stores the
