@@ -73,14 +73,15 @@ namespace Veltalix.Mobile.TalviDor.Services.User
             // could not be reached.
             try
             {
-                // Both revocation calls send this same stored access token, once hinted as
-                // access_token and once as refresh_token; the stored refresh token is not read.
+                // The stored access token is revoked hinted as access_token, then the stored
+                // refresh token hinted as refresh_token.
                 var token = await _secureStorage.GetAsync("LoginToken").ConfigureAwait(false);
+                var refreshToken = await _secureStorage.GetAsync("RefreshToken").ConfigureAwait(false);
                 
-                // Access token is revoked first while it is still valid, then the refresh hint
+                // Access token is revoked first while it is still valid, then the refresh token
                 // follows; an exception in the first call skips the second.
                 await PartialRevocationAsync(token, cancellationToken, "access_token").ConfigureAwait(false);
-                await PartialRevocationAsync(token, cancellationToken, "refresh_token").ConfigureAwait(false);
+                await PartialRevocationAsync(refreshToken, cancellationToken, "refresh_token").ConfigureAwait(false);
             }
             catch (OperationCanceledException)
             {
