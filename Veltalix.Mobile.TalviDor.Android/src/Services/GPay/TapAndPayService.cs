@@ -119,8 +119,8 @@ namespace Veltalix.Mobile.TalviDor.Android.Services.GPay
 
             var pushTokenizeRequest = new PushTokenizeRequest.Builder()
                 .SetOpaquePaymentCard(Encoding.ASCII.GetBytes(encryptedData))
-                .SetNetwork(3)
-                .SetTokenServiceProvider(TokenServiceProvider)
+                .SetNetwork(network)
+                .SetTokenServiceProvider(serviceProvider)
                 .SetDisplayName(cardHolderName)
                 .SetLastDigits(panSuffix)
                 .SetUserAddress(address)
