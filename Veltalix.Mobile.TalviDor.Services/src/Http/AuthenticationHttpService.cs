@@ -247,7 +247,7 @@ namespace Veltalix.Mobile.TalviDor.Services.Http
                 { ClientIdParameterName, Instances.InAppConfig.LoginClientId },
                 { ClientSecretParameterName, Instances.InAppConfig.LoginAppSecret },
                 { ScopeParameterName, Instances.InAppConfig.LoginScope },
-                { "acr_values", "be-ben-uat" },
+                { "acr_values", Instances.InAppConfig.LoginTenant },
                 { RefreshTokenFormField, refreshToken },
                 { GrantTypeFormField, RefreshGrantType }
             };
