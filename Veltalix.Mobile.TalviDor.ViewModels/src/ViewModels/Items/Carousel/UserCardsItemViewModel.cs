@@ -41,15 +41,15 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Carousel
         {
             get
             {
-                // NotActive and Closed both show the Active text, and three delivery states share
-                // DeliveryPending; any other value gives an empty string.
+                // Three delivery states share DeliveryPending; any other value, NotActive and Closed
+                // among them, gives an empty string.
                 var status = UserCardStatus switch
                 {
                     UserCardStatus.Suspended => Strings.CM_Status_Suspended,
                     UserCardStatus.Blocked => Strings.CM_Status_Blocked,
                     UserCardStatus.Active => Strings.CM_Status_Active,
-                    UserCardStatus.NotActive => Strings.CM_Status_Active,
-                    UserCardStatus.Closed => Strings.CM_Status_Active,
+                    UserCardStatus.NotActive => string.Empty,
+                    UserCardStatus.Closed => string.Empty,
                     UserCardStatus.DeliveryPending => Strings.CM_Status_DeliveryPending,
                     UserCardStatus.Dispatched => Strings.CM_Status_DeliveryPending,
                     UserCardStatus.Created => Strings.CM_Status_DeliveryPending,
