@@ -61,8 +61,12 @@ namespace Veltalix.Mobile.Tests.Jobs
             phone.Start();
 
             FillAccountCreation(phone, "500000990315", "92060727435");
+            phone.Do("tap creationAccountOptins_termsAndConditionsCheckbox");
             Assert.Contains("/pages/gdpr/fr", phone.Do("tap creationAccountOptins_dataProtectionPolicyButton"));
-            phone.Do("back");
+            // Coming back to the step asks for the terms again, the box and the button alike.
+            var back = phone.Do("back");
+            Assert.Contains("custom_circular_checkbox_radio_btn: [ ]", back);
+            Assert.Contains("creationAccountOptins_optinsValidationButton: \"Valider\" (disabled)", back);
             Assert.Contains("/pages/legal/fr", phone.Do("tap creationAccountOptins_legalNoticeButton"));
             phone.Do("back");
             Assert.Contains("creationAccountSuccess_finishButton", phone.Steps("tap creationAccountOptins_termsAndConditionsCheckbox", "tap creationAccountOptins_optinsValidationButton"));

@@ -35,9 +35,10 @@ namespace Veltalix.Mobile.TalviDor.Android.Views.Fragments.Account
                 return;
             }
 
-            // Clears the box on every resume, so returning to this step always asks for acceptance
-            // again.
+            // Clears the box and the acceptance on every resume, so returning to this step always
+            // asks for acceptance again.
             _termsAndConditionsCheckbox.IsChecked = false;
+            ViewModel.AreTermsAndConditionsAccepted = false;
         }
 
         public void OnBackPressed()
