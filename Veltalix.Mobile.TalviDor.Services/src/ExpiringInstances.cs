@@ -16,15 +16,18 @@ namespace Veltalix.Mobile.TalviDor.Services
     public class ExpiringInstances
     {
         private static RemoteConfig instance;
+        private static bool isRefreshing;
 
         public static RemoteConfig RemoteConfigInstance
         {
             get
             {
-                // An expired entry starts a background refresh but still returns the old instance,
-                // so callers may see stale data or null while a fetch is running.
-                if (instance != null && CacheRepository.KeyExists(instance.CacheKey) == false)
+                // An expired entry starts one background refresh at a time but still returns the
+                // old instance, so callers may see stale data while a fetch is running. The fetch's
+                // own analytics events read this getter too, and start no other refresh.
+                if (instance != null && !isRefreshing && CacheRepository.KeyExists(instance.CacheKey) == false)
                 {
+                    isRefreshing = true;
                     TaskUtilities.FireAndForgetSafeAsync(InitOrRefreshRemoteConfig(),
                         SimpleIoc.Default.GetInstance<IErrorHandler>());
                 }
@@ -37,28 +40,34 @@ namespace Veltalix.Mobile.TalviDor.Services
 
         public static async Task InitOrRefreshRemoteConfig()
         {
-            // The instance is cleared first, so readers get null during the fetch, and it stays
-            // null if the fetch throws.
-            instance = null;
-            GetReferentialRepository();
-            var response = await _referentialRepository.GetRemoteConfig();
-            if (response.HasError)
+            try
             {
-                var details = "";
+                // The old instance stays readable during the fetch, and after it if the fetch throws.
+                GetReferentialRepository();
+                var response = await _referentialRepository.GetRemoteConfig();
+                if (response.HasError)
+                {
+                    var details = "";
 
-                if(response.Errors != null)
-                    details = string.Join(" | ", response.Errors);
+                    if(response.Errors != null)
+                        details = string.Join(" | ", response.Errors);
 
-                throw new RemoteConfigException("Remote config has error " + details);
+                    throw new RemoteConfigException("Remote config has error " + details);
+                }
+
+                if(response.Data == null)
+                    throw new RemoteConfigException("Remote config data is null");
+
+                // The repository is released only on success; after an error it stays cached for the
+                // next attempt.
+                ReleaseReferentialRepository();
+                instance = response.Data;
             }
-
-            if(response.Data == null)
-                throw new RemoteConfigException("Remote config data is null");
-
-            // The repository is released only on success; after an error it stays cached for the
-            // next attempt.
-            ReleaseReferentialRepository();
-            instance = response.Data;
+            finally
+            {
+                // The next read of an expired entry may start a refresh again, also after a failed one.
+                isRefreshing = false;
+            }
         }
 
         private static void GetReferentialRepository()

@@ -1,3 +1,9 @@
+using System;
+using System.Threading;
+using Android.Host;
+using GalaSoft.MvvmLight.Ioc;
+using Veltalix.Mobile.TalviDor.Services;
+using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
 using Xunit;
 
 namespace Veltalix.Mobile.Tests.Jobs
@@ -17,6 +23,26 @@ namespace Veltalix.Mobile.Tests.Jobs
             Assert.Contains("frenchButton: \"FR\"", screen);
             Assert.Contains("dutchButton: \"NL\"", screen);
             Assert.DoesNotContain("crashed", screen);
+        }
+    }
+
+    /// <summary>The remote configuration once its time in the cache is up, read through the app running in this process.</summary>
+    [Collection(nameof(InProcess))]
+    public class RemoteConfigurationTests
+    {
+        [Fact]
+        public void AnExpiredRemoteConfigurationStaysReadableWhileItIsFetchedAgain()
+        {
+            using var phone = new PhoneSession(servers: PhoneSession.HereServers);
+            phone.Start();
+            phone.StartHere();
+            var config = ExpiringInstances.RemoteConfigInstance;
+            SimpleIoc.Default.GetInstance<CacheRepository>().Delete(config.CacheKey);
+
+            Assert.Same(config, ExpiringInstances.RemoteConfigInstance);
+            Assert.True(SpinWait.SpinUntil(() => CacheRepository.KeyExists(config.CacheKey), TimeSpan.FromSeconds(10)));
+            Phone.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
+            Assert.NotNull(ExpiringInstances.RemoteConfigInstance);
         }
     }
 }
