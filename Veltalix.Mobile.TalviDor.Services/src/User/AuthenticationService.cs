@@ -21,16 +21,15 @@ namespace Veltalix.Mobile.TalviDor.Services.User
     public abstract class AuthenticationService : IAuthenticationService
     {
         /// <summary>
-        /// The semaphore starts at zero, so waiters block until RenewToken releases it. Each
-        /// renewal adds one count, even when nobody is waiting.
+        /// Held by the one caller of GetToken that renews an expired token; the others wait for it
+        /// to be released.
         /// </summary>
-        private static readonly SemaphoreSlim _mutex = new SemaphoreSlim(0);
+        private static readonly SemaphoreSlim _mutex = new SemaphoreSlim(1, 1);
         private readonly AuthenticationHttpService _httpService;
         private readonly ISecureStorage _secureStorage;
         private readonly IAnalyticsService _analyticsService;
 
         private string _verificationCode;
-        private bool _isTokenRenewalInProgress = false;
 
         // Only used on Android or IOS
         public static string CallBackScheme { get; set; }
@@ -101,16 +100,22 @@ namespace Veltalix.Mobile.TalviDor.Services.User
             // it to finish, then read the newly stored token instead of renewing again.
             if (await IsTokenExpiredAsync())
             {
-                if (_isTokenRenewalInProgress)
+                await _mutex.WaitAsync();
+                try
                 {
-                    await _mutex.WaitAsync();
-                    token = await _secureStorage.GetAsync("LoginToken").ConfigureAwait(false);
-                    return token;
-                }
+                    if (!await IsTokenExpiredAsync())
+                    {
+                        token = await _secureStorage.GetAsync("LoginToken").ConfigureAwait(false);
+                        return token;
+                    }
 
-                _isTokenRenewalInProgress = true;
-                token = await RenewToken();
-                _isTokenRenewalInProgress = false;
+                    token = await RenewToken();
+                }
+                finally
+                {
+                    // Released even when the renewal throws, so later callers can renew again.
+                    _mutex.Release();
+                }
                 // A refused renewal signs the user out and throws AuthorizationExpiredException, as
                 // the ApiClient handler does, so the session-expired screen shows.
                 if (string.IsNullOrEmpty(token))
@@ -168,23 +173,15 @@ namespace Veltalix.Mobile.TalviDor.Services.User
 
         public async Task<string> RenewToken()
         {
-            try
+            var httpResponse = await _httpService.RenewToken();
+            _analyticsService.TrackEvent(Localize.TokenRenewal);
+            if (!httpResponse.HasError && httpResponse.Data != null)
             {
-                var httpResponse = await _httpService.RenewToken();
-                _analyticsService.TrackEvent(Localize.TokenRenewal);
-                if (!httpResponse.HasError && httpResponse.Data != null)
-                {
-                    await SaveTokenClaims(httpResponse.Data);
-                    return httpResponse.Data.AccessToken;
-                }
-            }
-            finally
-            {
-                // Released in finally so waiters in GetToken wake up even when renewal fails or
-                // throws. A failed renewal returns an empty string.
-                _mutex.Release();
+                await SaveTokenClaims(httpResponse.Data);
+                return httpResponse.Data.AccessToken;
             }
 
+            // A failed renewal returns an empty string.
             return string.Empty;
         }
 

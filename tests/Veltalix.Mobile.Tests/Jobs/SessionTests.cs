@@ -1,5 +1,10 @@
 using System;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Ioc;
+using Veltalix.Mobile.TalviDor.Services.Interfaces.User;
+using Xamarin.Essentials;
 using Veltalix.Backend;
 using Xunit;
 
@@ -95,6 +100,28 @@ namespace Veltalix.Mobile.Tests.Jobs
             using var phone = new PhoneSession();
 
             Assert.Contains("titleTextView: \"Une erreur est survenue\"", phone.Start("--backend", "http://127.0.0.1:9"));
+        }
+    }
+
+    /// <summary>The token that several requests find expired at once, through the app running in this process.</summary>
+    [Collection(nameof(InProcess))]
+    public class TokenRenewalTests
+    {
+        [Fact]
+        public async Task CallersThatFindTheTokenExpiredTogetherAllGetTheOneRenewedToken()
+        {
+            using var phone = new PhoneSession(state => state.TokenLifetime = TimeSpan.FromSeconds(2), PhoneSession.HereServers);
+            phone.Start();
+            phone.SignIn();
+            phone.StartHere();
+            Thread.Sleep(3000);
+            var authentication = SimpleIoc.Default.GetInstance<IAuthenticationService>();
+
+            var tokens = await Task.WhenAll(Enumerable.Range(0, 3).Select(_ => Task.Run(authentication.GetToken))).WaitAsync(TimeSpan.FromSeconds(20));
+
+            Assert.Single(tokens.Distinct());
+            Assert.Equal(await SecureStorage.GetAsync("LoginToken"), tokens[0]);
+            Assert.Single(phone.Servers.Tokens.Values, grant => grant.Kind == TokenKinds.Refresh && !grant.Revoked);
         }
     }
 }
