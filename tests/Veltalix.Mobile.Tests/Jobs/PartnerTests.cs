@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Veltalix.Backend;
 using Xunit;
 
 namespace Veltalix.Mobile.Tests.Jobs
@@ -34,6 +36,28 @@ namespace Veltalix.Mobile.Tests.Jobs
             phone.Steps("back");
             Assert.Contains("marker [1] Le Comptoir des Herbes", phone.Do("tap validate_button"));
             Assert.Contains("resultLabel: \"Nombre de résultats : 11\"", phone.Do("tap switchView"));
+        }
+
+        [Fact]
+        public void AfterSearchingWhereTheMapWasDraggedTheListsNextPageIsFromThereToo()
+        {
+            // 55 more outlets of the product in Liège: more than a page.
+            using var phone = new PhoneSession(state =>
+            {
+                var model = state.Outlets.First(o => o.Title == "Snack Anspach");
+                state.Outlets.AddRange(Enumerable.Range(10, 55).Select(i => new OutletRecord
+                {
+                    OutletRef = "VTX-LGE-" + i, Title = "Friterie Liège " + i, MerchantName = "Friterie Liège " + i, PhoneNumber = model.PhoneNumber,
+                    Address = new OutletAddressRecord { StreetName = "Place du Marché", StreetNumber = i.ToString(), ZipCode = "4000", CityName = "Liège", Latitude = 50.6326 + i / 10000.0, Longitude = 5.5797 },
+                    OpeningHours = model.OpeningHours, SupportedProducts = model.SupportedProducts
+                }));
+            });
+            phone.Start();
+            phone.SignInToHome();
+            phone.Steps("item home_cards_rv 0", "tap activity_universe_seeMoreButton", "tap validate_button", "pan 50.6326,5.5797", "tap searchHereButton");
+
+            Assert.Contains("resultLabel: \"Nombre de résultats : 50\"", phone.Do("tap switchView"));
+            Assert.Contains("resultLabel: \"Nombre de résultats : 55\"", phone.Do("scroll LPRecyclerView 50"));
         }
 
         [Fact]

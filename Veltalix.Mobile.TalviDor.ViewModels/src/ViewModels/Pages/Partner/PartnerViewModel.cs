@@ -47,6 +47,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
         private AsyncCommand _loadPartnersCommand;
         private PartnerViewType _partnerViewType;
         private Location _currentCameraPosition;
+        private Location _firstPageLocation;
         private OutletBE _partnerReceived;
         private AroundMeItemViewModel _aroundMeItemViewModel;
         private bool shouldDisplayExpiration;
@@ -253,8 +254,8 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
         }
 
         /// <summary>
-        /// IsLoading is cleared only on failure here. On success it is cleared by
-        /// LoadPartnersAsync, so a path that skips that call leaves IsLoading true.
+        /// IsLoading is cleared here on failure and when no load runs. Otherwise it is cleared by
+        /// LoadPartnersAsync.
         /// </summary>
         protected override async Task LoadDataAsync()
         {
@@ -274,8 +275,13 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
 
                 // An already selected outlet (AroundMeItemViewModel) suppresses the initial load,
                 // which keeps the selection's surroundings in place.
-                if (CameraPosition != null && AroundMeItemViewModel is null)
+                if ((Location.Current != null || CameraPosition != null) && AroundMeItemViewModel is null)
                     await LoadPartnersAsync(Location.Current != null ? Location.Current : CameraPosition);
+                else
+                {
+                    IsLoading = false;
+                    RaisePropertyChanged("IsLoading");
+                }
             }
             catch (Exception ex)
             {
@@ -302,6 +308,8 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
         {
             var clear = false;
             ct ??= GetCancellationToken();
+            if (CurrentPage == 0)
+                _firstPageLocation = location;
 
             // List view asks for a page of the list, map view for the map's outlets.
             var request = PartnersRequest.Make(
@@ -407,7 +415,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
                 await LoadPartnersAsync(CameraPosition);
             }
 
-            AroundMeItemViewModel = new AroundMeItemViewModel(new OutletBE(), _walletManager, NavigationService, WalletProductCode.TRE);
+            AroundMeItemViewModel = new AroundMeItemViewModel(model, _walletManager, NavigationService, Balance.ProductCode);
         }
 
         /// <summary>
@@ -453,12 +461,11 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
         }
 
         /// <summary>
-        /// Next pages are fetched around the device position, not the camera. This can mix areas if
-        /// the map has been panned.
+        /// Next pages are fetched around the same location as the first page.
         /// </summary>
         private Task LoadPartner()
         {
-            return LoadPartnersAsync(Location.Current);
+            return LoadPartnersAsync(_firstPageLocation);
         }
 
         /// <summary>
