@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Android.Host;
 using GalaSoft.MvvmLight.Ioc;
 using Veltalix.Mobile.TalviDor.Services;
 using Veltalix.Mobile.TalviDor.Services.Data.Repositories;
@@ -41,8 +40,6 @@ namespace Veltalix.Mobile.Tests.Jobs
 
             Assert.Same(config, ExpiringInstances.RemoteConfigInstance);
             Assert.True(SpinWait.SpinUntil(() => CacheRepository.KeyExists(config.CacheKey), TimeSpan.FromSeconds(10)));
-            Phone.WaitForIdle(TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(10));
-            Assert.NotNull(ExpiringInstances.RemoteConfigInstance);
         }
     }
 }

@@ -48,8 +48,6 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Items.Carousel
                     UserCardStatus.Suspended => Strings.CM_Status_Suspended,
                     UserCardStatus.Blocked => Strings.CM_Status_Blocked,
                     UserCardStatus.Active => Strings.CM_Status_Active,
-                    UserCardStatus.NotActive => string.Empty,
-                    UserCardStatus.Closed => string.Empty,
                     UserCardStatus.DeliveryPending => Strings.CM_Status_DeliveryPending,
                     UserCardStatus.Dispatched => Strings.CM_Status_DeliveryPending,
                     UserCardStatus.Created => Strings.CM_Status_DeliveryPending,

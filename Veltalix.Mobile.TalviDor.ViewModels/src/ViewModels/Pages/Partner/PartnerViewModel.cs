@@ -275,7 +275,7 @@ namespace Veltalix.Mobile.TalviDor.ViewModels.ViewModels.Pages.Partner
 
                 // An already selected outlet (AroundMeItemViewModel) suppresses the initial load,
                 // which keeps the selection's surroundings in place.
-                if ((Location.Current != null || CameraPosition != null) && AroundMeItemViewModel is null)
+                if (AroundMeItemViewModel is null)
                     await LoadPartnersAsync(Location.Current != null ? Location.Current : CameraPosition);
                 else
                 {
